@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class KeyedSpriteGroup
+{
+    public string key;
+    public Sprite[] sprites;
+}

@@ -1,0 +1,23 @@
+using Valralix.Core;
+using Valralix.Core.Backend;
+using Valralix.SceneLoader;
+using UnityEngine;
+public class LocalAssetBundleLoader : AssetBundleLoader
+{
+	public AssetBundleReferences[] references;
+
+	public bool dontGoToNextScene;
+
+	int currentBundleIndex = 0;
+
+	void Start()
+	{
+		if (references != null)
+		{
+			foreach (var reference in references)
+			{
+				SetupAssetReferences(reference);
+			}
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using DG.Tweening;
+using Reusable.Models;
+using UnityEngine;
+using UnityEngine.UI;
+using Utilities;
+
+/// <summary>
+/// Shows the user's name, balance and currency; refreshed through static events.
+/// </summary>
+public class UserBoardView : MonoBehaviour
+{
+    [SerializeField]
+    private Text nameText;
+    [SerializeField]
+    private Text balanceText;
+    [SerializeField]
+    private Image userAvatar;
+    [SerializeField]
+    private Text currencyText;
+
+    /// <summary>
+    /// Static events are shared by every UserBoardView instance.
+    /// </summary>
+    public static ChangeUserModelEvent ChangeUserModelEvent = new ChangeUserModelEvent();
+    public static ChangeUserAvatarEvent ChangeUserAvatar = new ChangeUserAvatarEvent();
+
+    private void Awake()
+    {
+        ChangeUserModelEvent.AddListener((UserModel model) =>
+        {
+            // Reads profile and wallet without null checks, so a null model or part throws here.
+            UpdateContent(model);
+        });
+
+        ChangeUserAvatar.AddListener((int avatarCode) =>
+        {
+            UpdateAvatar(avatarCode);
+        });
+    }
+
+    private void OnDestroy()
+    {
+        // Clears every listener on the shared events, including those of other live UserBoardView
+        // instances.
+        ChangeUserModelEvent.RemoveAllListeners();
+        ChangeUserAvatar.RemoveAllListeners();
+    }
+
+    private void UpdateContent(UserModel userModel)
+    {
+        string name = "";
+        name = userModel.profile.nickname;
+
+        nameText.text = name;
+        balanceText.text = AmountUtility.MoneyFormatter(userModel.wallet.balance);
+        // The currency label is always "THB", whatever the wallet holds.
+        currencyText.text = "THB";
+    }
+
+    void UpdateAvatar(int index)
+    {
+    }
+}
+/// <summary>
+/// Defines the <see cref="ChangeUserModelEvent" />.
+/// </summary>
+public class ChangeUserModelEvent : UnityEngine.Events.UnityEvent<UserModel>
+{
+}
+
+public class ChangeUserAvatarEvent : UnityEngine.Events.UnityEvent<int>
+{
+}
