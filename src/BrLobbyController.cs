@@ -174,22 +174,22 @@ public class BrLobbyController : BaseLobbyController
                 PlayerPrefs.SetString("Username", roomRankModel.data.user.username);
                 PlayerPrefs.SetString("Nickname", roomRankModel.data.user.profile.nickname);
                 nameText.text = roomRankModel.data.user.profile.nickname;
-                availableBalance = roomRankModel.data.user.wallet.Balance;
+                availableBalance = roomRankModel.data.user.wallet.balance;
                 balanceText.text = AmountUtility.MoneyFormatter(availableBalance);
                 currencyText.text = "THB";
 
                 // Preselects a tier from the balance: 10000 or more picks diamond, 2000 up to
                 // 9999.99 picks ruby, below 2000 picks crystal. Setting isOn fires the toggle
                 // listener, which builds the table list.
-                if (roomRankModel.data.user.wallet.Balance >= 10000)
+                if (roomRankModel.data.user.wallet.balance >= 10000)
                 {
                     diamondSelector.isOn = true;
                 }
-                else if (roomRankModel.data.user.wallet.Balance >= 2000)
+                else if (roomRankModel.data.user.wallet.balance >= 2000)
                 {
                     rubySelector.isOn = true;
                 }
-                else if (roomRankModel.data.user.wallet.Balance < 2000)
+                else if (roomRankModel.data.user.wallet.balance < 2000)
                 {
                     crystalSelector.isOn = true;
                 }

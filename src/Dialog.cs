@@ -69,7 +69,7 @@ public class Dialog : MonoBehaviour
             SetNegativeAction(dialog, action);
         }
     }
-    public void CreateNoPositivelDialog(GameObject parentObject, string textString, UnityAction action)
+    public void CreateNoPositivelDialog(GameObject parentObject, string textString, UnityAction action = null)
     {
         GameObject dialog = Instantiate(noPositiveDialogPrefab) as GameObject;
         dialog.transform.SetParent(parentObject.transform, false);
@@ -88,7 +88,7 @@ public class Dialog : MonoBehaviour
         }
     }
 
-    public void CreateNegativelDialog(GameObject parentObject, string textString, UnityAction action)
+    public void CreateNegativelDialog(GameObject parentObject, string textString, UnityAction action = null)
     {
         GameObject dialog = Instantiate(negativeDialogPrefab) as GameObject;
         dialog.transform.SetParent(parentObject.transform, false);

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 
 using Valralix.Models;
 using Valralix.Core;
-using Valralix.Utilities;
 
 using System;
 

@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using Proyecto26;
 using Utilities;
 using Debug = UnityEngine.Debug;
+using GiftRedeem = Valralix.Models.DetailRedeem;
 
 /// <summary>
 /// Lists the user's unredeemed gifts and redeems one or all of them, then shows the credited amount

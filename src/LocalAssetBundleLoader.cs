@@ -1,6 +1,4 @@
 using Valralix.Core;
-using Valralix.Core.Backend;
-using Valralix.SceneLoader;
 using UnityEngine;
 public class LocalAssetBundleLoader : AssetBundleLoader
 {

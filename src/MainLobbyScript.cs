@@ -636,6 +636,8 @@ public class MainLobbyScript : BaseLobbyController
                 userName.text = respone.data.username;
                 userBalance.text = AmountUtility.MoneyFormatter(respone.data.wallet.balance);
                 avatar.sprite = Utility.GetCircleProfile(respone.data.profile.avatar);
+                SetUserModel(respone.data);
+                FindObjectOfType<SelectAvatarsController>().Init();
             }
             else
             {

@@ -2,8 +2,6 @@ using System;
 using AssetBundles;
 using Valralix.Core;
 using Valralix.Models;
-using Valralix.SceneLoader;
-using Valralix.Utilities;
 using UnityEngine;
 using UnityEngine.iOS;
 using UnityEngine.SceneManagement;

@@ -15,12 +15,12 @@ namespace AssetBundles
 
         }
         /// <summary>
-        /// A non-empty sceneName marks completion. An empty or null value means the operation is
+        /// A non-empty sceneName or a download error marks completion. Otherwise the operation is
         /// still waiting.
         /// </summary>
         public override bool IsDone()
         {
-            if (!string.IsNullOrEmpty(sceneName))
+            if (!string.IsNullOrEmpty(sceneName) || DownloadError != null)
                 return true;
            else
             return false;

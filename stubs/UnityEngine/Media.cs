@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine (Unity is the host and cannot run here): Animator, AudioBehaviour and AudioSource.
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private string state;
+
+        public void Play(string stateName)
+        {
+            Play(stateName, -1);
+        }
+
+        public void Play(string stateName, int layer)
+        {
+            state = stateName;
+        }
+
+        public override string ScreenText()
+        {
+            return state == null ? null : "state=" + state;
+        }
+    }
+
+    public class AudioBehaviour : Behaviour
+    {
+    }
+
+    public class AudioSource : AudioBehaviour
+    {
+        // Not serialized: the scene-data fill rule leaves it empty; a source plays (and shows) without a clip too.
+        private AudioClip m_Clip;
+        private bool playing;
+
+        public AudioClip clip
+        {
+            get { return m_Clip; }
+            set { m_Clip = value; }
+        }
+
+        // Blank clips have no length: a source plays until Stop, as a looping source does.
+        public bool isPlaying
+        {
+            get { return playing && enabled && gameObject.activeInHierarchy; }
+        }
+
+        public void Play()
+        {
+            if (!enabled || !gameObject.activeInHierarchy)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+                return;
+            }
+            playing = true;
+        }
+
+        public void Stop()
+        {
+            playing = false;
+        }
+
+        public override string ScreenText()
+        {
+            if (!isPlaying)
+            {
+                return null;
+            }
+            return m_Clip != null ? "playing " + m_Clip.name : "playing";
+        }
+    }
+}
