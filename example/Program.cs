@@ -101,7 +101,6 @@ public static class Program
     /// <summary>The card-squeeze widget, which no scene holds: made here from its layout.</summary>
     static string CardCommand(string[] words)
     {
-        float Arg(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
         switch (words[0])
         {
             case "card":
