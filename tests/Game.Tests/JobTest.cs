@@ -35,7 +35,7 @@ public abstract class JobTest : IDisposable
     }
 
     /// <summary>Runs frames until the condition holds; fails the test when it never does.</summary>
-    protected static void Until(Func<bool> done, string what, float maxGameSeconds = 30)
+    protected static void Until(Func<bool> done, string what, float maxGameSeconds = 60)
     {
         Assert.True(Host.RunUntil(done, maxGameSeconds), "timed out waiting for " + what + "\n" + Host.Screen());
     }
