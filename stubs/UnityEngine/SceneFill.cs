@@ -21,7 +21,27 @@ namespace UnityEngine
                         f.SetValue(component, value);
                     }
                 }
+                else if (f.GetValue(component) == null)
+                {
+                    // Unity never leaves a serialized string, array, list or [Serializable] class empty.
+                    f.SetValue(component, Plain(f.FieldType));
+                }
             }
+        }
+
+        private static object Plain(Type type)
+        {
+            if (type == typeof(string))
+            {
+                return "";
+            }
+            if (type.IsArray)
+            {
+                return Array.CreateInstance(type.GetElementType(), 0);
+            }
+            bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>);
+            return list || (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type))
+                ? Activator.CreateInstance(type, true) : null;
         }
 
         private static Object Value(Component component, string name, Type type)
