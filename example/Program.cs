@@ -16,6 +16,14 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.RegisterAll();
+        // --token <t> stands for a login made earlier: the token the lobby scenes read.
+        int token = Array.IndexOf(args, "--token");
+        if (token >= 0 && token + 1 < args.Length)
+        {
+            PlayerPrefs.SetString("Token", args[token + 1]);
+            PlayerPrefs.Save();
+            args = args.Where((a, i) => i != token && i != token + 1).ToArray();
+        }
         string first = args.Length > 0 ? args[0] : "SplashScene";
         bool quit = false;
         Host.Post(() => SceneManager.LoadScene(first));
