@@ -15,6 +15,11 @@ public static partial class Scenes
     static partial void RegisterBoot();
     static partial void RegisterLobby();
     static partial void RegisterBr();
+    // The main lobby's panel controllers (profile, name, avatar, gifts, transactions, history, wallet), added to
+    // MainLobbyScene and MainLobbyVerticalScene by their builds.
+    static partial void AddLobbyPanels(bool vertical);
+    // BrGameScene's round views (playing, result, focus handling), added by its build.
+    static partial void AddRoundViews();
 
     /// <summary>Adds a root object with one component of the project's, for a scene build.</summary>
     static T Root<T>(string name) where T : Component

@@ -1,4 +1,4 @@
-// The start's scene registration for the Br game: BrLobby, BrLoadScreen, BrGameScene, and the card-squeeze widget.
+// The start's card-squeeze widget, which no scene holds.
 using UnityEngine;
 
 public static partial class Scenes
