@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (Unity is the host and cannot run here): the scene data that scenes and prefabs would hold.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -9,10 +11,18 @@ namespace UnityEngine
     // component type, else a blank placeholder object named after the field (templates for "...Prefab" fields).
     internal static class SceneFill
     {
+        // Fields a scene build left empty on purpose (Host.SetField with null): the scene holds nothing there.
+        internal static readonly ConditionalWeakTable<Component, HashSet<string>> keptEmpty = new ConditionalWeakTable<Component, HashSet<string>>();
+
         internal static void Fill(Component component)
         {
+            keptEmpty.TryGetValue(component, out HashSet<string> empty);
             foreach (FieldInfo f in Serialization.Fields(component.GetType()))
             {
+                if (empty != null && empty.Contains(f.Name))
+                {
+                    continue;
+                }
                 if (typeof(Object).IsAssignableFrom(f.FieldType) && Object.IsNull((Object)f.GetValue(component)))
                 {
                     Object value = Value(component, f.Name, f.FieldType);
@@ -41,7 +51,7 @@ namespace UnityEngine
             }
             bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>);
             return list || (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type))
-                ? Activator.CreateInstance(type, true) : null;
+                ? Serialization.Create(type) : null;
         }
 
         private static Object Value(Component component, string name, Type type)

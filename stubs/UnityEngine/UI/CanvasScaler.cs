@@ -29,5 +29,10 @@ namespace UnityEngine.UI
             get { return m_ScreenMatchMode; }
             set { m_ScreenMatchMode = value; }
         }
+
+        public override string ScreenText()
+        {
+            return "reference=" + m_ReferenceResolution.x + "x" + m_ReferenceResolution.y;
+        }
     }
 }
