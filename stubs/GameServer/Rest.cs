@@ -56,7 +56,12 @@ namespace GameServer
                 {
                     return Reply(BadRequest, "The device is missing.", null);
                 }
-                return Reply(Ok, "Success", new { url = (string)state.Data["config"]["loginUrl"] + "?device=" + Uri.EscapeDataString(device) });
+                var login = (string)state.Data["config"]["loginUrl"];
+                if (string.IsNullOrEmpty(login))
+                {
+                    return Reply(NotFound, "No login page is set.", null);
+                }
+                return Reply(Ok, "Success", new { url = login + "?device=" + Uri.EscapeDataString(device) });
             });
 
             // Lobby: games, profile, favourites, features, promotions.
