@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static class Program
 {
     const string Help = "commands: tap <name|path> | type <name|path> <text> | screen | wait <seconds> | focus off|on"
-        + " | web <url> | card <number> | drag <x> <y> [bar] | release | flip | rotate | quit";
+        + " | web <url> | send <object> <method> <value> | card <number> | drag <x> <y> [bar] | release | flip | rotate | quit";
 
     public static int Main(string[] args)
     {
@@ -96,6 +96,11 @@ public static class Program
                     return "no web view";
                 web.Navigate(arg);
                 return "navigated to " + arg;
+            case "send":
+                // The WebGL page's SendMessage, e.g. "send OrientationChange OnOrientationChanged 90".
+                string[] call = (words.Length > 2 ? words[2] : "").Split(' ', 2);
+                Host.SendMessage(arg, call[0], call.Length > 1 ? call[1] : "");
+                return "sent " + call[0] + " to " + arg;
             default:
                 return CardCommand(words) ?? "unknown; " + Help;
         }
