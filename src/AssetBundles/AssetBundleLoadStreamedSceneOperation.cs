@@ -31,7 +31,8 @@ namespace AssetBundles
             if (m_Request != null)
                 return false;
 
-            // Cleared on each poll, so IsDone stays false until a scene path is found.
+            // Cleared on each poll, so IsDone stays false until a scene path is found or a download
+            // error arrives.
             sceneName = "";
 
             LoadedAssetBundle bundle = AssetBundleManager.GetLoadedAssetBundle(m_AssetBundleName, out m_DownloadingError);
