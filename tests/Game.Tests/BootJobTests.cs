@@ -1,16 +1,375 @@
 // Jobs of start-up: splash, forced update, web view, loading scenes, bundles, build version, localization, orientation.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using AssetBundles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Valralix.Models;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class BootJobTests : JobTest
 {
+    // What the program prints (Debug.Log, the Android stand-in's calls, the engine's errors).
+    readonly StringWriter log = new StringWriter();
+    readonly TextWriter stdout = Console.Out;
+    readonly TextWriter stderr = Console.Error;
+    readonly string language = AllSetting.SettingVelvimex.Language;
+
+    public BootJobTests()
+    {
+        ForgetStatics();
+        TextWriter writer = TextWriter.Synchronized(log);
+        Console.SetOut(writer);
+        Console.SetError(writer);
+        Screen.orientation = ScreenOrientation.Portrait;
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        ForgetStatics();
+        Console.SetOut(stdout);
+        Console.SetError(stderr);
+        Host.SystemLanguage = SystemLanguage.English;
+        Host.AbsoluteURL = "";
+        AllSetting.SettingVelvimex.Language = language;
+    }
+
     [Fact]
     public void SplashOpensTheLoginPageInTheWebView()
     {
         SceneManager.LoadScene("SplashScene");
         Until(() => SceneManager.GetActiveScene().name == "GameWebViewScene", "the web-view scene");
+        Assert.True(Time.time >= 2f, "left before the clip and the delay: " + Time.time);
         Until(() => Host.Screen().Contains("webview url=https://web.lobby.example/login/index.html"), "the login page");
         Assert.NotNull(GameDataManager.Instance.GetData("g6"));
+    }
+
+    [Fact]
+    public void SplashStaysWithResponseErrorWhenTheLoginUrlCodeIsNotZero()
+    {
+        Server.State.Data["config"].AsObject().Remove("loginUrl");
+        SceneManager.LoadScene("SplashScene");
+        Until(() => log.ToString().Contains("RESPONSE ERROR"), "the error");
+        Host.RunFor(1);
+        Assert.Equal("SplashScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ForcedUpdateDownloadsThePackageAndAsksTheDeviceToInstallIt()
+    {
+        Server.State.Data["config"]["majorVersion"] = 2;
+        SceneManager.LoadScene("SplashScene");
+        Until(() => TextOf("StateText") == "New version is available!", "the update screen");
+        Assert.Equal("tapped DownloadButton", Do("tap DownloadButton"));
+        Until(() => TextOf("StateText") == "Downloading..", "the download");
+        Assert.EndsWith(" %", TextOf("ProgressText"));
+        Until(() => TextOf("StateText") == "New version downloaded", "the downloaded package");
+        string apk = Path.Combine(Host.PersistentDataPath, "2.apk");
+        Assert.Equal("Velvimex app update package (stand-in), major version 2\n", File.ReadAllText(apk));
+        Assert.Equal("tapped InstallButton", Do("tap InstallButton"));
+        Assert.Contains("com.valralix.utils.AppUpdater.InstallApk(\"" + apk + "\")", log.ToString());
+        Assert.Equal("SplashScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void WebViewTurnsToLandscapeForGamesAndReloadsOnLogout()
+    {
+        Delegate.GameWebViewDelegate.Url = "https://web.lobby.example/login/index.html?device=loginmobile";
+        SceneManager.LoadScene("GameWebViewScene");
+        Until(() => Host.Screen().Contains("webview url=https://web.lobby.example/login/index.html"), "the login page");
+        WebViewObject first = Object.FindObjectOfType<WebViewObject>();
+        Do("web https://web.lobby.example/games/1001/index.html?mode=real");
+        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+        Do("web https://web.lobby.example/games/10010/index.html");
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        Do("web https://web.lobby.example/games/1001/index.html?mode=real");
+        Do("web https://web.lobby.example/?logout=true");
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        Until(() => !first && Host.Screen().Contains("webview url=https://web.lobby.example/login/index.html"), "the reloaded scene");
+    }
+
+    [Fact]
+    public void TrailerOnFirstLaunchHasNoSkipAndLeadsToLogin()
+    {
+        SceneManager.LoadScene("TrailerScene");
+        bool skipShown = false;
+        Until(() =>
+        {
+            skipShown |= GameObject.Find("SkipButton") != null;
+            return SceneManager.GetSceneByName("VelvimexLoadScreen").IsValid();
+        }, "the loading scene");
+        Assert.False(skipShown);
+        Assert.True(Time.time >= 7f, "left before the clip's 5 s and 2 s: " + Time.time);
+        Assert.Equal(1, PlayerPrefs.GetInt("IsFirstOpenApp"));
+        Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
+    }
+
+    [Fact]
+    public void TrailerOnLaterLaunchEnablesSkipAfterThreeSeconds()
+    {
+        PlayerPrefs.SetInt("IsFirstOpenApp", 1);
+        SceneManager.LoadScene("TrailerScene");
+        Until(() => GameObject.Find("SkipButton") != null, "the skip button");
+        Assert.Equal("SkipButton cannot be tapped", Do("tap SkipButton"));
+        Until(() => GameObject.Find("SkipButton").GetComponent<Button>().interactable, "skip enabled");
+        Assert.InRange(Time.time, 3f, 3.2f);
+        Assert.Equal("tapped SkipButton", Do("tap SkipButton"));
+        Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
+        Assert.True(Time.time < 7f, "waited for the clip after skip: " + Time.time);
+    }
+
+    [Fact]
+    public void LoadingSceneUnloadsTheOldSceneAndActivatesTheNext()
+    {
+        SceneManager.LoadScene("LoginScene");
+        Host.Step(0.05f);
+        LoadingSceneScript.StartLoadingScene("BrLoadScreen", "TrailerScene");
+        Until(() => SceneManager.GetSceneByName("BrLoadScreen").IsValid(), "the loading scene");
+        Assert.Equal("LoginScene", SceneManager.GetActiveScene().name);
+        Slider slider = GameObject.Find("Slider").GetComponent<Slider>();
+        Host.RunFor(0.5f);
+        Assert.True(slider.value > 0.02f, "bar at " + slider.value);
+        Until(() => !SceneManager.GetSceneByName("LoginScene").IsValid(), "the old scene unloaded");
+        Assert.True(SceneManager.GetSceneByName("BrLoadScreen").IsValid());
+        Until(() => SceneManager.GetActiveScene().name == "TrailerScene", "the next scene");
+        Assert.False(SceneManager.GetSceneByName("BrLoadScreen").IsValid());
+    }
+
+    [Fact]
+    public void FirstRunDownloadsTheBundlesAndTheNextRunLoadsThemFromTheCache()
+    {
+        // g6 is a default game; g1 was downloaded in an earlier run.
+        PlayerPrefs.SetString("g1", "{\"assetUrl\":\"dragontiger\",\"assetVersion\":2,\"id\":\"g1\"}");
+        // A bundle over 1 MB shows its size while it downloads.
+        Server.State.Data["bundles"]["main"][0]["assets"]["assets/lobby/data/big.txt"] = new JsonObject { ["type"] = "TextAsset", ["text"] = new string('x', 1200000) };
+        List<string> shown = FirstTrip();
+        Assert.Contains(shown, text => text.EndsWith("/6"));
+        Assert.Contains(shown, text => text.EndsWith("/01.14 Mb"));
+        string[] files = Directory.GetFiles(Path.Combine(Host.PersistentDataPath, "UnityCache"), "__data", SearchOption.AllDirectories);
+        Assert.Equal(new[] { "brp_assets", "brp_scene", "dragontiger_assets", "dragontiger_scene", "lobby_assets", "tk_scene" },
+            files.Select(f => Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(f)))).OrderBy(n => n));
+        Assert.Equal(1, GameDataManager.Instance.SavedVersion("g6"));
+        Dictionary<string, DateTime> written = files.ToDictionary(f => f, File.GetLastWriteTimeUtc);
+
+        // The app starts again: every bundle comes from the cache, none is written again.
+        Host.Reset();
+        ForgetStatics();
+        Assert.Contains(FirstTrip(), text => text.EndsWith("/6"));
+        Assert.All(files, f => Assert.Equal(written[f], File.GetLastWriteTimeUtc(f)));
+    }
+
+    [Fact]
+    public void ABundleTheServerLacksIsReportedAndTheLoadingGoesOn()
+    {
+        ((JsonArray)Server.State.Data["bundles"]["main"][1]["dependencies"]).Add("lobby_extra");
+        Splash();
+        LoadingSceneScript.StartLoadingScene("VelvimexLoadVerticalScreen", "LoginScene");
+        Until(() => GameObject.Find("Bundles") != null, "the bundle loader");
+        RemoteAssetBundleLoader loader = GameObject.Find("Bundles").GetComponent<RemoteAssetBundleLoader>();
+        Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
+        Assert.Contains("404", loader.GetLoadingError().Message);
+    }
+
+    [Fact]
+    public void GameCardDownloadsItsGameAndShowsUpdateAndOverlays()
+    {
+        Server.State.Data["games"][4]["assetUrl"] = "hilo";
+        Server.State.Data["games"][4]["assetVersion"] = 1;
+        PlayerPrefs.SetString("g1", "{\"assetUrl\":\"dragontiger\",\"assetVersion\":1,\"id\":\"g1\"}");
+        Splash();
+        GameCardView g1 = Card("g1"), g5 = Card("g5"), g6 = Card("g6"), g7 = Card("g7");
+        Assert.Equal(1f, Alpha(g1, "updateContent"));
+        Assert.Equal(1f, Alpha(g5, "maintenanceContent"));
+        Assert.Equal(1f, Alpha(g7, "comingsoonContent"));
+        Assert.False(g7.FavoriteToggle.enabled);
+        Assert.Equal(1f, Alpha(g6, "downloadContent"));
+        Assert.Equal("tapped g6", Do("tap g6"));
+        Until(() => Alpha(g6, "downloadProgressImage") == 1f, "the download");
+        Until(() => Alpha(g6, "downloadProgressImage") == 0f, "ready to play");
+        Assert.Equal(0f, Alpha(g6, "downloadContent"));
+        Assert.True(g6.transform.Find("progressBar").GetComponent<FastProgressBar>().currentProgress > 0f);
+        Assert.Equal(1, GameDataManager.Instance.SavedVersion("g6"));
+        Assert.True(AssetBundleManager.IsPlayable(g6.GameData, false));
+    }
+
+    [Fact]
+    public void OneGameLoaderLoadsTheGameBundlesThenItsScene()
+    {
+        Host.Platform = RuntimePlatform.WebGLPlayer;
+        SceneManager.LoadScene("BrLoadScreen");
+        Until(() => Object.FindObjectOfType<LoadingSceneScript>() != null, "a loading scene");
+        LoadingSceneScript loading = Object.FindObjectOfType<LoadingSceneScript>();
+        RemoteAssetBundleLoaderLite lite = RemoteAssetBundleLoaderLite.Instance;
+        lite.Init(new WebGlGameData { _id = "g1", assetUrl = "dragontiger", assetVersion = 2, LobbySceneBundle = "dragontiger_scene", GameplaySceneBundle = "dragontiger_assets" });
+        // The lobby bundle first, then the gameplay one: the lobby bundle is the one to unload afterwards.
+        lite.Init(loading, 0);
+        lite.Init(loading, 1);
+        lite.InitSceneToLoad("DragonTiger");
+        lite.StartLoading();
+        Assert.False(lite.IsLoadingDone());
+        Until(() => SceneManager.GetActiveScene().name == "DragonTiger", "the game's scene");
+        Assert.True(lite.IsLoadingDone());
+        Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("dragontiger_scene", out _));
+        lite.UnloadPrevBundles();
+        Assert.Null(AssetBundleManager.GetLoadedAssetBundle("dragontiger_scene", out _));
+    }
+
+    [Fact]
+    public void GameAssetsManagerDownloadsTheNtppSceneAndOpensIt()
+    {
+        GameAssetsManager assets = GameAssetsManager.Instance;
+        bool finished = false;
+        assets.DownloadFinishEvent.AddListener(() => finished = true);
+        Assert.False(assets.IsPlayable());
+        assets.AddToQueue(null);
+        Until(() => finished, "the download");
+        Assert.True(assets.IsPlayable());
+        assets.RunLobbyScene();
+        Until(() => SceneManager.GetActiveScene().name == "Ntpp", "the ntpp scene");
+    }
+
+    [Fact]
+    public void DatabasesFillFromBundlesAndASceneFlattensItsReferences()
+    {
+        AssetBundleManager.SetSourceAssetBundleURL("https://assets.example/assetBundle/");
+        AssetBundleLoadManifestOperation init = AssetBundleManager.Initialize("2/dragontiger");
+        Until(() => init.IsDone(), "the manifest");
+        init.manager.VersionFolderName = "2";
+        bool done = false;
+        CoroutineHandler.StartStaticCoroutine(Databases(init.manager, () => done = true));
+        Until(() => done, "the databases");
+        GameObject prefab = PrefabsDatabase.GetPrefab("PrefabeImage");
+        Sprite sprite = SpriteDatabase.GetAsset("table");
+        Assert.NotNull(prefab);
+        Assert.NotNull(sprite);
+        SceneManager.LoadScene("DragonTiger");
+        Until(() => SceneManager.GetActiveScene().name == "DragonTiger", "the scene of the scene bundle");
+
+        AssetBundleReferences references = new GameObject("References").AddComponent<AssetBundleReferences>();
+        references.prefabGroups = new[] { new KeyedPrefabGroup { key = "images", prefabs = new[] { prefab } } };
+        references.spriteGroups = new[] { new KeyedSpriteGroup { key = "table", sprites = new[] { sprite } } };
+        new GameObject("Assets").AddComponent<LocalAssetBundleLoader>().references = new[] { references };
+        Host.Step(0.05f);
+        Assert.Equal(new[] { prefab }, references.prefabs);
+        Assert.Equal(new[] { sprite }, references.sprites);
+    }
+
+    [Fact]
+    public void WebGlEntryStoresTheTokenAndOpensTheLobby()
+    {
+        Host.Platform = RuntimePlatform.WebGLPlayer;
+        Host.AbsoluteURL = "https://web.lobby.example/games/index.html?t=token-alice";
+        SceneManager.LoadScene("BeforeDelegateToLobbyGames");
+        // Where MainLobbyScene is not registered, the engine logs that it cannot load it.
+        Until(() => SceneManager.GetActiveScene().name == "MainLobbyScene" || log.ToString().Contains("Scene 'MainLobbyScene'"), "the lobby");
+        Assert.Equal("token-alice", PlayerPrefs.GetString("Token"));
+    }
+
+    [Fact]
+    public void SplashShowsTheBuildVersion()
+    {
+        SceneManager.LoadScene("SplashScene");
+        Until(() => TextOf("BuildVersion") == "1.4.2(13)", "the build version");
+    }
+
+    [Fact]
+    public void LocalizedSpritesFollowTheSystemAndTheAppLanguage()
+    {
+        Host.SystemLanguage = SystemLanguage.Thai;
+        AllSetting.SettingVelvimex.Language = "en-EN";
+        PlayerPrefs.SetInt("IsFirstOpenApp", 1);
+        SceneManager.LoadScene("TrailerScene");
+        Until(() => GameObject.Find("SkipButton")?.GetComponent<Image>().sprite != null, "the skip button's sprite");
+        Button skip = GameObject.Find("SkipButton").GetComponent<Button>();
+        Assert.Equal("skip_th", skip.image.sprite.name);
+        Assert.Equal("skip_th_highlighted", skip.spriteState.highlightedSprite.name);
+        Assert.Equal("skip_th_pressed", skip.spriteState.pressedSprite.name);
+        Assert.Equal(Selectable.Transition.SpriteSwap, skip.transition);
+        SceneManager.LoadScene("BrLoadScreen");
+        Until(() => Host.Screen().Contains("Title  sprite=loading_en"), "the loading title in English");
+    }
+
+    [Fact]
+    public void PageOrientationTurnsTheLoadingCanvas()
+    {
+        SceneManager.LoadScene("BrLoadScreen");
+        Until(() => Host.Screen().Contains("reference=768x1366"), "the default portrait layout");
+        CanvasScaler scaler = Object.FindObjectOfType<CanvasScaler>();
+        Transform panel = GameObject.Find("Canvas/Panel").transform;
+        Do("send OrientationChange OnOrientationChanged 90");
+        Assert.Equal(new Vector2(1366, 768), scaler.referenceResolution);
+        Assert.Equal(CanvasScaler.ScreenMatchMode.Expand, scaler.screenMatchMode);
+        Assert.Equal(Quaternion.Euler(0, 0, 90), panel.rotation);
+        Do("send OrientationChange OnOrientationChanged abc");
+        Assert.Equal(new Vector2(1366, 768), scaler.referenceResolution);
+        Do("send OrientationChange OnOrientationChanged 0");
+        Assert.Equal(new Vector2(768, 1366), scaler.referenceResolution);
+        Assert.Equal(Quaternion.Euler(0, 0, 0), panel.rotation);
+    }
+
+    /// <summary>Runs the splash until it opens the login web view; the game list is then stored.</summary>
+    static void Splash()
+    {
+        SceneManager.LoadScene("SplashScene");
+        Until(() => SceneManager.GetActiveScene().name == "GameWebViewScene", "the web-view scene");
+    }
+
+    /// <summary>
+    /// The splash, then the first trip through the loading scene with the bundle loader (the call the splash's trailer
+    /// branch makes); returns the bundle counts the loader showed.
+    /// </summary>
+    static List<string> FirstTrip()
+    {
+        Splash();
+        LoadingSceneScript.StartLoadingScene("VelvimexLoadVerticalScreen", "LoginScene");
+        List<string> shown = new List<string>();
+        Until(() =>
+        {
+            shown.Add(TextOf("progressText") ?? "");
+            return SceneManager.GetActiveScene().name == "LoginScene";
+        }, "the login scene");
+        return shown;
+    }
+
+    static GameCardView Card(string id)
+    {
+        GameCardView card = Object.Instantiate(Host.LoadPrefab("GameCardView")).GetComponent<GameCardView>();
+        card.InitContent(new BaseGamesResponse { _id = id, players = 3 });
+        return card;
+    }
+
+    static float Alpha(GameCardView card, string overlay)
+    {
+        return card.transform.Find(overlay).GetComponent<CanvasGroup>().alpha;
+    }
+
+    static IEnumerator Databases(AssetBundleManager manager, Action done)
+    {
+        yield return ScenesDatabase.LoadDatabase(new List<string> { "dragontiger_scene" }, manager);
+        yield return PrefabsDatabase.LoadDatabase(new List<string> { "dragontiger_assets" }, manager);
+        yield return SpriteDatabase.LoadDatabase(new[] { "table" }, AssetBundleManager.GetLoadedAssetBundle("dragontiger_assets", out _).m_AssetBundle);
+        done();
+    }
+
+    /// <summary>
+    /// What a new start of the app clears and the engine's reset cannot: the loading scene's once-a-run flag and the
+    /// bundle manager's loaded bundles, downloads and managers.
+    /// </summary>
+    static void ForgetStatics()
+    {
+        typeof(LoadingSceneScript).GetField("isAssetsLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        foreach (FieldInfo field in typeof(AssetBundleManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        {
+            (field.GetValue(null) as IDictionary)?.Clear();
+            (field.GetValue(null) as IList)?.Clear();
+        }
     }
 }
