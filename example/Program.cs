@@ -67,7 +67,8 @@ public static class Program
                 GameObject target = FindActive(arg);
                 if (target == null)
                     return "no active object " + arg;
-                Toggle toggle = target.GetComponent<Toggle>();
+                // Only a toggle it has: GetComponent would add one to a scene-data placeholder.
+                Toggle toggle = target.GetComponentsInChildren<Toggle>().FirstOrDefault(t => t.gameObject == target);
                 if (toggle != null)
                 {
                     toggle.isOn = !toggle.isOn;
