@@ -12,6 +12,8 @@ namespace UnityEngine
         internal SceneData scene;
         internal bool placeholder;
         private readonly Transform ownTransform;
+        private static int made;
+        private readonly int serial = ++made;
 
         public GameObject(string name)
         {
@@ -113,7 +115,9 @@ namespace UnityEngine
                 }
                 return null;
             }
-            return Engine.LiveObjects().FirstOrDefault(go => go.name == name);
+            // Of several active objects of that name Unity meets the one made last first (a page made to replace one
+            // destroyed in the same frame is found, not the old one).
+            return Engine.LiveObjects().Where(go => go.name == name).OrderByDescending(go => go.serial).FirstOrDefault();
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
