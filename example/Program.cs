@@ -67,13 +67,14 @@ public static class Program
                 GameObject target = FindActive(arg);
                 if (target == null)
                     return "no active object " + arg;
-                Toggle toggle = target.GetComponent<Toggle>();
+                // Only the components the object has: a placeholder would make any asked for.
+                Toggle toggle = target.GetComponentsInChildren<Toggle>().FirstOrDefault(t => t.gameObject == target);
                 if (toggle != null)
                 {
                     toggle.isOn = !toggle.isOn;
                     return target.name + " isOn=" + toggle.isOn;
                 }
-                Button button = target.GetComponent<Button>();
+                Button button = target.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject == target);
                 if (button == null || !button.interactable || !button.enabled)
                     return target.name + " cannot be tapped";
                 button.onClick.Invoke();
