@@ -39,8 +39,12 @@ namespace GameServer
                 return Results.Bytes(Encoding.UTF8.GetBytes(text), "application/vnd.android.package-archive", Path.GetFileName(updatePath));
             });
 
-            app.MapGet(loginPath, () => Page("Log in", "<form action=\"/\" method=\"get\"><p><input name=\"username\" placeholder=\"Username\"></p>"
-                + "<p><input name=\"password\" type=\"password\" placeholder=\"Password\"></p><p><button>Log in</button></p></form>"));
+            // The login page; the client's logout opens it at the web login address.
+            foreach (var path in new[] { loginPath, new Uri((string)config["webLoginUrl"]).AbsolutePath })
+            {
+                app.MapGet(path, () => Page("Log in", "<form action=\"/\" method=\"get\"><p><input name=\"username\" placeholder=\"Username\"></p>"
+                    + "<p><input name=\"password\" type=\"password\" placeholder=\"Password\"></p><p><button>Log in</button></p></form>"));
+            }
 
             // The web lobby; the client's logout link comes here with logout=true.
             app.MapGet("/", (HttpContext ctx) =>
