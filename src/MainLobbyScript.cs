@@ -716,9 +716,9 @@ public class MainLobbyScript : BaseLobbyController
         ViewUtility.GameView.SetActive(liveCasinoContainer, false);
 
         isThisFirst = true;
-        // Pages are counted at ten games each, but the first page takes only four cards. See
-        // CreateCardHorizontal for where each card goes.
-        int totalPage = Convert.ToInt32(Math.Ceiling(LobbyDelegate.LoadModel.data.Count / 10.0f));
+        // The first page takes four cards and every later page ten, so N games need
+        // ceil((N + 6) / 10) pages. See CreateCardHorizontal for where each card goes.
+        int totalPage = Convert.ToInt32(Math.Ceiling((LobbyDelegate.LoadModel.data.Count + 6) / 10.0f));
         for (int count = 0; count < totalPage; count++)
         {
             GameObject page;
@@ -1437,8 +1437,8 @@ public class MainLobbyScript : BaseLobbyController
             }
         }
 
-        // The page count uses eight per page, while CreateOtherCardHorizontal places ten per page.
-        int totalPage = Convert.ToInt32(Math.Ceiling(cardList.Count / 8.0f));
+        // Ten per page, as CreateOtherCardHorizontal places them.
+        int totalPage = Convert.ToInt32(Math.Ceiling(cardList.Count / 10.0f));
 
         for (int count = 0; count < totalPage; count++)
         {
