@@ -348,6 +348,7 @@ public class BrLobbyController : BaseLobbyController
         {
             BrPopupUtility.SetActive(loadingContainer, false);
             StatusModel statusModel = JsonUtility.FromJson<StatusModel>(data);
+            roomModel = JsonUtility.FromJson<RoomModel>(data);
             if (statusModel.status.code.Equals(0))
             {
                 BrDelegate.BrRoomDelegate.RoomId = id;
@@ -379,6 +380,7 @@ public class BrLobbyController : BaseLobbyController
     }
     private void ApiAirtime()
     {
+        CloseAirtimePopup();
         // The isClicked latch means the header is added at most once for the life of this lobby.
         if (isClicked)
         {
