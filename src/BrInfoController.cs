@@ -66,6 +66,8 @@ public class BrInfoController : BaseGameController
             GameView.SetActive(infoBoard, false);
         });
 
+        exitButton.onClick.AddListener(() => dialog.CreateFullDialog(parentDialog, textTime, () => GetStatusExitRoom("exit")));
+
         playerToggle.onValueChanged.AddListener((bool isOn) =>
         {
             InsertTextInfo("Player");
@@ -140,6 +142,7 @@ public class BrInfoController : BaseGameController
     {
         io.Emit("brp_getStatusExitRoom", JsonUtility.ToJson("{}"), (data) =>
         {
+            RedeemAirtimeExitRoom(JsonUtility.FromJson<RedeemAirTimeModel>(data));
         });
     }
 
