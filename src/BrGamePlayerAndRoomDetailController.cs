@@ -220,6 +220,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
                 // renames ownContainer to the user's id; ClearPlayer relies on that name to keep
                 // this container.
                 SetOwnPlayerDetail(brEnterRoomResult.data.room.players);
+                FindObjectOfType<ProfilePlayerNoButtonController>().FindProfilePlayerButton();
 
                 int playerLength = 0;
                 // Empty seats come back with a null _id, so only filled seats are counted. For
