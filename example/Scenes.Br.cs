@@ -1,0 +1,123 @@
+// The start's scene registration for the Br game: its lobby and its table (BrGameScene), whose round views
+// AddRoundViews adds.
+using UnityEngine;
+using UnityEngine.UI;
+using UnitySocketIO;
+
+public static partial class Scenes
+{
+    static partial void RegisterBr()
+    {
+        Host.RegisterScene("BrLobby", () =>
+        {
+            Root<SocketIOController>("SocketIO");
+            GameObject dialogs = BrDialogs();
+            BrLobbyController lobby = Root<BrLobbyController>("Lobby");
+            lobby.parentDialog = dialogs;
+            lobby.goBackButton = BrChild(lobby.gameObject, "goBackButton").AddComponent<Button>();
+            // One object holds the tier's table selectors and is cleared before each tier is built.
+            GameObject tables = BrChild(lobby.gameObject, "Tables");
+            lobby.scrollViewRoomRankContainer = tables;
+            lobby.scrollViewRoomRank = tables.transform;
+            lobby.crystalRoomSelectorPrefab = lobby.rubyRoomSelectorPrefab = lobby.diamondRoomSelectorPrefab = Host.LoadPrefab("BrRoomSelector");
+            Root<BrLobbyForegroundBackgroundHandlingController>("FocusHandling").audioContainer = BrSounds("audioContainer", "BrLobby");
+            Root<SelectAvatarsController>("SelectAvatars");
+            // The avatar picker is a popup: it starts closed.
+            Root<AvatarSelect>("AvatarSelect").gameObject.SetActive(false);
+            Root<UserBoardView>("UserBoard");
+        });
+        Host.RegisterScene("BrLoadScreen", () => Root<LoadingSceneScript>("Loading"));
+        Host.RegisterScene("BrGameScene", () =>
+        {
+            Root<SocketIOController>("SocketIO");
+            GameObject dialogs = BrDialogs();
+            // Objects the round views share: seats, the result area, sounds, the waiting text and the exit button.
+            GameObject players = new GameObject("playerContainer");
+            GameObject result = new GameObject("resultContainer");
+            new GameObject("Overlay").transform.SetParent(result.transform, false);
+            result.SetActive(false);
+            GameObject audio = BrSounds("audioContainer", "CountdownGames", "BetweenStart", "ClickSelect", "ClickRandom", "Click",
+                "WinSound", "DrawSound", "LoseSound", "Result", "BgMusic", "PlayerIn");
+            GameObject waiting = Root<Text>("waitingText").gameObject;
+            Button exit = Root<Button>("exitButton");
+
+            BrGameController game = Root<BrGameController>("BrGame");
+            game.parentDialog = dialogs;
+            game.audioContainer = audio;
+            game.waitingText = waiting;
+
+            BrGamePlayerAndRoomDetailController detail = Root<BrGamePlayerAndRoomDetailController>("PlayerAndRoomDetail");
+            detail.parentDialog = dialogs;
+            detail.playerContainer = players.transform;
+            detail.resultContainer = result;
+            detail.playerInSound = audio.transform.Find("PlayerIn").GetComponent<AudioSource>();
+            // The user's own seat, named after the user once the room is entered; the others are made from the seat layout.
+            detail.ownContainer = Object.Instantiate(Host.LoadPrefab("BrPlayerSeat"));
+            detail.ownContainer.name = "ownContainer";
+            detail.leftContainer = detail.leftFrontContainer = detail.centerFrontContainer = detail.rightFrontContainer
+                = detail.rightContainer = Host.LoadPrefab("BrPlayerSeat");
+            GameObject room = new GameObject("roomContainer");
+            BrChild(room, "RoomName").AddComponent<Text>();
+            BrChild(room, "MaxBet").AddComponent<Text>();
+            detail.roomContainer = room;
+
+            BrInfoController info = Root<BrInfoController>("Info");
+            info.parentDialog = dialogs;
+            info.exitButton = exit;
+            info.infoButton = BrChild(info.gameObject, "infoButton").AddComponent<Button>();
+            GameObject board = BrChild(info.gameObject, "infoBoard");
+            board.SetActive(false);
+            info.infoBoard = board;
+            info.closeInfo = BrChild(board, "closeInfo").AddComponent<Button>();
+            info.ruleToggle = BrChild(board, "ruleToggle").AddComponent<Toggle>();
+            info.playerToggle = BrChild(board, "playerToggle").AddComponent<Toggle>();
+            info.scoreToggle = BrChild(board, "scoreToggle").AddComponent<Toggle>();
+            info.rulesCard = BrChild(board, "rulesCard");
+            info.playerCard = BrChild(board, "playerCard");
+            info.scoreCard = BrChild(board, "scoreCard");
+
+            // The own profile popup; its texts are filled by position: nickname, -, -, balance, username, currency.
+            ProfilePlayerNoButtonController profile = Root<ProfilePlayerNoButtonController>("ProfilePlayer");
+            GameObject popup = BrChild(profile.gameObject, "profilePlayerContainer");
+            popup.SetActive(false);
+            profile.profilePlayerContainer = popup;
+            profile.textProfilePlayer = BrChild(popup, "textProfilePlayer");
+            foreach (string name in new[] { "Nickname", "Text1", "Text2", "Balance", "Username", "Currency" })
+            {
+                BrChild(profile.textProfilePlayer, name).AddComponent<Text>();
+            }
+            profile.closeProfileButton = BrChild(popup, "closeProfileButton").AddComponent<Button>();
+
+            AddRoundViews();
+        });
+    }
+
+    /// <summary>The scene's one Dialog with the shared dialog layouts, and the root the dialogs open under.</summary>
+    static GameObject BrDialogs()
+    {
+        Dialog dialog = Root<Dialog>("Dialog");
+        dialog.fullDialogPrefab = Host.LoadPrefab("FullDialog");
+        dialog.noPositiveDialogPrefab = Host.LoadPrefab("NoPositiveDialog");
+        dialog.negativeDialogPrefab = Host.LoadPrefab("NegativeDialog");
+        dialog.DealMeInDialogPrefab = Host.LoadPrefab("DealMeInDialog");
+        return new GameObject("Dialogs");
+    }
+
+    /// <summary>A root holding one AudioSource per name.</summary>
+    static GameObject BrSounds(string name, params string[] sounds)
+    {
+        GameObject audio = new GameObject(name);
+        foreach (string sound in sounds)
+        {
+            BrChild(audio, sound).AddComponent<AudioSource>();
+        }
+        return audio;
+    }
+
+    static GameObject BrChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+}
