@@ -1,0 +1,331 @@
+// Jobs of the Br lobby and room: lobby, resume, entering a table, joining, profile, info board, leaving, kick,
+// forced logout.
+using System;
+using System.Linq;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using BrDelegate;
+using Constants;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Utilities;
+using Xunit;
+
+public abstract class BrLobbyTest : JobTest
+{
+    protected const string BrHost = "sk-brp.game-host.example";
+
+    protected BrLobbyTest(int tickMs) : base(tickMs)
+    {
+        // The game's shared state and the loading scene's destination are statics that outlive a scene.
+        foreach (PropertyInfo p in typeof(BrRoomDelegate).GetProperties())
+        {
+            p.SetValue(null, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null);
+        }
+        NextScene.SetValue(null, null);
+    }
+
+    static readonly FieldInfo NextScene = typeof(LoadingSceneScript).GetField("nextSceneName", BindingFlags.NonPublic | BindingFlags.Static);
+
+    /// <summary>The scene LoadingSceneScript.StartLoadingScene was asked to go to.</summary>
+    protected static string Asked => (string)NextScene.GetValue(null);
+
+    /// <summary>Follows the loading screen to the scene asked for (BrLoadScreen is the boot jobs'; without it, goes there directly).</summary>
+    protected static void Reach(string scene)
+    {
+        Until(() => Asked == scene, "a load of " + scene);
+        Host.RunFor(0.2f);
+        if (!SceneManager.GetSceneByName("BrLoadScreen").IsValid())
+        {
+            SceneManager.LoadScene(scene);
+        }
+        Until(() => SceneManager.GetActiveScene().name == scene, scene);
+    }
+
+    protected static void OpenLobby(string token)
+    {
+        PlayerPrefs.SetString("Token", token);
+        SceneManager.LoadScene("BrLobby");
+        Host.RunFor(0.1f);
+        Until(() => !string.IsNullOrEmpty(TextOf("Lobby/nameText")), "the lobby");
+    }
+
+    /// <summary>Taps a table of the lobby and follows the user into the room.</summary>
+    protected static void EnterTable(string table, string userId = "u1")
+    {
+        Do("tap Lobby/Tables/" + table + "/EnterButton");
+        Reach("BrGameScene");
+        Until(() => GameObject.Find(userId) != null, "the own seat");
+    }
+
+    protected static string Dialog(string name) => TextOf("Dialogs/" + name + "(Clone)/DialogText");
+
+    /// <summary>Another connection of the user of this token on the given host (another device or app): authenticates,
+    /// sends the events (name, JSON) in order and returns the last ack, or "Authenticated" when there is no event.</summary>
+    protected string Other(string token, string host, params (string name, string data)[] events)
+    {
+        using var ws = new ClientWebSocket();
+        ws.ConnectAsync(new Uri(Server.Url.Replace("http:", "ws:") + "/socket.io/?host=" + host), default).Wait();
+        Send(ws, new { @event = "authenticate", data = "{\"token\":\"" + token + "\"}" });
+        for (int i = 0; i < events.Length; i++)
+        {
+            Send(ws, new { @event = events[i].name, data = events[i].data, id = i + 1 });
+        }
+        byte[] buffer = new byte[1 << 20];
+        while (true)
+        {
+            string text = Encoding.UTF8.GetString(buffer, 0, ws.ReceiveAsync(buffer, default).Result.Count);
+            if (text.Contains(events.Length == 0 ? "\"Authenticated\"" : "{\"ack\":" + events.Length + ","))
+            {
+                return text;
+            }
+        }
+    }
+
+    static void Send(ClientWebSocket ws, object frame)
+    {
+        ws.SendAsync(JsonSerializer.SerializeToUtf8Bytes(frame), WebSocketMessageType.Text, true, default).Wait();
+    }
+}
+
+public class BrLobbyJobTests : BrLobbyTest
+{
+    public BrLobbyJobTests() : base(200)
+    {
+    }
+
+    [Fact]
+    public void LobbyShowsTheUserTheTierTablesAndLivePlayerCounts()
+    {
+        OpenLobby("token-alice");
+        Assert.Equal("Alice", TextOf("Lobby/nameText"));
+        Assert.Equal("5,000.00", TextOf("Lobby/balanceText"));
+        Assert.Equal("THB", TextOf("Lobby/currencyText"));
+        Assert.Equal("5,000.00", TextOf("UserBoard/balanceText"));
+        Assert.True(GameObject.Find("Lobby/rubySelector").GetComponent<Toggle>().isOn);
+        Assert.Equal("200", TextOf("Lobby/Tables/t-medium-1/MaxBet"));
+        Assert.Equal("0", TextOf("Lobby/Tables/t-medium-1/Players"));
+        Assert.Equal("ยอดขั้นต่ำ : 2,000", TextOf("Lobby/Tables/t-medium-1/MinBalance"));
+        Assert.Single(GameObject.Find("Lobby/Tables").transform.Cast<Transform>());
+
+        // Carol sits at a Ruby table with its two computer players: the lobby hears it.
+        Other("token-carol", BrHost, ("brp_enterRoom", "{\"_id\":\"r-medium-1\"}"));
+        Until(() => TextOf("Lobby/Tables/t-medium-1/Players") == "3", "the live player count");
+        Assert.Equal("3.00", TextOf("Lobby/rubyCountText"));
+
+        Assert.Equal("tapped goBackButton", Do("tap Lobby/goBackButton"));
+        Assert.Equal("MainLobbyScene", Asked);
+    }
+
+    [Fact]
+    public void TierFollowsTheBalanceAndTablesAboveItAreLocked()
+    {
+        GameServer.User alice = Server.State.Users.First(u => u._id == "u1");
+        alice.balance = 10000;
+        OpenLobby("token-alice");
+        Assert.True(GameObject.Find("Lobby/diamondSelector").GetComponent<Toggle>().isOn);
+        Assert.False(GameObject.Find("Lobby/Tables/t-high-1/LockRoom/Key").GetComponent<Image>().enabled);
+
+        alice.balance = 2000;
+        OpenLobby("token-alice");
+        Assert.True(GameObject.Find("Lobby/rubySelector").GetComponent<Toggle>().isOn);
+        Assert.False(GameObject.Find("Lobby/Tables/t-medium-1/LockRoom/Key").GetComponent<Image>().enabled);
+
+        alice.balance = 1999.99;
+        OpenLobby("token-alice");
+        Assert.True(GameObject.Find("Lobby/crystalSelector").GetComponent<Toggle>().isOn);
+        Assert.Equal(new[] { "t-low-1", "t-low-2" }, GameObject.Find("Lobby/Tables").transform.Cast<Transform>().Select(t => t.name));
+        Do("tap Lobby/rubySelector");
+        Assert.True(GameObject.Find("Lobby/Tables/t-medium-1/LockRoom/Key").GetComponent<Image>().enabled);
+        Do("tap Lobby/Tables/t-medium-1/LockButton");
+        Assert.Equal("จำนวนเงินไม่พอที่จะเข้าห้อง", Dialog("NoPositiveDialog"));
+        Assert.Null(Asked);
+    }
+
+    [Fact]
+    public void UserStillSeatedGoesStraightBackToTheRoom()
+    {
+        Other("token-alice", BrHost, ("brp_enterRoom", "{\"_id\":\"r-low-1\"}"));
+        // The user id stays from an earlier visit to the lobby.
+        PlayerPrefs.SetString("UserId", "u1");
+        PlayerPrefs.SetString("Token", "token-alice");
+        SceneManager.LoadScene("BrLobby");
+        Reach("BrGameScene");
+        Until(() => GameObject.Find("u1") != null, "the own seat");
+        Assert.Equal("Crystal 50 #1", TextOf("roomContainer/RoomName"));
+    }
+
+    [Fact]
+    public void EnteringATableWhileSeatedElsewhereResumesThatRoom()
+    {
+        OpenLobby("token-alice");
+        // Alice sits down from another app, which leaves this lobby's session alone.
+        Other("token-alice", "another-app.example", ("brp_enterRoom", "{\"_id\":\"r-low-1\"}"));
+        EnterTable("t-medium-1");
+        Assert.Equal("r-low-1", BrRoomDelegate.RoomId);
+        Assert.Equal("Crystal 50 #1", TextOf("roomContainer/RoomName"));
+    }
+
+    [Fact]
+    public void EnteringATableOpensItsRoom()
+    {
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Assert.Equal("r-medium-1", BrRoomDelegate.RoomId);
+        Assert.Equal("Ruby 200 #1", TextOf("roomContainer/RoomName"));
+    }
+
+    [Fact]
+    public void UsedUpAirtimeOpensTheTopUpDialogWhoseConfirmClosesIt()
+    {
+        Server.State.Users.First(u => u._id == "u2").balance = 5000;
+        OpenLobby("token-bob");
+        for (int i = 0; i < 2; i++)
+        {
+            Do("tap Lobby/Tables/t-medium-1/EnterButton");
+            Until(() => Dialog("FullDialog") != null, "the airtime dialog");
+            Assert.Equal("Your airtime is used up. Top up to play.", Dialog("FullDialog"));
+            Do("tap Dialogs/FullDialog(Clone)/PositiveButton");
+            Host.RunFor(0.1f);
+            Assert.Null(Dialog("FullDialog"));
+        }
+        Assert.Null(Asked);
+    }
+
+    [Fact]
+    public void JoiningSeatsThePlayersAroundTheOwnSeatAndFollowsThemComingAndGoing()
+    {
+        // Carol takes seat 0 and brings the computers to seats 1 and 2; Alice gets seat 3.
+        Other("token-carol", BrHost, ("brp_enterRoom", "{\"_id\":\"r-medium-1\"}"));
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Assert.Equal("Alice", TextOf("u1/NameText"));
+        Assert.Equal("5,000.00", TextOf("u1/BalanceText"));
+        Assert.Same(Utility.GetFrontAvatar(0), GameObject.Find("u1/UserImage").GetComponent<Image>().sprite);
+        Assert.Matches(@"^0[01]:[0-5]\d:[0-5]\d$", TextOf("PlayerAndRoomDetail/airTimeText"));
+        Text roomName = GameObject.Find("roomContainer/RoomName").GetComponent<Text>();
+        Assert.Equal(("Ruby 200 #1", ColorText.Flame), (roomName.text, roomName.color));
+        Assert.Equal("200.00", TextOf("roomContainer/MaxBet"));
+        Assert.Same(Utility.GetFrontAvatar(5), Seat("u3"));
+        Assert.Same(Utility.GetSecondFrontAvatar(6), Seat("c-medium-1a"));
+        Assert.Same(Utility.GetSideAvatar(9), Seat("c-medium-1b"));
+        Assert.Equal(4, BrRoomDelegate.PlayersCount);
+
+        Other("token-carol", BrHost, ("brp_enterRoom", "{\"_id\":\"r-medium-1\"}"), ("brp_getStatusExitRoom", "{}"));
+        Until(() => GameObject.Find("playerContainer/u3") == null, "Carol leaving");
+        Assert.Equal(3, BrRoomDelegate.PlayersCount);
+        Other("token-carol", BrHost, ("brp_enterRoom", "{\"_id\":\"r-medium-1\"}"));
+        Until(() => GameObject.Find("playerContainer/u3") != null, "Carol coming back");
+        Assert.Same(Utility.GetFrontAvatar(5), Seat("u3"));
+        Assert.True(GameObject.Find("audioContainer/PlayerIn").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(4, BrRoomDelegate.PlayersCount);
+    }
+
+    static Sprite Seat(string id) => GameObject.Find("playerContainer/" + id + "/UserImage").GetComponent<Image>().sprite;
+
+    [Fact]
+    public void OwnAvatarOpensTheProfile()
+    {
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Assert.Contains("cannot be tapped", Do("tap playerContainer/c-medium-1a/UserAvatar"));
+        Do("tap u1/UserAvatar");
+        Until(() => TextOf("Nickname") == "Alice", "the profile");
+        Assert.Equal(("alice", "5,000.00", "THB"), (TextOf("Username"), TextOf("Balance"), TextOf("Currency")));
+        Do("tap closeProfileButton");
+        Assert.Null(GameObject.Find("profilePlayerContainer"));
+    }
+
+    [Fact]
+    public void InfoBoardShowsOneTabAtATime()
+    {
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Assert.Null(GameObject.Find("infoBoard"));
+        Do("tap infoButton");
+        Assert.Equal("rulesCard", Card());
+        Do("tap playerToggle");
+        Assert.Equal("playerCard", Card());
+        Do("tap scoreToggle");
+        Assert.Equal("scoreCard", Card());
+        Do("tap ruleToggle");
+        Assert.Equal("rulesCard", Card());
+        Do("tap closeInfo");
+        Assert.Null(GameObject.Find("infoBoard"));
+    }
+
+    static string Card() => string.Join(",", new[] { "rulesCard", "playerCard", "scoreCard" }.Where(c => GameObject.Find(c) != null));
+
+    [Fact]
+    public void LeavingTheRoomReturnsToTheLobby()
+    {
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        string entered = TextOf("PlayerAndRoomDetail/airTimeText");
+        Until(() => TextOf("PlayerAndRoomDetail/airTimeText") != entered, "an airtime update");
+        Do("tap exitButton");
+        Assert.Equal("Airtime you have not used stays on your account when you leave the room.", Dialog("FullDialog"));
+        Do("tap Dialogs/FullDialog(Clone)/PositiveButton");
+        Reach("BrLobby");
+        // Back in the lobby with no room to resume: Alice left her seat.
+        Until(() => TextOf("Lobby/Tables/t-medium-1/Players") == "0", "the tables");
+    }
+
+    [Fact]
+    public void ExitIsClosedDuringARoundAndAConfirmThatComesLateIsRefused()
+    {
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Do("tap exitButton");
+        Until(() => BrRoomDelegate.IsBetting, "the round to start");
+        Assert.Contains("cannot be tapped", Do("tap exitButton"));
+        // The pick window opens two ticks after the countdown's last second.
+        Thread.Sleep(600);
+        Do("tap Dialogs/FullDialog(Clone)/PositiveButton");
+        Until(() => Dialog("NoPositiveDialog") != null, "the refusal");
+        Assert.Equal("You cannot leave the room during a round", Dialog("NoPositiveDialog"));
+        Assert.Null(Dialog("FullDialog"));
+        Assert.Equal("BrGameScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void LoggingInElsewhereLogsOutOfTheLobbyAndTheRoom()
+    {
+        OpenLobby("token-alice");
+        Other("token-alice", BrHost);
+        Until(() => Dialog("NoPositiveDialog") != null, "the forced logout in the lobby");
+        Assert.Equal("This account has logged in on another device", Dialog("NoPositiveDialog"));
+        Do("tap Dialogs/NoPositiveDialog(Clone)/NegativeButton");
+        Until(() => SceneManager.GetActiveScene().name == SceneConstants.GameWebViewScene, "the login page");
+        Assert.Equal("", PlayerPrefs.GetString("Token"));
+
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Other("token-alice", BrHost);
+        Until(() => Dialog("NoPositiveDialog") != null, "the forced logout in the room");
+        Do("tap Dialogs/NoPositiveDialog(Clone)/NegativeButton");
+        Until(() => SceneManager.GetActiveScene().name == SceneConstants.GameWebViewScene, "the login page");
+    }
+}
+
+public class BrKickJobTests : BrLobbyTest
+{
+    public BrKickJobTests() : base(20)
+    {
+    }
+
+    [Fact]
+    public void PlayerWhoDoesNotPickForThreeRoundsIsKickedBackToTheLobby()
+    {
+        OpenLobby("token-alice");
+        EnterTable("t-medium-1");
+        Until(() => Dialog("NegativeDialog") != null, "the kick");
+        Assert.Equal("You were removed from the room: no pick in three rounds in a row", Dialog("NegativeDialog"));
+        Reach("BrLobby");
+        Until(() => TextOf("Lobby/Tables/t-medium-1/Players") == "0", "the lobby without a room to resume");
+    }
+}
