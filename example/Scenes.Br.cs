@@ -26,7 +26,6 @@ public static partial class Scenes
             Root<AvatarSelect>("AvatarSelect").gameObject.SetActive(false);
             Root<UserBoardView>("UserBoard");
         });
-        Host.RegisterScene("BrLoadScreen", () => Root<LoadingSceneScript>("Loading"));
         Host.RegisterScene("BrGameScene", () =>
         {
             Root<SocketIOController>("SocketIO");
