@@ -104,8 +104,9 @@ namespace UnityEngine
         {
             if (name.Contains("/"))
             {
+                // "/a/b" starts at a root; "a/b" at any object named a.
                 string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (GameObject root in Engine.LiveRoots().Where(r => r.name == parts[0]))
+                foreach (GameObject root in (name.StartsWith("/") ? Engine.LiveRoots() : Engine.LiveObjects()).Where(r => r.name == parts[0]))
                 {
                     Transform found = root.transform.FindChild(parts[1], false);
                     if (found != null && found.gameObject.activeInHierarchy)
