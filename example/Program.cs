@@ -113,12 +113,24 @@ public static class Program
         {
             case "card":
                 squeezed = Scenes.CreateCard(uint.Parse(words[1]));
+                squeezed.CardFlipped.AddListener(n => Console.WriteLine("card " + n + " flipped face up"));
                 return "card " + words[1] + " dealt face down";
             case "drag":
                 string[] xy = words.Skip(1).SelectMany(w => w.Split(' ')).ToArray();
                 Host.MousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+                if (squeezed.pageDragging)
+                    return "dragging to " + Host.MousePosition;
+                // A person can press only a bar on show: the upright ones, or the sideways ones once the card is turned.
                 string bar = xy.Length > 2 ? xy[2] : "bottom";
-                if (bar == "left") squeezed.MouseDragFromBLCorner();
+                bool sideways = squeezed.hPosition;
+                Image pressed = bar == "left" ? (sideways ? squeezed.horisontalCornerBLDragBar : squeezed.cornerBLDragBar)
+                    : bar == "right" ? (sideways ? squeezed.horisontalCornerBRDragBar : squeezed.cornerBRDragBar)
+                    : sideways ? squeezed.horisontalDragBar : squeezed.dragBar;
+                if (!pressed.gameObject.activeInHierarchy)
+                    return "no " + bar + " bar to drag";
+                if (bar == "left" && sideways) squeezed.MouseDragFromBLCornerHorisontal();
+                else if (bar == "left") squeezed.MouseDragFromBLCorner();
+                else if (bar == "right" && sideways) squeezed.MouseDragFromBRCornerHorisontal();
                 else if (bar == "right") squeezed.MouseDragFromBRCorner();
                 else squeezed.MouseDrag();
                 return "dragging " + bar + " to " + Host.MousePosition;
@@ -129,6 +141,8 @@ public static class Program
                 squeezed.InstaFlip();
                 return "flipped";
             case "rotate":
+                if (!squeezed.rotateBar.gameObject.activeInHierarchy)
+                    return "no rotate bar";
                 squeezed.OnRotate();
                 return "rotated";
         }

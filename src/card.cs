@@ -70,9 +70,10 @@ public class card : MonoBehaviour
 		this.handRight.rectTransform.pivot = new Vector2(0.21f, 0.6f);
 		this.handLeftHor.rectTransform.pivot = new Vector2(0.77f, 0.6f);
 		this.handRightHor.rectTransform.pivot = new Vector2(0.23f, 0.6f);
-		// Hand sizes are computed from cardWidth, which is only assigned from realCardWidth
-		// further down. On the first init call they use whatever cardWidth held before; on later
-		// calls they use the previous card's width.
+		// cardWidth and cardHeight are set here, before the hand sizes and every size below that
+		// is derived from them.
+		this.cardHeight = this.realCardHeight;
+		this.cardWidth = this.realCardWidth;
 		this.handLeft.rectTransform.sizeDelta = new Vector2(this.cardWidth * this.handSizeInCardWidth, this.cardWidth * this.handSizeInCardWidth);
 		this.handRight.rectTransform.sizeDelta = new Vector2(this.cardWidth * this.handSizeInCardWidth, this.cardWidth * this.handSizeInCardWidth);
 		this.handLeftHor.rectTransform.sizeDelta = new Vector2(this.cardWidth * this.handSizeInCardWidth, this.cardWidth * this.handSizeInCardWidth);
@@ -87,10 +88,6 @@ public class card : MonoBehaviour
 		this.fingerLeft.transform.SetParent(this.cardFrontImage.transform, true);
 		this.fingerRightHor.transform.SetParent(this.cardFrontImage.transform, true);
 		this.fingerLeftHor.transform.SetParent(this.cardFrontImage.transform, true);
-		// cardWidth and cardHeight are set here, before every size below that is derived from
-		// them.
-		this.cardHeight = this.realCardHeight;
-		this.cardWidth = this.realCardWidth;
 		this.CardPanel.transform.position = new Vector2(this.constXPosition, this.constYPosition);
 		this.CardPanel.sizeDelta = new Vector2(this.cardWidth, this.cardHeight);
 		this.cardFrontImage.rectTransform.sizeDelta = new Vector2(this.cardWidth, this.cardHeight);
