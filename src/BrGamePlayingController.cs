@@ -256,7 +256,7 @@ public class BrGamePlayingController : MonoBehaviour {
             ViewUtility.GameView.SetActive (randomLight, false);
             ViewUtility.GameView.SetActive (playingContainer, false);
             ViewUtility.GameView.SetActive (timerText.gameObject, false);
-        } else if (BrRoomDelegate.StateForResult == "OPENING") {
+        } else if (BrRoomDelegate.StateForPlaying == "OPENING") {
             BrRoomDelegate.StateForPlaying = null;
             StopAllCoroutines ();
             ViewUtility.GameView.SetActive (randomLight, false);
