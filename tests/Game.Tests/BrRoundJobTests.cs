@@ -1,0 +1,302 @@
+// Jobs of a Br round at the table (BrGameScene): the whole round, re-sync with the room, airtime and focus; on the
+// server stand-in with a fast round tick. A room runs its rounds while a real user sits in it; its computer players
+// sit down with the first one.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using BrDelegate;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Utilities;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class BrRoundJobTests : JobTest
+{
+    const int Tick = 60;
+
+    public BrRoundJobTests() : base(Tick)
+    {
+        // As in a fresh app: the room state the Br controllers share is empty, sound and music on.
+        foreach (PropertyInfo shared in typeof(BrRoomDelegate).GetProperties())
+        {
+            shared.SetValue(null, null);
+        }
+        AllSetting.SettingVelvimex.Sound = AllSetting.SettingVelvimex.Music = "On";
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, with game time kept at one second per server tick (the server's rounds
+    /// count a tick as a second, and the client's waits are in game seconds); fails after 100 ticks.
+    /// </summary>
+    static void Until(Func<bool> done, string what)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        double last = 0;
+        while (!done())
+        {
+            Assert.True(clock.ElapsedMilliseconds < 100 * Tick, "timed out waiting for " + what + "\n" + Host.Screen());
+            Thread.Sleep(1);
+            double now = clock.Elapsed.TotalMilliseconds;
+            Host.Step((float)((now - last) / Tick));
+            last = now;
+        }
+    }
+
+    /// <summary>Opens the table as the lobby leaves it: the user's token and id stored, the room chosen.</summary>
+    static void Enter(string token, string userId, string roomId)
+    {
+        PlayerPrefs.SetString("Token", token);
+        PlayerPrefs.SetString("UserId", userId);
+        BrRoomDelegate.RoomId = roomId;
+        SceneManager.LoadScene("BrGameScene");
+        Until(() => GameObject.Find(userId) != null && BrRoomDelegate.RoomStatusModel != null && BrRoomDelegate.StateForRoomDetail == null,
+            "the own seat and the room's status");
+    }
+
+    static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    /// <summary>The seat's round badge: "Wait", "Ready" or "" when hidden.</summary>
+    static string Badge(string playerId)
+    {
+        Transform badge = GameObject.Find(playerId)?.transform.Find("IsPlaying");
+        if (badge == null || !badge.gameObject.activeSelf)
+        {
+            return "";
+        }
+        return badge.Find("Ready").gameObject.activeSelf ? "Ready" : badge.Find("Wait").gameObject.activeSelf ? "Wait" : "?";
+    }
+
+    static string DialogText(string dialog)
+    {
+        return GameObject.Find(dialog)?.transform.Find("DialogText").GetComponent<Text>().text;
+    }
+
+    static string Sprite(string name)
+    {
+        return GameObject.Find(name).GetComponent<Image>().sprite?.name;
+    }
+
+    static Text Countdown => Object.FindObjectOfType<BrGameController>().countingDownText;
+
+    /// <summary>Another person at the table, on a socket of their own; keeps every frame the server sends them.</summary>
+    sealed class Guest : IDisposable
+    {
+        readonly ClientWebSocket socket = new ClientWebSocket();
+        public readonly ConcurrentQueue<string> Heard = new ConcurrentQueue<string>();
+
+        public Guest(string serverUrl, string token, string roomId)
+        {
+            socket.ConnectAsync(new Uri("ws" + serverUrl.Substring(4) + "/socket.io/?host=sk-brp.game-host.example"), CancellationToken.None).Wait();
+            Task.Run(Listen);
+            Send("authenticate", "{\"token\":\"" + token + "\"}");
+            Send("brp_enterRoom", "{\"_id\":\"" + roomId + "\"}");
+        }
+
+        public void Send(string name, string data)
+        {
+            byte[] frame = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { @event = name, data, id = 1 }));
+            socket.SendAsync(frame, WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+        }
+
+        public bool Got(string name)
+        {
+            return Heard.Any(frame => frame.StartsWith("{\"event\":\"" + name + "\""));
+        }
+
+        async Task Listen()
+        {
+            byte[] buffer = new byte[65536];
+            while (socket.State == WebSocketState.Open)
+            {
+                WebSocketReceiveResult got = await socket.ReceiveAsync(buffer, CancellationToken.None);
+                Heard.Enqueue(Encoding.UTF8.GetString(buffer, 0, got.Count));
+            }
+        }
+
+        public void Dispose()
+        {
+            socket.Abort();
+        }
+    }
+
+    [Fact]
+    public void AWholeRoundFromTheCountdownToTheSummary()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        foreach (string n in new[] { "5", "4", "3", "2", "1" })
+        {
+            Until(() => Countdown.gameObject.activeInHierarchy && Countdown.text == n, "the countdown at " + n);
+        }
+        Until(() => Object.FindObjectOfType<BrGameController>().startContainer.activeInHierarchy, "the START banner");
+        Until(() => Shown("Picker"), "the pick window");
+        Assert.Equal("00:10", TextOf("Timer"));
+        Assert.Equal("Wait", Badge("c-low-1a"));
+        Assert.Equal("Wait", Badge("c-low-1b"));
+        Assert.Equal("Confirm cannot be tapped", Do("tap Confirm"));
+        Assert.Equal("tapped Icon1", Do("tap Icon1"));
+        Assert.Equal("tapped Confirm", Do("tap Confirm"));
+        Until(() => Shown("OwnIcon") && !Shown("Picker"), "the own pick");
+        Assert.Equal("BrResulting_1", Sprite("OwnIcon"));
+        Until(() => Badge("c-low-1a") == "Ready" && Badge("c-low-1b") == "Ready", "both others ready");
+
+        // The reveal: one icon per opponent with its mark, then the own scores against each, summed.
+        Until(() => TextOf("ScoreSum")?.EndsWith(" คะแนน") == true, "the score sum");
+        string sum = TextOf("ScoreSum");
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Result").Length);
+        Until(() => Shown("Rows"), "the summary");
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("ResultSummary");
+        Assert.Equal(new[] { "Alice", "Somchai", "Malee" }, rows.Select(r => r.transform.Find("Name").GetComponent<Text>().text));
+        Text Own(string child) => rows[0].transform.Find(child).GetComponent<Text>();
+        double balance = Server.State.ByToken("token-alice").balance;
+        Assert.Equal(AmountUtility.MoneyFormatter(balance), Own("Balance").text);
+        Assert.Equal((balance >= 5000 ? "+" : "") + AmountUtility.MoneyFormatter(balance - 5000), Own("SumGainText").text);
+        Assert.EndsWith(sum.Substring(sum.IndexOf(" = ")) + ")", Own("ScoreText").text);
+        Assert.Matches("^1[0-5]$", TextOf("ExitToLobbyText"));
+
+        Assert.Equal("tapped Next", Do("tap Next"));
+        Until(() => !Shown("Rows"), "the summary skipped");
+        // The exit counter runs on into the next countdown, and is gone when the next round can no longer be left.
+        Until(() => TextOf("ExitToLobbyText") == "4", "the exit counter at 4");
+        Until(() => !Shown("ExitToLobby") && Shown("Picker"), "the next pick window");
+    }
+
+    [Fact]
+    public void WithOnePlayerLeftTheCountdownHides()
+    {
+        Server.State.ChangeBalance(Server.State.ByToken("token-carol"), 5000, "a deposit");
+        Enter("token-alice", "u1", "r-medium-2");
+        using Guest carol = new Guest(Server.Url, "token-carol", "r-medium-2");
+        Until(() => Countdown.gameObject.activeInHierarchy && Countdown.text == "4", "the countdown of two players");
+        carol.Send("brp_getStatusExitRoom", "{}");
+        Until(() => GameObject.Find("u3") == null, "the other player gone");
+        Assert.False(Countdown.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ASpectatorSeesTheRoundWithoutAScore()
+    {
+        // Carol's balance is below the table's minimum: she sits, the two computers play.
+        Enter("token-carol", "u3", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("tap Icon0");
+        Do("tap Confirm");
+        Until(() => Badge("c-low-1a") == "Ready" && Badge("c-low-1b") == "Ready", "both players ready");
+        // The server refused the pick: the picker stays open for another one.
+        Assert.True(Shown("Picker") && !Shown("OwnIcon"));
+        Until(() => GameObject.FindGameObjectsWithTag("Result").Length == 2, "the reveal");
+        Until(() => GameObject.FindGameObjectsWithTag("Result").All(i => i.GetComponent<Animator>().ScreenText() == "state=BrResultIconFight"), "the icons fight");
+        Assert.False(Shown("ScoreSum"));
+        Until(() => Shown("Rows"), "the summary");
+        Assert.Equal(new[] { "Carol", "Somchai", "Malee" },
+            GameObject.FindGameObjectsWithTag("ResultSummary").Select(r => r.transform.Find("Name").GetComponent<Text>().text));
+        Assert.Equal("+0.00", GameObject.FindGameObjectsWithTag("ResultSummary")[0].transform.Find("SumGainText").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void RegainingFocusDuringThePickWindowReopensIt()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("focus off");
+        Host.Step(0.05f);
+        Assert.False(Shown("Picker") || Shown("c-low-1a"));
+        Do("focus on");
+        Until(() => Shown("Picker") && Shown("c-low-1a"), "the pick window again");
+        Do("tap Icon0");
+        Do("tap Confirm");
+        Until(() => Shown("OwnIcon"), "the own pick");
+        Assert.Equal("BrResulting_0", Sprite("OwnIcon"));
+    }
+
+    [Fact]
+    public void LosingFocusMutesAndClearsTheRoundAndRegainingItResyncs()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        using Guest carol = new Guest(Server.Url, "token-carol", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("tap Icon2");
+        Do("tap Confirm");
+        Until(() => Shown("OwnIcon"), "the own pick");
+        string timer = TextOf("Timer");
+        Do("focus off");
+        Host.Step(0.05f);
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Sound);
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Music);
+        Assert.False(Shown("resultContainer") || Shown("c-low-1a") || Shown("u3"));
+        Assert.DoesNotContain("playing", Host.Screen());
+        Assert.Equal(timer, TextOf("Timer"));
+
+        carol.Heard.Clear();
+        Until(() => carol.Got("brp_countdownTimesUp"), "the reveal at the table");
+        Do("focus on");
+        // Back in the room during the reveal: it is drawn at once, with the score, and the pick window's timer is gone.
+        Until(() => TextOf("ScoreSum")?.EndsWith(" คะแนน") == true, "the reveal redrawn");
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Result").Length);
+        Assert.True(Shown("c-low-1a") && Shown("u3"));
+        Assert.False(Shown("Timer"));
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.Contains("BgMusic  playing", Host.Screen());
+    }
+
+    [Fact]
+    public void OnIPhoneRegainingFocusAsksToBeDealtBackIn()
+    {
+        Host.Platform = RuntimePlatform.IPhonePlayer;
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("focus off");
+        Do("focus on");
+        Until(() => DialogText("DealMeInDialog(Clone)") == "ต้องการกลับเข้าเกมส์ไหม? (9)", "the deal-me-in countdown");
+        Assert.False(Shown("c-low-1a"));
+        Assert.Equal("tapped NegativeButton", Do("tap NegativeButton"));
+        Until(() => Shown("c-low-1a") && Shown("c-low-1b"), "the table again");
+        Assert.False(Shown("DealMeInDialog(Clone)"));
+    }
+
+    [Fact]
+    public void TheBrLobbyMutesItsMusicWithoutFocus()
+    {
+        PlayerPrefs.SetString("Token", "token-alice");
+        SceneManager.LoadScene("BrLobby");
+        Host.Step(0.05f);
+        AudioSource music = GameObject.Find("audioContainer/BrLobby").GetComponent<AudioSource>();
+        music.Play();
+        Do("focus off");
+        Host.RunFor(0.1f);
+        Assert.False(music.isPlaying);
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Music);
+        Do("focus on");
+        Assert.True(music.isPlaying);
+        Assert.Equal("On", AllSetting.SettingVelvimex.Music);
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+    }
+
+    [Fact]
+    public void TheAirtimeCountsDownAndWarnsOnceWhenLow()
+    {
+        // Carol has 310 s of airtime left; the warning comes under 300 s.
+        Enter("token-carol", "u3", "r-medium-2");
+        Text airtime = Object.FindObjectOfType<BrGamePlayerAndRoomDetailController>().airTimeText;
+        Until(() => airtime.text == "00:05:05", "the airtime counting down");
+        Assert.False(Shown("FullDialog(Clone)"));
+        Until(() => airtime.text == "00:04:55", "the airtime low");
+        Assert.Single(GameObject.Find("Dialogs").transform.Cast<Transform>());
+        Assert.Equal("Your airtime is running low. Top up to keep playing.", DialogText("FullDialog(Clone)"));
+        Assert.Equal("tapped PositiveButton", Do("tap PositiveButton"));
+        Host.Step(0.05f);
+        Assert.False(Shown("FullDialog(Clone)"));
+        Assert.Equal("Bearer token-carol", Proyecto26.RestClient.DefaultRequestHeaders["Authorization"]);
+    }
+}
