@@ -15,12 +15,6 @@ public static partial class Scenes
         GameObject players = room.playerContainer.gameObject;
         GameObject result = room.resultContainer;
         GameObject audio = game.audioContainer;
-        // The deal-me-in countdown writes into the first Text under the Dialog, so the dialogs open under it.
-        Dialog dialog = Object.FindObjectOfType<Dialog>();
-        if (room.parentDialog != dialog.gameObject)
-        {
-            room.parentDialog.transform.SetParent(dialog.transform, false);
-        }
 
         GameObject ownIcon = RoundChild(result, "OwnIcon", false, typeof(Image), typeof(Animator));
         Text scoreSum = RoundChild(result, "ScoreSum", true, typeof(Text)).GetComponent<Text>();
