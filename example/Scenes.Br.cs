@@ -17,12 +17,13 @@ public static partial class Scenes
         Host.RegisterScene("BrGameScene", () =>
         {
             Root<SocketIOController>("SocketIO");
-            Dialog dialog = Root<Dialog>("Dialog");
+            // The dialogs open under the Dialog's own object, where the deal-me-in countdown looks for its text.
+            Dialog dialog = Root<Dialog>("Dialogs");
             dialog.fullDialogPrefab = Host.LoadPrefab("FullDialog");
             dialog.noPositiveDialogPrefab = Host.LoadPrefab("NoPositiveDialog");
             dialog.negativeDialogPrefab = Host.LoadPrefab("NegativeDialog");
             dialog.DealMeInDialogPrefab = Host.LoadPrefab("DealMeInDialog");
-            GameObject dialogs = new GameObject("Dialogs");
+            GameObject dialogs = dialog.gameObject;
             GameObject players = new GameObject("playerContainer");
             GameObject result = new GameObject("resultContainer");
             new GameObject("Overlay").transform.SetParent(result.transform, false);
