@@ -9,6 +9,7 @@ using System.Net.WebSockets;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using BrDelegate;
@@ -154,14 +155,17 @@ public class BrRoundJobTests : JobTest
         // The reveal: one icon per opponent with its mark, then the own scores against each, summed.
         Until(() => TextOf("ScoreSum")?.EndsWith(" คะแนน") == true, "the score sum");
         string sum = TextOf("ScoreSum");
-        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Result").Length);
+        int[] scores = Regex.Matches(sum.Split('=')[0], @"[+-]\d+").Select(m => int.Parse(m.Value)).ToArray();
+        Assert.Equal(scores.Select(s => "GameSummary_" + (s > 0 ? 0 : s == 0 ? 1 : 2)),
+            GameObject.FindGameObjectsWithTag("Result").Select(i => i.transform.Find("Result").GetComponent<Image>().sprite.name));
         Until(() => Shown("Rows"), "the summary");
         GameObject[] rows = GameObject.FindGameObjectsWithTag("ResultSummary");
         Assert.Equal(new[] { "Alice", "Somchai", "Malee" }, rows.Select(r => r.transform.Find("Name").GetComponent<Text>().text));
         Text Own(string child) => rows[0].transform.Find(child).GetComponent<Text>();
-        double balance = Server.State.ByToken("token-alice").balance;
-        Assert.Equal(AmountUtility.MoneyFormatter(balance), Own("Balance").text);
-        Assert.Equal((balance >= 5000 ? "+" : "") + AmountUtility.MoneyFormatter(balance - 5000), Own("SumGainText").text);
+        // The gain and the balance the server booked for Alice's round.
+        double gain = Server.State.History.Last(h => h.user == "u1").WinLose;
+        Assert.Equal(AmountUtility.MoneyFormatter(Server.State.ByToken("token-alice").balance), Own("Balance").text);
+        Assert.Equal((gain >= 0 ? "+" : "") + AmountUtility.MoneyFormatter(gain), Own("SumGainText").text);
         Assert.EndsWith(sum.Substring(sum.IndexOf(" = ")) + ")", Own("ScoreText").text);
         Assert.Matches("^1[0-5]$", TextOf("ExitToLobbyText"));
 
