@@ -59,8 +59,7 @@ public class BrRoundJobTests : JobTest
         PlayerPrefs.SetString("UserId", userId);
         BrRoomDelegate.RoomId = roomId;
         SceneManager.LoadScene("BrGameScene");
-        Until(() => GameObject.Find(userId) != null && BrRoomDelegate.RoomStatusModel != null && BrRoomDelegate.StateForRoomDetail == null,
-            "the own seat and the room's status");
+        Until(() => GameObject.Find(userId) != null && BrRoomDelegate.RoomStatusModel != null, "the own seat and the room's status");
     }
 
     static bool Shown(string name)
