@@ -94,12 +94,13 @@ public static partial class Scenes
     /// <summary>The scene's one Dialog with the shared dialog layouts, and the root the dialogs open under.</summary>
     static GameObject BrDialogs()
     {
-        Dialog dialog = Root<Dialog>("Dialog");
+        // Dialogs open under the Dialog's own object (the deal-me-in countdown writes into its first Text).
+        Dialog dialog = Root<Dialog>("Dialogs");
         dialog.fullDialogPrefab = Host.LoadPrefab("FullDialog");
         dialog.noPositiveDialogPrefab = Host.LoadPrefab("NoPositiveDialog");
         dialog.negativeDialogPrefab = Host.LoadPrefab("NegativeDialog");
         dialog.DealMeInDialogPrefab = Host.LoadPrefab("DealMeInDialog");
-        return new GameObject("Dialogs");
+        return dialog.gameObject;
     }
 
     /// <summary>A root holding one AudioSource per name.</summary>

@@ -60,6 +60,7 @@ public abstract class BrLobbyTest : JobTest
         Do("tap Lobby/Tables/" + table + "/EnterButton");
         Reach("BrGameScene");
         Until(() => GameObject.Find(userId) != null, "the own seat");
+        Until(() => BrRoomDelegate.RoomStatusModel != null, "the room's status");
     }
 
     protected static string Dialog(string name) => TextOf("Dialogs/" + name + "(Clone)/DialogText");
