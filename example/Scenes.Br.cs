@@ -14,9 +14,9 @@ public static partial class Scenes
             GameObject dialogs = BrDialogs();
             BrLobbyController lobby = Root<BrLobbyController>("Lobby");
             lobby.parentDialog = dialogs;
-            lobby.goBackButton = BrChild(lobby.gameObject, "goBackButton").AddComponent<Button>();
+            lobby.goBackButton = Child(lobby, "goBackButton").AddComponent<Button>();
             // One object holds the tier's table selectors and is cleared before each tier is built.
-            GameObject tables = BrChild(lobby.gameObject, "Tables");
+            GameObject tables = Child(lobby, "Tables");
             lobby.scrollViewRoomRankContainer = tables;
             lobby.scrollViewRoomRank = tables.transform;
             lobby.crystalRoomSelectorPrefab = lobby.rubyRoomSelectorPrefab = lobby.diamondRoomSelectorPrefab = Host.LoadPrefab("BrRoomSelector");
@@ -56,36 +56,36 @@ public static partial class Scenes
             detail.leftContainer = detail.leftFrontContainer = detail.centerFrontContainer = detail.rightFrontContainer
                 = detail.rightContainer = Host.LoadPrefab("BrPlayerSeat");
             GameObject room = new GameObject("roomContainer");
-            BrChild(room, "RoomName").AddComponent<Text>();
-            BrChild(room, "MaxBet").AddComponent<Text>();
+            Child(room.transform, "RoomName").AddComponent<Text>();
+            Child(room.transform, "MaxBet").AddComponent<Text>();
             detail.roomContainer = room;
 
             BrInfoController info = Root<BrInfoController>("Info");
             info.parentDialog = dialogs;
             info.exitButton = exit;
-            info.infoButton = BrChild(info.gameObject, "infoButton").AddComponent<Button>();
-            GameObject board = BrChild(info.gameObject, "infoBoard");
+            info.infoButton = Child(info, "infoButton").AddComponent<Button>();
+            GameObject board = Child(info, "infoBoard");
             board.SetActive(false);
             info.infoBoard = board;
-            info.closeInfo = BrChild(board, "closeInfo").AddComponent<Button>();
-            info.ruleToggle = BrChild(board, "ruleToggle").AddComponent<Toggle>();
-            info.playerToggle = BrChild(board, "playerToggle").AddComponent<Toggle>();
-            info.scoreToggle = BrChild(board, "scoreToggle").AddComponent<Toggle>();
-            info.rulesCard = BrChild(board, "rulesCard");
-            info.playerCard = BrChild(board, "playerCard");
-            info.scoreCard = BrChild(board, "scoreCard");
+            info.closeInfo = Child(board.transform, "closeInfo").AddComponent<Button>();
+            info.ruleToggle = Child(board.transform, "ruleToggle").AddComponent<Toggle>();
+            info.playerToggle = Child(board.transform, "playerToggle").AddComponent<Toggle>();
+            info.scoreToggle = Child(board.transform, "scoreToggle").AddComponent<Toggle>();
+            info.rulesCard = Child(board.transform, "rulesCard");
+            info.playerCard = Child(board.transform, "playerCard");
+            info.scoreCard = Child(board.transform, "scoreCard");
 
             // The own profile popup; its texts are filled by position: nickname, -, -, balance, username, currency.
             ProfilePlayerNoButtonController profile = Root<ProfilePlayerNoButtonController>("ProfilePlayer");
-            GameObject popup = BrChild(profile.gameObject, "profilePlayerContainer");
+            GameObject popup = Child(profile, "profilePlayerContainer");
             popup.SetActive(false);
             profile.profilePlayerContainer = popup;
-            profile.textProfilePlayer = BrChild(popup, "textProfilePlayer");
+            profile.textProfilePlayer = Child(popup.transform, "textProfilePlayer");
             foreach (string name in new[] { "Nickname", "Text1", "Text2", "Balance", "Username", "Currency" })
             {
-                BrChild(profile.textProfilePlayer, name).AddComponent<Text>();
+                Child(profile.textProfilePlayer.transform, name).AddComponent<Text>();
             }
-            profile.closeProfileButton = BrChild(popup, "closeProfileButton").AddComponent<Button>();
+            profile.closeProfileButton = Child(popup.transform, "closeProfileButton").AddComponent<Button>();
 
             AddRoundViews();
         });
@@ -109,15 +109,8 @@ public static partial class Scenes
         GameObject audio = new GameObject(name);
         foreach (string sound in sounds)
         {
-            BrChild(audio, sound).AddComponent<AudioSource>();
+            Child(audio.transform, sound).AddComponent<AudioSource>();
         }
         return audio;
-    }
-
-    static GameObject BrChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
     }
 }

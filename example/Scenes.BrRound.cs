@@ -77,8 +77,7 @@ public static partial class Scenes
     /// <summary>A child of a round view with its components, shown or hidden as the scene opens.</summary>
     static GameObject RoundChild(GameObject parent, string name, bool shown, params Type[] components)
     {
-        GameObject child = new GameObject(name, components);
-        child.transform.SetParent(parent.transform, false);
+        GameObject child = Child(parent.transform, name, components);
         child.SetActive(shown);
         return child;
     }

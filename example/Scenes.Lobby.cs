@@ -48,38 +48,38 @@ public static partial class Scenes
 
         FeatureController feature = Root<FeatureController>("Feature");
         feature.parentDialog = dialog.gameObject;
-        feature.featureContainer = LobbyObject(feature, "featureContainer");
+        feature.featureContainer = Child(feature, "featureContainer");
         feature.featureContainer.AddComponent<Animator>();
         string[] slots = { "Rolling", "BlessingTree", "Login", "Rankings", "InviteFriend", "Esiimsi" };
         feature.menu = new GameObject[slots.Length];
         for (int i = 0; i < slots.Length; i++)
         {
-            feature.menu[i] = LobbyObject(feature.featureContainer.transform, slots[i]);
-            LobbyObject(feature.menu[i].transform, "ComingSoon").SetActive(false);
-            LobbyObject(feature.menu[i].transform, "Notification").SetActive(false);
+            feature.menu[i] = Child(feature.featureContainer.transform, slots[i]);
+            Child(feature.menu[i].transform, "ComingSoon").SetActive(false);
+            Child(feature.menu[i].transform, "Notification").SetActive(false);
         }
 
         // The lobby's promotion button and popup are the promotion controller's.
         PromotionLobbyController promotion = Root<PromotionLobbyController>("Promotion");
         promotion.parentDialog = dialog.gameObject;
-        promotion.promotionContainer = lobby.promotionContainer = LobbyObject(promotion, "promotionContainer");
+        promotion.promotionContainer = lobby.promotionContainer = Child(promotion, "promotionContainer");
         promotion.promotionContainer.SetActive(false);
-        promotion.promotionButton = lobby.promotionButton = LobbyObject(promotion, "promotionButton").AddComponent<Button>();
-        promotion.HSS = LobbyObject(promotion.promotionContainer.transform, "banners").AddComponent<HorizontalScrollSnap>();
+        promotion.promotionButton = lobby.promotionButton = Child(promotion, "promotionButton").AddComponent<Button>();
+        promotion.HSS = Child(promotion.promotionContainer.transform, "banners").AddComponent<HorizontalScrollSnap>();
         promotion.promotionPageButton = Host.LoadPrefab("PromotionPage");
 
         // The more-options overlay and its background are closed until More is tapped; the settings panel in it and
         // its close button are the settings controller's too.
         MoreOptionController moreOption = Root<MoreOptionController>("MoreOption");
-        moreOption.moreOptionBgContainer = LobbyObject(moreOption, "moreOptionBgContainer");
-        moreOption.overlayMoreOptionContainer = LobbyObject(moreOption, "overlayMoreOptionContainer");
+        moreOption.moreOptionBgContainer = Child(moreOption, "moreOptionBgContainer");
+        moreOption.overlayMoreOptionContainer = Child(moreOption, "overlayMoreOptionContainer");
         moreOption.moreOptionBgContainer.SetActive(false);
         moreOption.overlayMoreOptionContainer.SetActive(false);
         SettingController setting = Root<SettingController>("Setting");
-        setting.settingContainer = moreOption.settingContainer = LobbyObject(moreOption, "settingContainer");
-        setting.closeSettingButton = moreOption.closeSettingButton = LobbyObject(moreOption.settingContainer.transform, "closeSettingButton").AddComponent<Button>();
+        setting.settingContainer = moreOption.settingContainer = Child(moreOption, "settingContainer");
+        setting.closeSettingButton = moreOption.closeSettingButton = Child(moreOption.settingContainer.transform, "closeSettingButton").AddComponent<Button>();
         // The More button clicks when sound is on.
-        moreOption.moreButton = LobbyObject(moreOption, "moreButton").AddComponent<Button>();
+        moreOption.moreButton = Child(moreOption, "moreButton").AddComponent<Button>();
         moreOption.moreButton.onClick.AddListener(setting.PlayClickAudio);
 
         Root<SoundController>("Sound");
@@ -91,15 +91,9 @@ public static partial class Scenes
     /// <summary>A scroll snap under the lobby with the child "Content" that holds its pages.</summary>
     static T LobbySnap<T>(Component parent, string name) where T : ScrollSnapBase
     {
-        T snap = LobbyObject(parent, name).AddComponent<T>();
-        LobbyObject(snap, "Content");
+        T snap = Child(parent, name).AddComponent<T>();
+        Child(snap, "Content");
         return snap;
     }
 
-    static GameObject LobbyObject(Component parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
 }

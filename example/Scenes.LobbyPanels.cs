@@ -86,13 +86,6 @@ public static partial class Scenes
         };
     }
 
-    static GameObject Child(Component owner, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        return child;
-    }
-
     /// <summary>The labels of an array the code fills by index.</summary>
     static Text[] Texts(Component owner, string name, int count)
     {

@@ -1,6 +1,7 @@
 // The start's scene registration: what each scene holds (its root objects and the project's components on them),
 // as the jobs infer it. Scenes are not written as engine files; everything not wired here comes from the
 // engine's scene-data rule (blank placeholders).
+using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -20,6 +21,14 @@ public static partial class Scenes
     static partial void AddLobbyPanels(bool vertical);
     // BrGameScene's round views (playing, result, focus handling), added by its build.
     static partial void AddRoundViews();
+
+    /// <summary>A child object of a scene build, under the parent's transform, with these components.</summary>
+    static GameObject Child(Component parent, string name, params Type[] components)
+    {
+        GameObject child = new GameObject(name, components);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
 
     /// <summary>Adds a root object with one component of the project's, for a scene build.</summary>
     static T Root<T>(string name) where T : Component
