@@ -155,14 +155,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopAll(GameObject go)
-        {
-            foreach (Coroutine c in running.Where(c => ReferenceEquals(c.owner.owner, go)).ToList())
-            {
-                End(c);
-            }
-        }
-
         // A coroutine that waits for the ended one goes on at once, as in Unity.
         private static void End(Coroutine c)
         {

@@ -27,15 +27,7 @@ namespace UnityEngine
 
     public class AudioSource : AudioBehaviour
     {
-        // Not serialized: the scene-data fill rule leaves it empty; a source plays (and shows) without a clip too.
-        private AudioClip m_Clip;
         private bool playing;
-
-        public AudioClip clip
-        {
-            get { return m_Clip; }
-            set { m_Clip = value; }
-        }
 
         // Blank clips have no length: a source plays until Stop, as a looping source does.
         public bool isPlaying
@@ -60,11 +52,7 @@ namespace UnityEngine
 
         public override string ScreenText()
         {
-            if (!isPlaying)
-            {
-                return null;
-            }
-            return m_Clip != null ? "playing " + m_Clip.name : "playing";
+            return isPlaying ? "playing" : null;
         }
     }
 }

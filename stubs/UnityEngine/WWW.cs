@@ -21,24 +21,9 @@ namespace UnityEngine
             get { return !request.isDone; }
         }
 
-        public bool isDone
-        {
-            get { return request.isDone; }
-        }
-
-        public string error
-        {
-            get { return request.error; }
-        }
-
         public byte[] bytes
         {
             get { return request.downloadHandler.data ?? new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return request.downloadHandler.text ?? ""; }
         }
 
         // Art is blank here: the downloaded image becomes a blank 8x8 placeholder texture named after the URL's file.

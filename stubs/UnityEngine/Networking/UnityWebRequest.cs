@@ -76,18 +76,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(bodyData)));
         }
 
-        public string url
-        {
-            get { CheckAlive(); return requestUrl; }
-            set { CheckNotSent(); requestUrl = value; }
-        }
-
-        public string method
-        {
-            get { CheckAlive(); return requestMethod; }
-            set { CheckNotSent(); requestMethod = value; }
-        }
-
         public DownloadHandler downloadHandler
         {
             get { CheckAlive(); return download; }
