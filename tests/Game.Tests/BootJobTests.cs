@@ -34,7 +34,6 @@ public class BootJobTests : JobTest
     public override void Dispose()
     {
         base.Dispose();
-        ForgetStatics();
         Console.SetOut(stdout);
         Console.SetError(stderr);
         Host.SystemLanguage = SystemLanguage.English;
@@ -45,6 +44,8 @@ public class BootJobTests : JobTest
     [Fact]
     public void SplashOpensTheLoginPageInTheWebView()
     {
+        // The server answers with the games only for a platform it knows: here only the device's.
+        Server.State.Data["bundles"]["platforms"] = new JsonArray("Android");
         SceneManager.LoadScene("SplashScene");
         Until(() => SceneManager.GetActiveScene().name == "GameWebViewScene", "the web-view scene");
         Assert.True(Time.time >= 2f, "left before the clip and the delay: " + Time.time);
@@ -97,7 +98,7 @@ public class BootJobTests : JobTest
     }
 
     [Fact]
-    public void TrailerOnFirstLaunchHasNoSkipAndLeadsToLogin()
+    public void TrailerHasNoSkipOnTheFirstLaunchAndAnEnabledSkipAfterThreeSecondsLater()
     {
         SceneManager.LoadScene("TrailerScene");
         bool skipShown = false;
@@ -110,20 +111,17 @@ public class BootJobTests : JobTest
         Assert.True(Time.time >= 7f, "left before the clip's 5 s and 2 s: " + Time.time);
         Assert.Equal(1, PlayerPrefs.GetInt("IsFirstOpenApp"));
         Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
-    }
 
-    [Fact]
-    public void TrailerOnLaterLaunchEnablesSkipAfterThreeSeconds()
-    {
-        PlayerPrefs.SetInt("IsFirstOpenApp", 1);
+        // A later launch.
         SceneManager.LoadScene("TrailerScene");
+        float start = Time.time;
         Until(() => GameObject.Find("SkipButton") != null, "the skip button");
         Assert.Equal("SkipButton cannot be tapped", Do("tap SkipButton"));
         Until(() => GameObject.Find("SkipButton").GetComponent<Button>().interactable, "skip enabled");
-        Assert.InRange(Time.time, 3f, 3.2f);
+        Assert.InRange(Time.time - start, 3f, 3.2f);
         Assert.Equal("tapped SkipButton", Do("tap SkipButton"));
         Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
-        Assert.True(Time.time < 7f, "waited for the clip after skip: " + Time.time);
+        Assert.True(Time.time - start < 7f, "waited for the clip after skip: " + (Time.time - start));
     }
 
     [Fact]
@@ -266,11 +264,12 @@ public class BootJobTests : JobTest
     public void WebGlEntryStoresTheTokenAndOpensTheLobby()
     {
         Host.Platform = RuntimePlatform.WebGLPlayer;
-        Host.AbsoluteURL = "https://web.lobby.example/games/index.html?t=token-alice";
+        Host.AbsoluteURL = "https://web.lobby.example/games/index.html?t=token-bob";
         SceneManager.LoadScene("BeforeDelegateToLobbyGames");
-        // Where MainLobbyScene is not registered, the engine logs that it cannot load it.
-        Until(() => SceneManager.GetActiveScene().name == "MainLobbyScene" || log.ToString().Contains("Scene 'MainLobbyScene'"), "the lobby");
-        Assert.Equal("token-alice", PlayerPrefs.GetString("Token"));
+        Until(() => TextOf("MainLobby/userName") == "bob", "bob's lobby");
+        Assert.Equal("MainLobbyScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("Bob", TextOf("MainLobby/nickName"));
+        Assert.Equal("token-bob", PlayerPrefs.GetString("Token"));
     }
 
     [Fact]
@@ -361,15 +360,11 @@ public class BootJobTests : JobTest
 
     /// <summary>
     /// What a new start of the app clears and the engine's reset cannot: the loading scene's once-a-run flag and the
-    /// bundle manager's loaded bundles, downloads and managers.
+    /// bundle manager's loaded bundles (the rest of its state is replaced when next asked for).
     /// </summary>
     static void ForgetStatics()
     {
         typeof(LoadingSceneScript).GetField("isAssetsLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        foreach (FieldInfo field in typeof(AssetBundleManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-        {
-            (field.GetValue(null) as IDictionary)?.Clear();
-            (field.GetValue(null) as IList)?.Clear();
-        }
+        ((IDictionary)typeof(AssetBundleManager).GetField("m_LoadedAssetBundles", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 }
