@@ -25,6 +25,15 @@ public static partial class Scenes
         // Dialogs open inside the Dialog object: a later balance push rewrites the first Text under it.
         MainLobbyScript lobby = Root<MainLobbyScript>("MainLobby");
         lobby.parentDialog = dialog.gameObject;
+        // The tabs are one toggle group, Home on as the scene opens.
+        ToggleGroup tabs = lobby.gameObject.AddComponent<ToggleGroup>();
+        foreach (string tab in new[] { "homeButton", "singleButton", "multiButton", "gameCardButton", "gameHitButton", "favoriteButton", "liveCasinoButton" })
+        {
+            Toggle toggle = Child(lobby, tab).AddComponent<Toggle>();
+            toggle.group = tabs;
+            Host.SetField(lobby, tab, toggle);
+        }
+        lobby.homeButton.isOn = true;
         // Pages are made under a content object and added to the scroll snap that shows that content.
         if (vertical)
         {
@@ -78,6 +87,10 @@ public static partial class Scenes
         SettingController setting = Root<SettingController>("Setting");
         setting.settingContainer = moreOption.settingContainer = Child(moreOption, "settingContainer");
         setting.closeSettingButton = moreOption.closeSettingButton = Child(moreOption.settingContainer.transform, "closeSettingButton").AddComponent<Button>();
+        // The language pair is a toggle group too.
+        setting.thButton = Child(setting, "thButton").AddComponent<Toggle>();
+        setting.enButton = Child(setting, "enButton").AddComponent<Toggle>();
+        setting.thButton.group = setting.enButton.group = setting.gameObject.AddComponent<ToggleGroup>();
         // The More button clicks when sound is on.
         moreOption.moreButton = Child(moreOption, "moreButton").AddComponent<Button>();
         moreOption.moreButton.onClick.AddListener(setting.PlayClickAudio);
@@ -85,7 +98,7 @@ public static partial class Scenes
         Root<SoundController>("Sound");
         Root<ShowInfoAirtimeController>("ShowInfoAirtime");
         Root<UserBoardView>("UserBoard");
-        AddLobbyPanels(vertical);
+        AddLobbyPanels(moreOption);
     }
 
     /// <summary>A scroll snap under the lobby with the child "Content" that holds its pages.</summary>

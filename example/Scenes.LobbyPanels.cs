@@ -7,7 +7,7 @@ using Utilities.Localization;
 
 public static partial class Scenes
 {
-    static partial void AddLobbyPanels(bool vertical)
+    static partial void AddLobbyPanels(MoreOptionController moreOption)
     {
         ProfilePlayerController profile = Root<ProfilePlayerController>("ProfilePlayer");
         profile.profilePlayerContainer = Child(profile, "profilePlayerContainer");
@@ -20,7 +20,7 @@ public static partial class Scenes
         changeName.profilePlayerContainer = profile.profilePlayerContainer;
         changeName.textProfilePlayer = profile.nickName.gameObject;
 
-        AddAvatarPicker();
+        AddAvatarPicker(moreOption);
 
         GiftController gift = Root<GiftController>("Gift");
         // Rows are added to giftContent and cleared from giftContentTransform: one object.
@@ -29,6 +29,10 @@ public static partial class Scenes
         gift.giftItemPrefabs = Host.LoadPrefab("GiftItem");
 
         TransactionsController transactions = Root<TransactionsController>("Transactions");
+        // Its toggle sits in the More-options overlay, which its close button closes.
+        transactions.transactionToggle = Child(moreOption.moreOptionBgContainer.transform, "transactionToggle").AddComponent<Toggle>();
+        transactions.moreOptionsBgContainer = moreOption.moreOptionBgContainer;
+        transactions.overlayMoreOptions = moreOption.overlayMoreOptionContainer;
         // Rows are added to transactionContent and cleared from scrollViewTransaction: one object.
         transactions.transactionContent = Child(transactions, "transactionContent");
         transactions.scrollViewTransaction = transactions.transactionContent.transform;
@@ -50,10 +54,14 @@ public static partial class Scenes
         wallet.bonusPageTexts = Texts(wallet, "bonusPageTexts", 2);
     }
 
-    /// <summary>The avatar picker: a carousel of the server's avatars, closed until its toggle opens it.</summary>
-    static void AddAvatarPicker()
+    /// <summary>The avatar picker: a carousel of the server's avatars, closed until its toggle in the More-options
+    /// overlay opens it; its close button closes the overlay.</summary>
+    static void AddAvatarPicker(MoreOptionController moreOption)
     {
         SelectAvatarsController avatars = Root<SelectAvatarsController>("SelectAvatars");
+        avatars.avatarsButton = Child(moreOption.moreOptionBgContainer.transform, "avatarsButton").AddComponent<Toggle>();
+        avatars.moreOptionsBgContainer = moreOption.moreOptionBgContainer;
+        avatars.overlayMoreOptions = moreOption.overlayMoreOptionContainer;
         GameObject popup = Child(avatars, "avatarSelectPopup");
         popup.SetActive(false);
         AvatarSelect picker = popup.AddComponent<AvatarSelect>();

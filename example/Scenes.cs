@@ -17,8 +17,8 @@ public static partial class Scenes
     static partial void RegisterLobby();
     static partial void RegisterBr();
     // The main lobby's panel controllers (profile, name, avatar, gifts, transactions, history, wallet), added to
-    // MainLobbyScene and MainLobbyVerticalScene by their builds.
-    static partial void AddLobbyPanels(bool vertical);
+    // MainLobbyScene and MainLobbyVerticalScene by their builds, some in the More-options overlay.
+    static partial void AddLobbyPanels(MoreOptionController moreOption);
     // BrGameScene's round views (playing, result, focus handling), added by its build.
     static partial void AddRoundViews();
 

@@ -8,38 +8,11 @@ using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnitySocketIO;
 using Xunit;
 
-public class LobbyJobTests : JobTest
+public class LobbyJobTests : LobbyTest
 {
-    // A fresh install's settings, in English so the server's messages are known.
-    public LobbyJobTests()
-    {
-        AllSetting.SettingVelvimex.SetLanguage("en-EN");
-        AllSetting.SettingVelvimex.SetSound("On");
-        AllSetting.SettingVelvimex.SetMusic("On");
-    }
-
-    /// <summary>Loads the lobby with a stored token and runs its first frame.</summary>
-    static void Open(string scene = "MainLobbyScene", string token = "token-alice")
-    {
-        PlayerPrefs.SetString("Token", token);
-        SceneManager.LoadScene(scene);
-        Host.Step(0.05f);
-    }
-
-    /// <summary>Opens the lobby and waits until the socket is authenticated and the header is filled.</summary>
-    static void Enter(string scene = "MainLobbyScene", string token = "token-alice")
-    {
-        Open(scene, token);
-        bool authenticated = false;
-        UnityEngine.Object.FindObjectOfType<SocketIOController>().On("Authenticated", e => authenticated = true);
-        Until(() => authenticated && TextOf("MainLobby/userBalance") != "-", "the lobby");
-    }
-
     /// <summary>The games on a page, each named by the picture its card shows ("g3" for g3-landscape-normal.png).</summary>
     static string Cards(string page)
     {
@@ -134,20 +107,15 @@ public class LobbyJobTests : JobTest
     public void TabsShowTheGamesOfTheirKind()
     {
         Enter();
-        Do("tap singleButton");
-        Until(() => Cards("Page_1") == "g3 g4 g5", "Single");
-        Do("tap multiButton");
-        Until(() => Cards("Page_1") == "g6 g7", "Multi");
-        Do("tap gameCardButton");
-        Until(() => Cards("Page_1") == "g1 g2", "Card");
-        Do("tap favoriteButton");
-        Until(() => Cards("Page_1") == "g1 g4", "Favourite");
-        Do("tap gameHitButton");
-        Until(() => Cards("Page_1") == "g1 g3 g6", "Game Hit");
-        // The active tab, tapped off and on again, keeps its page.
+        Until(() => Cards("Page_1") == "g1 g2 g3 g4", "Home");
+        Tab("singleButton", "Page_1", "g3 g4 g5");
+        Tab("multiButton", "Page_1", "g6 g7");
+        Tab("gameCardButton", "Page_1", "g1 g2");
+        Tab("favoriteButton", "Page_1", "g1 g4");
+        Tab("gameHitButton", "Page_1", "g1 g3 g6");
+        // The active tab, tapped again, stays on and keeps its page.
         GameObject page = GameObject.Find("Page_1");
-        Do("tap gameHitButton");
-        Do("tap gameHitButton");
+        Assert.Equal("gameHitButton isOn=True", Do("tap gameHitButton"));
         Host.RunFor(0.5f);
         Assert.Same(page, GameObject.Find("Page_1"));
         Do("tap liveCasinoButton");
@@ -155,10 +123,21 @@ public class LobbyJobTests : JobTest
 
         // Portrait, with no favourites: the empty-state panel.
         Enter("MainLobbyVerticalScene", "token-bob");
-        Do("tap multiButton");
-        Until(() => Cards("MainLobby/otherScroll/Content/Page_1") == "g6 g7", "portrait Multi");
+        Until(() => Cards("MainLobby/homeScroll/Content/Page_1") == "g1 g2 g3 g4 g5 g6", "portrait Home");
+        Tab("multiButton", "MainLobby/otherScroll/Content/Page_1", "g6 g7");
+        Tab("gameCardButton", "MainLobby/otherScroll/Content/Page_1", "g1 g2");
+        // The code's lazy build asks for sixteen cards and leaves a fourth one empty after the three singles.
+        Do("tap singleButton");
+        Until(() => Cards("MainLobby/singleScroll/Content/Page_1")?.StartsWith("g3 g4 g5") == true, "portrait Single");
+        Tab("homeButton", "MainLobby/homeScroll/Content/Page_1", "g1 g2 g3 g4 g5 g6");
         Do("tap favoriteButton");
         Until(() => Shown("MainLobby/favoritePopupContainer") && !Shown("Page_1"), "the empty favourites");
+    }
+
+    static void Tab(string tab, string page, string cards)
+    {
+        Do("tap " + tab);
+        Until(() => Cards(page) == cards, tab);
     }
 
     [Fact]
@@ -190,7 +169,6 @@ public class LobbyJobTests : JobTest
         Do("tap MainLobby/gameScroll/Content/Page_1/g1/Favorite");
         Until(() => !Server.State.ByToken("token-alice").favorites.Contains("g1") && !Favourite("g1"), "g1 removed");
         Do("tap singleButton");
-        Do("tap favoriteButton");
         Do("tap favoriteButton");
         Until(() => Cards("Page_1") == "g2 g4", "the favourites without g1");
     }
@@ -272,6 +250,9 @@ public class LobbyJobTests : JobTest
         Until(() => Cards("Page_2") == "g5 g6 g7", "Home");
         Do("tap g5");
         Until(() => TextOf("Dialog/NegativeDialog(Clone)/DialogText") == "เกมอยู่ระหว่างการปรับปรุง", "the refusal in Thai");
+        // The pair is a group: English turns Thai off.
+        Assert.Equal("enButton isOn=True", Do("tap enButton"));
+        Assert.False(GameObject.Find("Setting/thButton").GetComponent<Toggle>().isOn);
     }
 
     [Fact]

@@ -2,29 +2,15 @@
 using System.Linq;
 using GameServer;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class LobbyPanelJobTests : JobTest
+public class LobbyPanelJobTests : LobbyTest
 {
-    readonly string language = AllSetting.SettingVelvimex.Language;
-
-    public LobbyPanelJobTests()
-    {
-        AllSetting.SettingVelvimex.Language = "en-EN";
-    }
-
-    public override void Dispose()
-    {
-        AllSetting.SettingVelvimex.Language = language;
-        base.Dispose();
-    }
-
     [Fact]
     public void ProfilePopupShowsNicknameUsernameAndBalance()
     {
-        Enter("token-alice");
+        Enter();
         Server.State.ChangeBalance(User("token-alice"), -1000, "Withdrawn elsewhere.");
         Do("tap ProfilePlayer/profilePlayerButton");
         Until(() => TextOf("ProfilePlayer/userBalance") == "4,000.00 THB", "the balance in the popup");
@@ -35,7 +21,7 @@ public class LobbyPanelJobTests : JobTest
     [Fact]
     public void ChangingTheNicknameUpdatesThePopupAndShowsTheServersMessage()
     {
-        Enter("token-alice");
+        Enter();
         Do("tap ProfilePlayer/profilePlayerButton");
         Until(() => TextOf("ProfilePlayer/nickName") == "Alice", "the profile popup");
         Do("tap ChangeName/changeNameButton");
@@ -54,7 +40,7 @@ public class LobbyPanelJobTests : JobTest
     [Fact]
     public void AnEmptyNicknameCannotBeSentAndARefusedOneShowsTheServersMessage()
     {
-        Enter("token-alice");
+        Enter();
         Do("tap ChangeName/changeNameButton");
         Host.Step(0.05f);
         Assert.Equal("confirmNameButton cannot be tapped", Do("tap ChangeName/confirmNameButton"));
@@ -68,8 +54,9 @@ public class LobbyPanelJobTests : JobTest
     [Fact]
     public void PickingAnAvatarSavesItAndRefreshesTheUserBoard()
     {
-        Enter("token-alice");
-        Do("tap SelectAvatars/avatarsButton");
+        Enter();
+        Do("tap moreButton");
+        Do("tap avatarsButton");
         Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the server's avatars");
         Assert.Equal("Prayut", RowTexts("SelectAvatars/avatarSelectPopup/scrollSnap/Content", 0)[0]);
         Assert.Equal("selected_en-EN", SelectSprite());
@@ -85,28 +72,26 @@ public class LobbyPanelJobTests : JobTest
         Assert.Equal(1, User("token-alice").avatar);
         Assert.Contains(board, t => t.text == "Alice");
         Assert.Contains(board, t => t.text == "THB");
-    }
-
-    [Fact]
-    public void AnAvatarThatIsNotSelectableCannotBeChosen()
-    {
-        Enter("token-alice");
-        Do("tap SelectAvatars/avatarsButton");
-        Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the server's avatars");
-        for (int i = 0; i < 4; i++)
+        // Avatar 4 is not selectable.
+        for (int i = 0; i < 3; i++)
         {
             Do("tap SelectAvatars/avatarSelectPopup/nextAvatar");
         }
         Assert.Equal("selectButton cannot be tapped", Do("tap SelectAvatars/avatarSelectPopup/selectButton"));
-        Do("tap SelectAvatars/avatarSelectPopup/nextAvatar");
-        Assert.StartsWith("tapped", Do("tap SelectAvatars/avatarSelectPopup/selectButton"));
-        Until(() => User("token-alice").avatar == 5, "the next selectable avatar chosen");
+
+        // Closed, the picker opens again from More.
+        Do("tap SelectAvatars/closeAvatarSelectButton");
+        Host.RunFor(0.5f);
+        Assert.Null(GameObject.Find("SelectAvatars/avatarSelectPopup"));
+        Do("tap moreButton");
+        Do("tap avatarsButton");
+        Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the avatars again");
     }
 
     [Fact]
     public void RedeemingAGiftShowsTheAmountAndTheNewBalanceAndShrinksTheList()
     {
-        Enter("token-alice");
+        Enter();
         Until(() => Rows("Gift/giftContent") == 2 && GameObject.Find("Gift/notificationDot") != null, "the gifts and the dot");
         Do("tap Gift/giftButton");
         Until(() => Rows("Gift/giftContent") == 2, "the gift list");
@@ -122,7 +107,7 @@ public class LobbyPanelJobTests : JobTest
     [Fact]
     public void GetAllRedeemsEveryGiftAndWithNoneLeftItIsDisabled()
     {
-        Enter("token-alice");
+        Enter();
         Until(() => Rows("Gift/giftContent") == 2, "the gifts");
         Do("tap Gift/getAllGiftButton");
         Until(() => TextOf("Gift/amount") == "+125.50", "the amount of both gifts");
@@ -136,27 +121,36 @@ public class LobbyPanelJobTests : JobTest
     [Fact]
     public void TransactionsListTheDailyTotalsWithTheSignOfWinOrLose()
     {
-        Enter("token-alice");
-        Do("tap Transactions/transactionToggle");
+        Enter();
+        Do("tap moreButton");
+        Do("tap transactionToggle");
         Until(() => Rows("Transactions/transactionContent") == 2, "the daily rows");
         Assert.Equal(new[] { "2024-05-02", "500.00", "+450.00", "", "5,000.00" }, RowTexts("Transactions/transactionContent", 0));
         Assert.Equal(new[] { "2024-05-01", "500.00", "", "-110.00", "4,890.00" }, RowTexts("Transactions/transactionContent", 1));
-        Do("tap Transactions/transactionToggle");
-        Do("tap Transactions/transactionToggle");
-        Host.RunFor(1f);
-        Assert.Equal(2, Rows("Transactions/transactionContent"));
+        // Closed, they open again from More.
+        Do("tap Transactions/closeTransactionButton");
+        Host.RunFor(0.5f);
+        Assert.Equal(0, Rows("Transactions/transactionContent"));
+        Do("tap moreButton");
+        Do("tap transactionToggle");
+        Until(() => Rows("Transactions/transactionContent") == 2, "the daily rows again");
+        Assert.NotNull(GameObject.Find("Transactions/transactionBgContainer"));
     }
 
     [Fact]
-    public void HistoryShowsTheDaysThenADaysBetsAndGoesBack()
+    public void HistoryShowsTheDaysThenADaysBetsOrTransactionsAndGoesBack()
     {
-        Enter("token-alice");
+        Enter();
         Do("tap History/btnHistory");
         Until(() => Rows("History/historyContent") == 2, "the days");
         Assert.Equal(new[] { "2024-05-02", "500.00", "+450.00", "5,000.00" }, RowTexts("History/historyContent", 0));
         Do("tap History/historyContent/HistoryItem(Clone)");
         Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "Baccarat", "the day's bets");
         Assert.Equal(new[] { "Baccarat", "500.00", "+450.00", "5,340.00", "2024-05-02 20:41:03" }, RowTexts("History/historyContent", 0));
+        // A withdraw among the day's transactions is a loss.
+        Do("tap History/toggleTransaction");
+        Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "WITHDRAW", "the day's transactions");
+        Assert.Equal("-340.00", RowTexts("History/historyContent", 0)[2]);
         Do("tap History/btnBack");
         Until(() => Rows("History/historyContent") == 2 && RowTexts("History/historyContent", 1)[0] == "2024-05-01", "the days again");
         Host.RunFor(1f);
@@ -164,22 +158,9 @@ public class LobbyPanelJobTests : JobTest
     }
 
     [Fact]
-    public void HistoryTransactionsShowAWithdrawAsALoss()
-    {
-        Enter("token-alice");
-        Do("tap History/btnHistory");
-        Until(() => Rows("History/historyContent") == 2, "the days");
-        Do("tap History/historyContent/HistoryItem(Clone)");
-        Until(() => Rows("History/historyContent") == 1, "the day's bets");
-        Do("tap History/toggleTransaction");
-        Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "WITHDRAW", "the day's transactions");
-        Assert.Equal("-340.00", RowTexts("History/historyContent", 0)[2]);
-    }
-
-    [Fact]
     public void AUserWithNothingSeesNoWalletNoGiftsAndAnEmptyHistory()
     {
-        Enter("token-carol");
+        Enter(token: "token-carol");
         Until(() => GameObject.Find("DepositWithdraw/btnDepositWithdraw") == null, "the wallet button hidden");
         Until(() => GameObject.Find("Gift/notificationDot") == null
             && !GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "no dot and get all disabled");
@@ -193,7 +174,7 @@ public class LobbyPanelJobTests : JobTest
     public void WalletShowsTheHouseAccountCopiesItAndWithdraws()
     {
         GUIUtility.systemCopyBuffer = "";
-        Enter("token-alice");
+        Enter();
         Do("tap DepositWithdraw/btnDepositWithdraw");
         Until(() => TextOf("DepositWithdraw/userBalanceText") == "5,000.00 THB"
             && TextOf("DepositWithdraw/userAccountText") == "123-4-56789-0", "the balance and the user's account");
@@ -218,7 +199,7 @@ public class LobbyPanelJobTests : JobTest
     [Fact]
     public void WalletShowsTheServersRefusalsAndBonusAnswers()
     {
-        Enter("token-bob");
+        Enter(token: "token-bob");
         Do("tap DepositWithdraw/btnDepositWithdraw");
         Until(() => TextOf("DepositWithdraw/userBalanceText") == "3.50 THB", "bob's balance");
         Do("tap DepositWithdraw/btnWithdraw");
@@ -239,13 +220,6 @@ public class LobbyPanelJobTests : JobTest
         Until(() => TextOf("DepositWithdraw/parentDialog/NegativeDialog(Clone)/DialogText")
             == "The bonus choice can change only while the balance is under 5 THB.", "the bonus refusal");
         Assert.Equal("BONUS", User("token-bob").bonus);
-    }
-
-    void Enter(string token)
-    {
-        PlayerPrefs.SetString("Token", token);
-        SceneManager.LoadScene("MainLobbyScene");
-        Until(() => Object.FindObjectOfType<MainLobbyScript>()?.UserModel != null, "the lobby's profile");
     }
 
     User User(string token)

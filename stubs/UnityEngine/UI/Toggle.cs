@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (Unity is the host and cannot run here): UI Toggle.
 using System;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -16,6 +17,18 @@ namespace UnityEngine.UI
         [SerializeField]
         private bool m_IsOn;
 
+        // Not serialized, as Selectable's image: a scene build sets it.
+        private ToggleGroup m_Group;
+
+        public ToggleGroup group
+        {
+            set
+            {
+                m_Group = value;
+                value.toggles.Add(this);
+            }
+        }
+
         public bool isOn
         {
             get { return m_IsOn; }
@@ -25,7 +38,19 @@ namespace UnityEngine.UI
                 {
                     return;
                 }
+                // The on toggle of a group that does not allow switch-off stays on; one turned on turns the others off.
+                if (!value && m_Group != null && !m_Group.allowSwitchOff && !m_Group.toggles.Any(t => t != this && t.m_IsOn))
+                {
+                    return;
+                }
                 m_IsOn = value;
+                if (value && m_Group != null)
+                {
+                    foreach (Toggle other in m_Group.toggles.Where(t => t != this))
+                    {
+                        other.isOn = false;
+                    }
+                }
                 onValueChanged.Invoke(value);
             }
         }
