@@ -50,9 +50,11 @@ public static partial class Scenes
             detail.playerContainer = players.transform;
             detail.resultContainer = result;
             detail.playerInSound = audio.transform.Find("PlayerIn").GetComponent<AudioSource>();
-            // The user's own seat, named after the user once the room is entered; the others are made from the seat layout.
+            // The user's own seat, named after the user once the room is entered, sits among the others' (the round's
+            // balance update finds every seat there); the others are made from the seat layout.
             detail.ownContainer = Object.Instantiate(Host.LoadPrefab("BrPlayerSeat"));
             detail.ownContainer.name = "ownContainer";
+            detail.ownContainer.transform.SetParent(players.transform, false);
             detail.leftContainer = detail.leftFrontContainer = detail.centerFrontContainer = detail.rightFrontContainer
                 = detail.rightContainer = Host.LoadPrefab("BrPlayerSeat");
             GameObject room = new GameObject("roomContainer");
@@ -103,13 +105,13 @@ public static partial class Scenes
         return dialog.gameObject;
     }
 
-    /// <summary>A root holding one AudioSource per name.</summary>
+    /// <summary>A root holding one AudioSource per name; the background music plays on awake.</summary>
     static GameObject BrSounds(string name, params string[] sounds)
     {
         GameObject audio = new GameObject(name);
         foreach (string sound in sounds)
         {
-            Child(audio.transform, sound).AddComponent<AudioSource>();
+            Child(audio.transform, sound).AddComponent<AudioSource>().playOnAwake = sound == "BrLobby" || sound == "BgMusic";
         }
         return audio;
     }

@@ -29,6 +29,17 @@ namespace UnityEngine
     {
         private bool playing;
 
+        // A source set to play on awake starts whenever it is enabled.
+        public bool playOnAwake;
+
+        private void OnEnable()
+        {
+            if (playOnAwake)
+            {
+                Play();
+            }
+        }
+
         // Blank clips have no length: a source plays until Stop, as a looping source does.
         public bool isPlaying
         {
