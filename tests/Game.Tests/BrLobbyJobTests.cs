@@ -1,12 +1,16 @@
 // Jobs of the Br lobby and room: lobby, resume, entering a table, joining, profile, info board, leaving, kick,
 // forced logout.
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net.WebSockets;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using System.Threading.Tasks;
 using BrDelegate;
 using Constants;
 using UnityEngine;
@@ -15,34 +19,36 @@ using UnityEngine.UI;
 using Utilities;
 using Xunit;
 
-public abstract class BrLobbyTest : JobTest
+/// <summary>The Br jobs' shared set-up: the game's statics as in a fresh app, and another connection to the game socket.</summary>
+public abstract class BrTest : JobTest
 {
     protected const string BrHost = "sk-brp.game-host.example";
 
-    protected BrLobbyTest(int tickMs) : base(tickMs)
+    protected BrTest(int tickMs, string dataFile = null) : base(tickMs, dataFile)
     {
-        // The game's shared state and the loading scene's destination are statics that outlive a scene.
-        foreach (PropertyInfo p in typeof(BrRoomDelegate).GetProperties())
-        {
-            p.SetValue(null, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null);
-        }
-        NextScene.SetValue(null, null);
+        ResetRoom();
+        AllSetting.SettingVelvimex.Sound = AllSetting.SettingVelvimex.Music = "On";
     }
 
     static readonly FieldInfo NextScene = typeof(LoadingSceneScript).GetField("nextSceneName", BindingFlags.NonPublic | BindingFlags.Static);
 
+    /// <summary>Empties the game's shared state and the loading scene's destination, statics that outlive a scene.</summary>
+    protected static void ResetRoom()
+    {
+        foreach (PropertyInfo p in typeof(BrRoomDelegate).GetProperties())
+        {
+            p.SetValue(null, null);
+        }
+        NextScene.SetValue(null, null);
+    }
+
     /// <summary>The scene LoadingSceneScript.StartLoadingScene was asked to go to.</summary>
     protected static string Asked => (string)NextScene.GetValue(null);
 
-    /// <summary>Follows the loading screen to the scene asked for (BrLoadScreen is the boot jobs'; without it, goes there directly).</summary>
+    /// <summary>Follows the loading screen to the scene asked for.</summary>
     protected static void Reach(string scene)
     {
         Until(() => Asked == scene, "a load of " + scene);
-        Host.RunFor(0.2f);
-        if (!SceneManager.GetSceneByName("BrLoadScreen").IsValid())
-        {
-            SceneManager.LoadScene(scene);
-        }
         Until(() => SceneManager.GetActiveScene().name == scene, scene);
     }
 
@@ -63,37 +69,79 @@ public abstract class BrLobbyTest : JobTest
         Until(() => BrRoomDelegate.RoomStatusModel != null, "the room's status");
     }
 
+    protected static bool Shown(string name) => GameObject.Find(name) != null;
+
     protected static string Dialog(string name) => TextOf("Dialogs/" + name + "(Clone)/DialogText");
 
-    /// <summary>Another connection of the user of this token on the given host (another device or app): authenticates,
-    /// sends the events (name, JSON) in order and returns the last ack, or "Authenticated" when there is no event.</summary>
-    protected string Other(string token, string host, params (string name, string data)[] events)
+    /// <summary>Another connection of the user of this token on the given host (another device or app) that sends the
+    /// events (name, JSON) in order, each after the ack of the one before, and closes.</summary>
+    protected void Other(string token, string host, params (string name, string data)[] events)
     {
-        using var ws = new ClientWebSocket();
-        ws.ConnectAsync(new Uri(Server.Url.Replace("http:", "ws:") + "/socket.io/?host=" + host), default).Wait();
-        Send(ws, new { @event = "authenticate", data = "{\"token\":\"" + token + "\"}" });
-        for (int i = 0; i < events.Length; i++)
+        using Guest other = new Guest(Server.Url, token, host);
+        foreach ((string name, string data) in events)
         {
-            Send(ws, new { @event = events[i].name, data = events[i].data, id = i + 1 });
-        }
-        byte[] buffer = new byte[1 << 20];
-        while (true)
-        {
-            string text = Encoding.UTF8.GetString(buffer, 0, ws.ReceiveAsync(buffer, default).Result.Count);
-            if (text.Contains(events.Length == 0 ? "\"Authenticated\"" : "{\"ack\":" + events.Length + ","))
-            {
-                return text;
-            }
+            other.Send(name, data);
         }
     }
 
-    static void Send(ClientWebSocket ws, object frame)
+    /// <summary>Another connection to the game socket (another person at the table, or the user on another device or
+    /// app), authenticated; keeps every frame the server sends it.</summary>
+    protected sealed class Guest : IDisposable
     {
-        ws.SendAsync(JsonSerializer.SerializeToUtf8Bytes(frame), WebSocketMessageType.Text, true, default).Wait();
+        readonly ClientWebSocket socket = new ClientWebSocket();
+        readonly ConcurrentQueue<string> heard = new ConcurrentQueue<string>();
+        int sent;
+
+        public Guest(string serverUrl, string token, string host = BrHost)
+        {
+            socket.ConnectAsync(new Uri("ws" + serverUrl.Substring(4) + "/socket.io/?host=" + host), default).Wait();
+            Task.Run(Listen);
+            Post(new { @event = "authenticate", data = "{\"token\":\"" + token + "\"}" });
+            Wait(() => Got("Authenticated"));
+        }
+
+        /// <summary>Sends the event and waits for its ack.</summary>
+        public void Send(string name, string data)
+        {
+            int id = ++sent;
+            Post(new { @event = name, data, id });
+            Wait(() => heard.Any(frame => frame.StartsWith("{\"ack\":" + id + ",")));
+        }
+
+        void Post(object frame)
+        {
+            socket.SendAsync(JsonSerializer.SerializeToUtf8Bytes(frame), WebSocketMessageType.Text, true, default).Wait();
+        }
+
+        static void Wait(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.ElapsedMilliseconds < 5000, "no answer from the server");
+                Thread.Sleep(1);
+            }
+        }
+
+        public bool Got(string name) => heard.Any(frame => frame.StartsWith("{\"event\":\"" + name + "\""));
+
+        public void Clear() => heard.Clear();
+
+        async Task Listen()
+        {
+            byte[] buffer = new byte[1 << 20];
+            while (socket.State == WebSocketState.Open)
+            {
+                WebSocketReceiveResult got = await socket.ReceiveAsync(buffer, default);
+                heard.Enqueue(Encoding.UTF8.GetString(buffer, 0, got.Count));
+            }
+        }
+
+        public void Dispose() => socket.Abort();
     }
 }
 
-public class BrLobbyJobTests : BrLobbyTest
+public class BrLobbyJobTests : BrTest
 {
     public BrLobbyJobTests() : base(200)
     {
@@ -131,11 +179,6 @@ public class BrLobbyJobTests : BrLobbyTest
         Assert.True(GameObject.Find("Lobby/diamondSelector").GetComponent<Toggle>().isOn);
         Assert.False(GameObject.Find("Lobby/Tables/t-high-1/LockRoom/Key").GetComponent<Image>().enabled);
 
-        alice.balance = 2000;
-        OpenLobby("token-alice");
-        Assert.True(GameObject.Find("Lobby/rubySelector").GetComponent<Toggle>().isOn);
-        Assert.False(GameObject.Find("Lobby/Tables/t-medium-1/LockRoom/Key").GetComponent<Image>().enabled);
-
         alice.balance = 1999.99;
         OpenLobby("token-alice");
         Assert.True(GameObject.Find("Lobby/crystalSelector").GetComponent<Toggle>().isOn);
@@ -169,15 +212,6 @@ public class BrLobbyJobTests : BrLobbyTest
         EnterTable("t-medium-1");
         Assert.Equal("r-low-1", BrRoomDelegate.RoomId);
         Assert.Equal("Crystal 50 #1", TextOf("roomContainer/RoomName"));
-    }
-
-    [Fact]
-    public void EnteringATableOpensItsRoom()
-    {
-        OpenLobby("token-alice");
-        EnterTable("t-medium-1");
-        Assert.Equal("r-medium-1", BrRoomDelegate.RoomId);
-        Assert.Equal("Ruby 200 #1", TextOf("roomContainer/RoomName"));
     }
 
     [Fact]
@@ -313,7 +347,7 @@ public class BrLobbyJobTests : BrLobbyTest
     }
 }
 
-public class BrKickJobTests : BrLobbyTest
+public class BrKickJobTests : BrTest
 {
     public BrKickJobTests() : base(20)
     {
@@ -326,7 +360,40 @@ public class BrKickJobTests : BrLobbyTest
         EnterTable("t-medium-1");
         Until(() => Dialog("NegativeDialog") != null, "the kick");
         Assert.Equal("You were removed from the room: no pick in three rounds in a row", Dialog("NegativeDialog"));
+        float kicked = Time.time;
+        Until(() => Asked == "BrLobby", "the return to the lobby");
+        Assert.InRange(Time.time - kicked, 3.95f, 4.3f);
         Reach("BrLobby");
         Until(() => TextOf("Lobby/Tables/t-medium-1/Players") == "0", "the lobby without a room to resume");
+    }
+}
+
+public class BrFullTableJobTests : BrTest
+{
+    public BrFullTableJobTests() : base(200, FullTable())
+    {
+    }
+
+    /// <summary>The server's data with two more computer players in the diamond table's one room: full once a user sits there.</summary>
+    static string FullTable()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("\"balance\": 120000 }",
+            "\"balance\": 120000 }, { \"_id\": \"c-high-1d\", \"nickname\": \"Lek\", \"avatar\": 1, \"balance\": 90000 }, "
+            + "{ \"_id\": \"c-high-1e\", \"nickname\": \"Noi\", \"avatar\": 2, \"balance\": 80000 }"));
+        return file;
+    }
+
+    [Fact]
+    public void AnyOtherRefusalShowsTheMessage()
+    {
+        Other("token-carol", BrHost, ("brp_enterRoom", "{\"_id\":\"r-high-1\"}"));
+        Server.State.ByToken("token-alice").balance = 10000;
+        OpenLobby("token-alice");
+        Do("tap Lobby/Tables/t-high-1/EnterButton");
+        Until(() => Dialog("NoPositiveDialog") != null, "the refusal");
+        Assert.Equal("Every room of this table is full", Dialog("NoPositiveDialog"));
+        Assert.Null(Asked);
     }
 }

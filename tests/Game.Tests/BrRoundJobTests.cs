@@ -2,16 +2,10 @@
 // server stand-in with a fast round tick. A room runs its rounds while a real user sits in it; its computer players
 // sit down with the first one.
 using System;
-using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
-using System.Net.WebSockets;
-using System.Reflection;
-using System.Text;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Threading.Tasks;
 using BrDelegate;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -20,18 +14,12 @@ using Utilities;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class BrRoundJobTests : JobTest
+public class BrRoundJobTests : BrTest
 {
     const int Tick = 60;
 
     public BrRoundJobTests() : base(Tick)
     {
-        // As in a fresh app: the room state the Br controllers share is empty, sound and music on.
-        foreach (PropertyInfo shared in typeof(BrRoomDelegate).GetProperties())
-        {
-            shared.SetValue(null, null);
-        }
-        AllSetting.SettingVelvimex.Sound = AllSetting.SettingVelvimex.Music = "On";
     }
 
     /// <summary>
@@ -62,11 +50,6 @@ public class BrRoundJobTests : JobTest
         Until(() => GameObject.Find(userId) != null && BrRoomDelegate.RoomStatusModel != null, "the own seat and the room's status");
     }
 
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     /// <summary>The seat's round badge: "Wait", "Ready" or "" when hidden.</summary>
     static string Badge(string playerId)
     {
@@ -78,11 +61,6 @@ public class BrRoundJobTests : JobTest
         return badge.Find("Ready").gameObject.activeSelf ? "Ready" : badge.Find("Wait").gameObject.activeSelf ? "Wait" : "?";
     }
 
-    static string DialogText(string dialog)
-    {
-        return GameObject.Find(dialog)?.transform.Find("DialogText").GetComponent<Text>().text;
-    }
-
     static string Sprite(string name)
     {
         return GameObject.Find(name).GetComponent<Image>().sprite?.name;
@@ -90,51 +68,12 @@ public class BrRoundJobTests : JobTest
 
     static Text Countdown => Object.FindObjectOfType<BrGameController>().countingDownText;
 
-    /// <summary>Another person at the table, on a socket of their own; keeps every frame the server sends them.</summary>
-    sealed class Guest : IDisposable
-    {
-        readonly ClientWebSocket socket = new ClientWebSocket();
-        public readonly ConcurrentQueue<string> Heard = new ConcurrentQueue<string>();
-
-        public Guest(string serverUrl, string token, string roomId)
-        {
-            socket.ConnectAsync(new Uri("ws" + serverUrl.Substring(4) + "/socket.io/?host=sk-brp.game-host.example"), CancellationToken.None).Wait();
-            Task.Run(Listen);
-            Send("authenticate", "{\"token\":\"" + token + "\"}");
-            Send("brp_enterRoom", "{\"_id\":\"" + roomId + "\"}");
-        }
-
-        public void Send(string name, string data)
-        {
-            byte[] frame = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { @event = name, data, id = 1 }));
-            socket.SendAsync(frame, WebSocketMessageType.Text, true, CancellationToken.None).Wait();
-        }
-
-        public bool Got(string name)
-        {
-            return Heard.Any(frame => frame.StartsWith("{\"event\":\"" + name + "\""));
-        }
-
-        async Task Listen()
-        {
-            byte[] buffer = new byte[65536];
-            while (socket.State == WebSocketState.Open)
-            {
-                WebSocketReceiveResult got = await socket.ReceiveAsync(buffer, CancellationToken.None);
-                Heard.Enqueue(Encoding.UTF8.GetString(buffer, 0, got.Count));
-            }
-        }
-
-        public void Dispose()
-        {
-            socket.Abort();
-        }
-    }
-
     [Fact]
     public void AWholeRoundFromTheCountdownToTheSummary()
     {
         Enter("token-alice", "u1", "r-low-1");
+        // A deposit before the reveal: the round's balance differs from the seat's even when it ends in a draw.
+        Server.State.ChangeBalance(Server.State.ByToken("token-alice"), 1, "a deposit");
         foreach (string n in new[] { "5", "4", "3", "2", "1" })
         {
             Until(() => Countdown.gameObject.activeInHierarchy && Countdown.text == n, "the countdown at " + n);
@@ -164,6 +103,7 @@ public class BrRoundJobTests : JobTest
         // The gain and the balance the server booked for Alice's round.
         double gain = Server.State.History.Last(h => h.user == "u1").WinLose;
         Assert.Equal(AmountUtility.MoneyFormatter(Server.State.ByToken("token-alice").balance), Own("Balance").text);
+        Assert.Equal(Own("Balance").text, TextOf("u1/BalanceText"));
         Assert.Equal((gain >= 0 ? "+" : "") + AmountUtility.MoneyFormatter(gain), Own("SumGainText").text);
         Assert.EndsWith(sum.Substring(sum.IndexOf(" = ")) + ")", Own("ScoreText").text);
         Assert.Matches("^1[0-5]$", TextOf("ExitToLobbyText"));
@@ -180,7 +120,8 @@ public class BrRoundJobTests : JobTest
     {
         Server.State.ChangeBalance(Server.State.ByToken("token-carol"), 5000, "a deposit");
         Enter("token-alice", "u1", "r-medium-2");
-        using Guest carol = new Guest(Server.Url, "token-carol", "r-medium-2");
+        using Guest carol = new Guest(Server.Url, "token-carol");
+        carol.Send("brp_enterRoom", "{\"_id\":\"r-medium-2\"}");
         Until(() => Countdown.gameObject.activeInHierarchy && Countdown.text == "4", "the countdown of two players");
         carol.Send("brp_getStatusExitRoom", "{}");
         Until(() => GameObject.Find("u3") == null, "the other player gone");
@@ -224,10 +165,39 @@ public class BrRoundJobTests : JobTest
     }
 
     [Fact]
+    public void ComingBackMidRoundAndTheRoundsEndBringTheViewsInLine()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        // The app starts again in the room while the round is played: the pick window is back and takes a pick.
+        ResetRoom();
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window again");
+        Do("tap Icon2");
+        Do("tap Confirm");
+        Until(() => Shown("OwnIcon"), "the own pick");
+
+        // And again while the result is shown: the summary with Alice's row, neither pick window nor timer.
+        Until(() => Shown("Rows"), "the summary");
+        ResetRoom();
+        Enter("token-alice", "u1", "r-low-1");
+        Assert.Equal("RESULTING", BrRoomDelegate.RoomStatusModel.data.room.status);
+        Until(() => Shown("Rows"), "the summary again");
+        Assert.Equal("Alice", GameObject.FindGameObjectsWithTag("ResultSummary")[0].transform.Find("Name").GetComponent<Text>().text);
+        Assert.False(Shown("Picker") || Shown("Timer") || Shown("OwnIcon"));
+
+        // At the round's end the room's status is asked again; the next round deals Alice in.
+        Until(() => BrRoomDelegate.RoomStatusModel.data.cd <= 1 || BrRoomDelegate.RoomStatusModel.data.room.status != "RESULTING", "the re-sync at the round's end");
+        Assert.False(Shown("Rows"));
+        Until(() => Shown("Picker"), "the next pick window");
+    }
+
+    [Fact]
     public void LosingFocusMutesAndClearsTheRoundAndRegainingItResyncs()
     {
         Enter("token-alice", "u1", "r-low-1");
-        using Guest carol = new Guest(Server.Url, "token-carol", "r-low-1");
+        using Guest carol = new Guest(Server.Url, "token-carol");
+        carol.Send("brp_enterRoom", "{\"_id\":\"r-low-1\"}");
         Until(() => Shown("Picker"), "the pick window");
         Do("tap Icon2");
         Do("tap Confirm");
@@ -241,7 +211,7 @@ public class BrRoundJobTests : JobTest
         Assert.DoesNotContain("playing", Host.Screen());
         Assert.Equal(timer, TextOf("Timer"));
 
-        carol.Heard.Clear();
+        carol.Clear();
         Until(() => carol.Got("brp_countdownTimesUp"), "the reveal at the table");
         Do("focus on");
         // Back in the room during the reveal: it is drawn at once, with the score, and the pick window's timer is gone.
@@ -261,7 +231,7 @@ public class BrRoundJobTests : JobTest
         Until(() => Shown("Picker"), "the pick window");
         Do("focus off");
         Do("focus on");
-        Until(() => DialogText("DealMeInDialog(Clone)") == "ต้องการกลับเข้าเกมส์ไหม? (9)", "the deal-me-in countdown");
+        Until(() => Dialog("DealMeInDialog") == "ต้องการกลับเข้าเกมส์ไหม? (9)", "the deal-me-in countdown");
         Assert.False(Shown("c-low-1a"));
         Assert.Equal("tapped NegativeButton", Do("tap NegativeButton"));
         Until(() => Shown("c-low-1a") && Shown("c-low-1b"), "the table again");
@@ -275,7 +245,7 @@ public class BrRoundJobTests : JobTest
         SceneManager.LoadScene("BrLobby");
         Host.Step(0.05f);
         AudioSource music = GameObject.Find("audioContainer/BrLobby").GetComponent<AudioSource>();
-        music.Play();
+        Assert.True(music.isPlaying);
         Do("focus off");
         Host.RunFor(0.1f);
         Assert.False(music.isPlaying);
@@ -296,10 +266,13 @@ public class BrRoundJobTests : JobTest
         Assert.False(Shown("FullDialog(Clone)"));
         Until(() => airtime.text == "00:04:55", "the airtime low");
         Assert.Single(GameObject.Find("Dialogs").transform.Cast<Transform>());
-        Assert.Equal("Your airtime is running low. Top up to keep playing.", DialogText("FullDialog(Clone)"));
+        Assert.Equal("Your airtime is running low. Top up to keep playing.", Dialog("FullDialog"));
         Assert.Equal("tapped PositiveButton", Do("tap PositiveButton"));
         Host.Step(0.05f);
         Assert.False(Shown("FullDialog(Clone)"));
         Assert.Equal("Bearer token-carol", Proyecto26.RestClient.DefaultRequestHeaders["Authorization"]);
+        // Every later update still carries the warning: no second dialog.
+        Until(() => airtime.text == "00:04:50", "more airtime updates");
+        Assert.Empty(GameObject.Find("Dialogs").transform.Cast<Transform>());
     }
 }

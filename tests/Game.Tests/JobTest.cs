@@ -18,9 +18,9 @@ public abstract class JobTest : IDisposable
         Scenes.RegisterAll();
     }
 
-    protected JobTest(int tickMs = 1000)
+    protected JobTest(int tickMs = 1000, string dataFile = null)
     {
-        Server = ServerApp.Start("http://127.0.0.1:0", null, tickMs);
+        Server = ServerApp.Start("http://127.0.0.1:0", dataFile, tickMs);
         Host.Reset();
         Host.ServerUrl = Server.Url;
         Host.Platform = RuntimePlatform.Android;
