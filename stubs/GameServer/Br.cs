@@ -185,12 +185,7 @@ namespace GameServer
             reply["data"] = new JsonObject
             {
                 ["room"] = seated?.Id ?? "",
-                ["user"] = new JsonObject
-                {
-                    ["_id"] = user._id, ["username"] = user.username,
-                    ["profile"] = new JsonObject { ["nickname"] = user.nickname, ["avatar"] = user.avatar },
-                    ["wallet"] = new JsonObject { ["balance"] = user.balance }
-                },
+                ["user"] = System.Text.Json.JsonSerializer.SerializeToNode(Rest.UserJson(user)),
                 ["roomRanks"] = ranks
             };
             return reply;

@@ -243,9 +243,9 @@ namespace GameServer
             {
                 var date = Str(body, "date");
                 var type = Str(body, "type");
-                if (string.IsNullOrEmpty(date) || (type != "BET" && type != "TRANSACTION"))
+                if (RefuseDateOrType(ctx, date, type) is IResult refused)
                 {
-                    return Reply(BadRequest, T(ctx, "A date and a type (BET or TRANSACTION) are needed.", "ต้องระบุวันที่และประเภท (BET หรือ TRANSACTION)"), null);
+                    return refused;
                 }
                 lock (state.Lock)
                 {
@@ -288,9 +288,9 @@ namespace GameServer
             {
                 var date = Str(body, "date");
                 var type = Str(body, "type");
-                if (string.IsNullOrEmpty(date) || (type != "BET" && type != "TRANSACTION"))
+                if (RefuseDateOrType(ctx, date, type) is IResult refused)
                 {
-                    return Reply(BadRequest, T(ctx, "A date and a type (BET or TRANSACTION) are needed.", "ต้องระบุวันที่และประเภท (BET หรือ TRANSACTION)"), null);
+                    return refused;
                 }
                 lock (state.Lock)
                 {
@@ -490,6 +490,13 @@ namespace GameServer
                     "ยอดเทิร์นโอเวอร์ยังไม่ถึง ต้องเล่นอีก " + left + " บาท จึงจะถอนได้");
             }
             return null;
+        }
+
+        // The history rows of a day need its date and a type, BET or TRANSACTION.
+        static IResult RefuseDateOrType(HttpContext ctx, string date, string type)
+        {
+            return !string.IsNullOrEmpty(date) && (type == "BET" || type == "TRANSACTION") ? null
+                : Reply(BadRequest, T(ctx, "A date and a type (BET or TRANSACTION) are needed.", "ต้องระบุวันที่และประเภท (BET หรือ TRANSACTION)"), null);
         }
 
         public static object UserJson(User u)
