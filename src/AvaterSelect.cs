@@ -79,11 +79,12 @@ public class AvatarSelect : MonoBehaviour
     }
 
     /// <summary>
-    /// Broadcasts the current user model to every UserBoardView listening on the static event.
+    /// Broadcasts the current user model and its avatar to every UserBoardView listening on the static event.
     /// </summary>
     void SetUserAvatar()
     {
         UserBoardView.ChangeUserModelEvent.Invoke(userModel);
+        UserBoardView.ChangeUserAvatar.Invoke(userModel.profile.avatar);
     }
 
     private void OnDisable()

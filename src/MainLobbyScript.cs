@@ -492,11 +492,11 @@ public class MainLobbyScript : BaseLobbyController
         int start = (realPage + 6) + (5 * (realPage - 1));
         int end = (realPage + 6) + (5 * realPage);
 
-        // The first visible position loads pages 1 and 2 (cards 1 to 12) so the next page is ready
-        // before it scrolls in.
+        // The first visible position loads pages 1 and 2 (cards 1 to 12, cut at count) so the next
+        // page is ready before it scrolls in.
         if (realPage == 1)
         {
-            CreateCardGame(1, 12);
+            CreateCardGame(1, Math.Min(12, count));
 
         }
         else if (realPage == totalPage - 1)
@@ -518,7 +518,7 @@ public class MainLobbyScript : BaseLobbyController
 
     /// <summary>
     /// Same lazy paging as OnHomePageChanged, with eight single-player cards per page. start and
-    /// end reduce to 8*realPage+1 and 8*realPage+8. realPage 1 loads cards 1 to 16.
+    /// end reduce to 8*realPage+1 and 8*realPage+8. realPage 1 loads cards 1 to 16, cut at count.
     /// </summary>
     void OnSinglePageChanged(int page)
     {
@@ -531,7 +531,7 @@ public class MainLobbyScript : BaseLobbyController
 
         if (realPage == 1)
         {
-            CreateSingleGameCard(1, 16, singleList);
+            CreateSingleGameCard(1, Math.Min(16, count), singleList);
 
         }
         else if (realPage == totalPage - 1)

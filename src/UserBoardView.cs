@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Utilities;
 
 /// <summary>
-/// Shows the user's name, balance and currency; refreshed through static events.
+/// Shows the user's name, balance, currency and avatar; refreshed through static events.
 /// </summary>
 public class UserBoardView : MonoBehaviour
 {
@@ -59,6 +59,7 @@ public class UserBoardView : MonoBehaviour
 
     void UpdateAvatar(int index)
     {
+        userAvatar.sprite = Utility.GetCircleProfile(index);
     }
 }
 /// <summary>

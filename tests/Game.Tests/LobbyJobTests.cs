@@ -126,9 +126,8 @@ public class LobbyJobTests : LobbyTest
         Until(() => Cards("MainLobby/homeScroll/Content/Page_1") == "g1 g2 g3 g4 g5 g6", "portrait Home");
         Tab("multiButton", "MainLobby/otherScroll/Content/Page_1", "g6 g7");
         Tab("gameCardButton", "MainLobby/otherScroll/Content/Page_1", "g1 g2");
-        // The code's lazy build asks for sixteen cards and leaves a fourth one empty after the three singles.
-        Do("tap singleButton");
-        Until(() => Cards("MainLobby/singleScroll/Content/Page_1")?.StartsWith("g3 g4 g5") == true, "portrait Single");
+        // Fewer singles than the first page asks for: just their cards.
+        Tab("singleButton", "MainLobby/singleScroll/Content/Page_1", "g3 g4 g5");
         Tab("homeButton", "MainLobby/homeScroll/Content/Page_1", "g1 g2 g3 g4 g5 g6");
         Do("tap favoriteButton");
         Until(() => Shown("MainLobby/favoritePopupContainer") && !Shown("Page_1"), "the empty favourites");

@@ -72,6 +72,7 @@ public class LobbyPanelJobTests : LobbyTest
         Assert.Equal(1, User("token-alice").avatar);
         Assert.Contains(board, t => t.text == "Alice");
         Assert.Contains(board, t => t.text == "THB");
+        Assert.Same(Utilities.Utility.GetCircleProfile(1), GameObject.Find("UserBoard/userAvatar").GetComponent<Image>().sprite);
         // Avatar 4 is not selectable.
         for (int i = 0; i < 3; i++)
         {
