@@ -150,14 +150,13 @@ namespace GameServer
             Broadcast(room, "brp_countdownToStart", countdown, null);
         }
 
-        // cd 0: whoever has not picked gets a random pick; a real user counts one more idle round.
+        // cd 0: whoever has not picked sits the round out and counts one more idle round.
         void ClosePicks(BrRoom room)
         {
             foreach (var seat in room.Participants)
             {
                 if (seat.Pick < 0)
                 {
-                    seat.Pick = random.Next(3);
                     seat.Idle++;
                 }
                 else
@@ -165,6 +164,7 @@ namespace GameServer
                     seat.Idle = 0;
                 }
             }
+            room.Participants.RemoveAll(s => s.Pick < 0);
         }
 
         // Scores every participant against every other one in seat order (pick k beats pick (k+1) mod 3), changes wallets
@@ -213,7 +213,7 @@ namespace GameServer
         // After the last brp_resultTimer: users who have not picked in three rounds in a row are kicked (brp_kickPlayer).
         void EndRound(BrRoom room)
         {
-            foreach (var seat in room.Participants.Where(s => s.User != null && s.Idle >= 3).ToList())
+            foreach (var seat in room.Seated.Where(s => s.User != null && s.Idle >= 3).ToList())
             {
                 foreach (var conn in hub.Connections.Where(c => c.User == seat.User && c.Room == room))
                 {

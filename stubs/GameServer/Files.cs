@@ -24,7 +24,6 @@ namespace GameServer
         {
             var config = state.Data["config"];
             var updatePath = new Uri((string)config["updateUrl"]).AbsolutePath;
-            var loginPath = new Uri((string)config["loginUrl"]).AbsolutePath;
 
             // The app update named by the config: the package of the config's major version (asked for as "<url>?<major>").
             app.MapGet(updatePath, (HttpContext ctx) =>
@@ -39,10 +38,10 @@ namespace GameServer
                 return Results.Bytes(Encoding.UTF8.GetBytes(text), "application/vnd.android.package-archive", Path.GetFileName(updatePath));
             });
 
-            // The login page; the client's logout opens it at the web login address.
-            foreach (var path in new[] { loginPath, new Uri((string)config["webLoginUrl"]).AbsolutePath })
+            // The login page (none without config.loginUrl); the client's logout opens it at the web login address.
+            foreach (var url in new[] { config["loginUrl"], config["webLoginUrl"] }.Where(u => u != null))
             {
-                app.MapGet(path, () => Page("Log in", "<form action=\"/\" method=\"get\"><p><input name=\"username\" placeholder=\"Username\"></p>"
+                app.MapGet(new Uri((string)url).AbsolutePath, () => Page("Log in", "<form action=\"/\" method=\"get\"><p><input name=\"username\" placeholder=\"Username\"></p>"
                     + "<p><input name=\"password\" type=\"password\" placeholder=\"Password\"></p><p><button>Log in</button></p></form>"));
             }
 

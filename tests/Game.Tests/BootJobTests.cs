@@ -14,17 +14,17 @@ using Valralix.Models;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class BootJobTests : JobTest
+/// <summary>The boot jobs' shared set-up: what the program prints is kept; the engine's settings are put back.</summary>
+public abstract class BootTest : JobTest
 {
     // What the program prints (Debug.Log, the Android stand-in's calls, the engine's errors).
-    readonly StringWriter log = new StringWriter();
+    protected readonly StringWriter log = new StringWriter();
     readonly TextWriter stdout = Console.Out;
     readonly TextWriter stderr = Console.Error;
     readonly string language = AllSetting.SettingVelvimex.Language;
 
-    public BootJobTests()
+    protected BootTest(string dataFile) : base(1000, dataFile)
     {
-        ForgetStatics();
         TextWriter writer = TextWriter.Synchronized(log);
         Console.SetOut(writer);
         Console.SetError(writer);
@@ -40,6 +40,14 @@ public class BootJobTests : JobTest
         Host.AbsoluteURL = "";
         AllSetting.SettingVelvimex.Language = language;
     }
+}
+
+public class BootJobTests : BootTest
+{
+    public BootJobTests() : base(null)
+    {
+        ForgetStatics();
+    }
 
     [Fact]
     public void SplashOpensTheLoginPageInTheWebView()
@@ -51,16 +59,6 @@ public class BootJobTests : JobTest
         Assert.True(Time.time >= 2f, "left before the clip and the delay: " + Time.time);
         Until(() => Host.Screen().Contains("webview url=https://web.lobby.example/login/index.html"), "the login page");
         Assert.NotNull(GameDataManager.Instance.GetData("g6"));
-    }
-
-    [Fact]
-    public void SplashStaysWithResponseErrorWhenTheLoginUrlCodeIsNotZero()
-    {
-        Server.State.Data["config"].AsObject().Remove("loginUrl");
-        SceneManager.LoadScene("SplashScene");
-        Until(() => log.ToString().Contains("RESPONSE ERROR"), "the error");
-        Host.RunFor(1);
-        Assert.Equal("SplashScene", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -366,5 +364,30 @@ public class BootJobTests : JobTest
     {
         typeof(LoadingSceneScript).GetField("isAssetsLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         ((IDictionary)typeof(AssetBundleManager).GetField("m_LoadedAssetBundles", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+    }
+}
+
+/// <summary>The boot on a server started from data without config.loginUrl.</summary>
+public class BootWithoutLoginUrlJobTests : BootTest
+{
+    public BootWithoutLoginUrlJobTests() : base(WithoutLoginUrl())
+    {
+    }
+
+    static string WithoutLoginUrl()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("\"loginUrl\": \"https://web.lobby.example/login/index.html\",", ""));
+        return file;
+    }
+
+    [Fact]
+    public void SplashStaysWithResponseErrorWhenTheLoginUrlCodeIsNotZero()
+    {
+        SceneManager.LoadScene("SplashScene");
+        Until(() => log.ToString().Contains("RESPONSE ERROR"), "the error");
+        Host.RunFor(1);
+        Assert.Equal("SplashScene", SceneManager.GetActiveScene().name);
     }
 }

@@ -149,6 +149,21 @@ public class BrRoundJobTests : BrTest
     }
 
     [Fact]
+    public void AUserWhoDoesNotPickSitsTheRoundOut()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => GameObject.FindGameObjectsWithTag("Result").Length == 2, "the reveal");
+        bool ownIcon = false;
+        Until(() =>
+        {
+            ownIcon |= Shown("OwnIcon");
+            return Shown("Rows");
+        }, "the summary");
+        Assert.False(ownIcon);
+        Assert.Equal(5000, Server.State.ByToken("token-alice").balance);
+    }
+
+    [Fact]
     public void RegainingFocusDuringThePickWindowReopensIt()
     {
         Enter("token-alice", "u1", "r-low-1");
