@@ -6,6 +6,7 @@ using UnitySocketIO;
 
 public static partial class Scenes
 {
+    // After each build, the names of what the code shows only once opened: the loading overlays, the START banner.
     static partial void RegisterBr()
     {
         Host.RegisterScene("BrLobby", () =>
@@ -25,7 +26,7 @@ public static partial class Scenes
             // The avatar picker is a popup: it starts closed.
             Root<AvatarSelect>("AvatarSelect").gameObject.SetActive(false);
             Root<UserBoardView>("UserBoard");
-        });
+        }, "loadingContainer");
         Host.RegisterScene("BrGameScene", () =>
         {
             Root<SocketIOController>("SocketIO");
@@ -90,7 +91,7 @@ public static partial class Scenes
             profile.closeProfileButton = Child(popup.transform, "closeProfileButton").AddComponent<Button>();
 
             AddRoundViews();
-        });
+        }, "startContainer");
     }
 
     /// <summary>The scene's one Dialog with the shared dialog layouts, and the root the dialogs open under.</summary>

@@ -9,9 +9,21 @@ public static partial class Scenes
 {
     static partial void RegisterLobby()
     {
-        Host.RegisterScene("MainLobbyScene", () => BuildLobby(false));
-        Host.RegisterScene("MainLobbyVerticalScene", () => BuildLobby(true));
+        Host.RegisterScene("MainLobbyScene", () => BuildLobby(false), LobbyClosed);
+        Host.RegisterScene("MainLobbyVerticalScene", () => BuildLobby(true), LobbyClosed);
     }
+
+    // What the panels show as they open and hide as they close starts hidden: profile and nickname popups, the gift
+    // popup with its background, the loading overlays, the transactions panel, the history pages, the wallet's pages.
+    static readonly string[] LobbyClosed =
+    {
+        "profilePlayerContainer", "changeNameContainer", "giftBgContainer", "giftPopupContainer", "loadingContainer",
+        "firstTransactionText", "secondTransactionText", "toggleGroupTransactionContainer", "firstHeaderIconTransactionText",
+        "secondHeaderIconTransactionText", "closeTransactionButton", "returnTransactionButton",
+        "historyContainer", "textTitle", "historyTextFirstPage", "historyTextSecondPage", "historyThirdPage", "nothingContent",
+        "loadingContent", "toggleBet", "toggleTransaction",
+        "depositBgContainer", "firstPage", "DepositPage", "WithdrawPage", "completedPage", "errorWithdrawPage", "settingBonusPage"
+    };
 
     static void BuildLobby(bool vertical)
     {

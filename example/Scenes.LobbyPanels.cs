@@ -27,6 +27,9 @@ public static partial class Scenes
         gift.giftContent = Child(gift, "giftContent");
         gift.giftContentTransform = gift.giftContent.transform;
         gift.giftItemPrefabs = Host.LoadPrefab("GiftItem");
+        // The coins play in the popup that shows the redeemed amount.
+        gift.giftPopupContainer = Child(gift, "giftPopupContainer");
+        gift.coinAnimation = Child(gift.giftPopupContainer.transform, "coinAnimation", typeof(AudioSource)).GetComponent<AudioSource>();
 
         TransactionsController transactions = Root<TransactionsController>("Transactions");
         // Its toggle sits in the More-options overlay, which its close button closes.

@@ -96,6 +96,7 @@ namespace UnityEngine
     internal static class SceneLoading
     {
         internal static readonly Dictionary<string, Action> registered = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, string[]> inactive = new Dictionary<string, string[]>();
         internal static readonly List<SceneOperation> pending = new List<SceneOperation>();
 
         internal static string ShortName(string name)
@@ -178,6 +179,11 @@ namespace UnityEngine
                 foreach (Component c in scene.roots.ToList().SelectMany(Engine.Hierarchy).SelectMany(g => g.components).OrderBy(c => c.order).ToList())
                 {
                     SceneFill.Fill(c);
+                }
+                string[] hidden = inactive.GetValueOrDefault(scene.name, Array.Empty<string>());
+                foreach (GameObject g in scene.roots.ToList().SelectMany(Engine.Hierarchy).Where(g => hidden.Contains(g.name)))
+                {
+                    g.SetActive(false);
                 }
             }
             finally

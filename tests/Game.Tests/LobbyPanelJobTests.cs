@@ -164,7 +164,6 @@ public class LobbyPanelJobTests : LobbyTest
         Until(() => GameObject.Find("DepositWithdraw/btnDepositWithdraw") == null, "the wallet button hidden");
         Until(() => GameObject.Find("Gift/notificationDot") == null
             && !GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "no dot and get all disabled");
-        GameObject.Find("History/nothingContent").SetActive(false);
         Do("tap History/btnHistory");
         Until(() => GameObject.Find("History/nothingContent") != null, "the nothing panel");
         Assert.Equal(0, Rows("History/historyContent"));
