@@ -45,8 +45,10 @@ public static partial class Scenes
         history.historyPrefab = Host.LoadPrefab("HistoryItem");
         history.historyPrefabSecondPage = Host.LoadPrefab("HistoryDetailItem");
         history.textHistory = Texts(history, "textHistory", 17);
-        // The BET tab starts chosen, as the close button leaves it.
+        // BET and TRANSACTION are one toggle group; the BET tab starts chosen, as the close button leaves it.
         history.toggleBet = Child(history, "toggleBet").AddComponent<Toggle>();
+        history.toggleTransaction = Child(history, "toggleTransaction").AddComponent<Toggle>();
+        history.toggleBet.group = history.toggleTransaction.group = history.gameObject.AddComponent<ToggleGroup>();
         history.toggleBet.isOn = true;
         history.toggleBet.interactable = false;
 

@@ -184,6 +184,7 @@ public class BrLobbyJobTests : BrTest
         Assert.True(GameObject.Find("Lobby/crystalSelector").GetComponent<Toggle>().isOn);
         Assert.Equal(new[] { "t-low-1", "t-low-2" }, GameObject.Find("Lobby/Tables").transform.Cast<Transform>().Select(t => t.name));
         Do("tap Lobby/rubySelector");
+        Assert.False(GameObject.Find("Lobby/crystalSelector").GetComponent<Toggle>().isOn);
         Assert.True(GameObject.Find("Lobby/Tables/t-medium-1/LockRoom/Key").GetComponent<Image>().enabled);
         Do("tap Lobby/Tables/t-medium-1/LockButton");
         Assert.Equal("จำนวนเงินไม่พอที่จะเข้าห้อง", Dialog("NoPositiveDialog"));
