@@ -53,6 +53,9 @@ public static partial class Scenes
             game.parentDialog = dialogs;
             game.audioContainer = audio;
             game.waitingText = waiting;
+            // The countdown's second text sits inside the first: it shows and hides with it.
+            game.countingDownText = Child(game, "countingDownText", typeof(Text)).GetComponent<Text>();
+            game.countingDownText2 = Child(game.countingDownText, "countingDownText2", typeof(Text)).GetComponent<Text>();
 
             BrGamePlayerAndRoomDetailController detail = Root<BrGamePlayerAndRoomDetailController>("PlayerAndRoomDetail");
             detail.parentDialog = dialogs;
