@@ -40,11 +40,24 @@ public static partial class Scenes
         transactions.transactionContent = Child(transactions, "transactionContent");
         transactions.scrollViewTransaction = transactions.transactionContent.transform;
         transactions.firstItemTransactionPrefabs = Host.LoadPrefab("TransactionItem");
+        // The panel holds its header: it closes with it.
+        transactions.transactionBgContainer = Child(transactions, "transactionBgContainer");
+        foreach (string header in new[] { "firstTransactionText", "secondTransactionText", "toggleGroupTransactionContainer",
+            "firstHeaderIconTransactionText", "secondHeaderIconTransactionText", "closeTransactionButton", "returnTransactionButton" })
+        {
+            Host.SetField(transactions, header, Child(transactions.transactionBgContainer.transform, header, header.EndsWith("Button") ? new[] { typeof(Button) } : System.Type.EmptyTypes));
+        }
 
         HistoryController history = Root<HistoryController>("History");
         history.historyPrefab = Host.LoadPrefab("HistoryItem");
         history.historyPrefabSecondPage = Host.LoadPrefab("HistoryDetailItem");
         history.textHistory = Texts(history, "textHistory", 17);
+        // The board holds its pages: they close with it.
+        history.historyContainer = Child(history, "historyContainer");
+        foreach (string page in new[] { "textTitle", "historyTextFirstPage", "historyTextSecondPage", "historyThirdPage" })
+        {
+            Host.SetField(history, page, Child(history.historyContainer.transform, page));
+        }
         // BET and TRANSACTION are one toggle group; the BET tab starts chosen, as the close button leaves it.
         history.toggleBet = Child(history, "toggleBet").AddComponent<Toggle>();
         history.toggleTransaction = Child(history, "toggleTransaction").AddComponent<Toggle>();
@@ -57,6 +70,12 @@ public static partial class Scenes
         wallet.DepositTexts = Texts(wallet, "DepositTexts", 3);
         wallet.errorWithdrawTexts = Texts(wallet, "errorWithdrawTexts", 4);
         wallet.bonusPageTexts = Texts(wallet, "bonusPageTexts", 2);
+        // The background holds the pages: they close with it.
+        wallet.depositBgContainer = Child(wallet, "depositBgContainer");
+        foreach (string page in new[] { "firstPage", "DepositPage", "WithdrawPage", "completedPage", "errorWithdrawPage", "settingBonusPage" })
+        {
+            Host.SetField(wallet, page, Child(wallet.depositBgContainer.transform, page));
+        }
     }
 
     /// <summary>The avatar picker: a carousel of the server's avatars, closed until its toggle in the More-options

@@ -128,7 +128,7 @@ public class LobbyPanelJobTests : LobbyTest
         Assert.Equal(new[] { "2024-05-02", "500.00", "+450.00", "", "5,000.00" }, RowTexts("Transactions/transactionContent", 0));
         Assert.Equal(new[] { "2024-05-01", "500.00", "", "-110.00", "4,890.00" }, RowTexts("Transactions/transactionContent", 1));
         // Closed, they open again from More.
-        Do("tap Transactions/closeTransactionButton");
+        Do("tap transactionBgContainer/closeTransactionButton");
         Host.RunFor(0.5f);
         Assert.Equal(0, Rows("Transactions/transactionContent"));
         Do("tap moreButton");
@@ -182,18 +182,18 @@ public class LobbyPanelJobTests : LobbyTest
             && TextOf("DepositWithdraw/userAccountText") == "123-4-56789-0", "the balance and the user's account");
         Do("tap DepositWithdraw/btnDeposit");
         Until(() => TextOf("DepositWithdraw/bankerAccountText") == "555-0-00111-2", "the house account");
-        Assert.NotNull(GameObject.Find("DepositWithdraw/DepositPage"));
+        Assert.NotNull(GameObject.Find("depositBgContainer/DepositPage"));
         Assert.Equal("Velvimex Co., Ltd.", TextOf("DepositWithdraw/bankerNameText"));
         Do("tap DepositWithdraw/btnCopy");
         Assert.Equal("5550001112", GUIUtility.systemCopyBuffer);
         Assert.Equal("Copied", TextOf("DepositWithdraw/parentDialog/NegativeDialog(Clone)/DialogText"));
         Do("tap DepositWithdraw/btnDepositBack");
         Do("tap DepositWithdraw/btnWithdraw");
-        Until(() => GameObject.Find("DepositWithdraw/WithdrawPage") != null, "the withdraw page");
+        Until(() => GameObject.Find("depositBgContainer/WithdrawPage") != null, "the withdraw page");
         Do("tap DepositWithdraw/btnWithdrawConfirm");
         Assert.Equal("Do you want to withdraw ?", TextOf("DepositWithdraw/parentDialog/FullDialog(Clone)/DialogText"));
         Do("tap DepositWithdraw/parentDialog/FullDialog(Clone)/PositiveButton");
-        Until(() => GameObject.Find("DepositWithdraw/completedPage") != null
+        Until(() => GameObject.Find("depositBgContainer/completedPage") != null
             && GameObject.Find("DepositWithdraw/parentDialog/FullDialog(Clone)") == null, "the completed page");
         Assert.Equal(0, User("token-alice").balance);
     }
@@ -207,7 +207,7 @@ public class LobbyPanelJobTests : LobbyTest
         Do("tap DepositWithdraw/btnWithdraw");
         Until(() => TextOf("DepositWithdraw/parentDialog/NegativeDialog(Clone)/DialogText")
             == "The turnover is not reached yet: play 800.00 THB more to withdraw.", "the withdraw refusal");
-        Assert.Null(GameObject.Find("DepositWithdraw/WithdrawPage"));
+        Assert.Null(GameObject.Find("depositBgContainer/WithdrawPage"));
         Do("tap DepositWithdraw/parentDialog/NegativeDialog(Clone)/NegativeButton");
         Do("tap DepositWithdraw/btnSettingAcc");
         Until(() => !GameObject.Find("DepositWithdraw/btnBonusDecine").GetComponent<Button>().enabled, "bob's choice: no bonus");
