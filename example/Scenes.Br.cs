@@ -6,6 +6,7 @@ using UnitySocketIO;
 
 public static partial class Scenes
 {
+    // After each build, the names of what the code shows only once opened: the loading overlays, the START banner.
     static partial void RegisterBr()
     {
         Host.RegisterScene("BrLobby", () =>
@@ -20,12 +21,20 @@ public static partial class Scenes
             lobby.scrollViewRoomRankContainer = tables;
             lobby.scrollViewRoomRank = tables.transform;
             lobby.crystalRoomSelectorPrefab = lobby.rubyRoomSelectorPrefab = lobby.diamondRoomSelectorPrefab = Host.LoadPrefab("BrRoomSelector");
+            // The tier selectors are one toggle group.
+            ToggleGroup tiers = lobby.gameObject.AddComponent<ToggleGroup>();
+            foreach (string tier in new[] { "diamondSelector", "rubySelector", "crystalSelector" })
+            {
+                Toggle toggle = Child(lobby, tier).AddComponent<Toggle>();
+                toggle.group = tiers;
+                Host.SetField(lobby, tier, toggle);
+            }
             Root<BrLobbyForegroundBackgroundHandlingController>("FocusHandling").audioContainer = BrSounds("audioContainer", "BrLobby");
             Root<SelectAvatarsController>("SelectAvatars");
             // The avatar picker is a popup: it starts closed.
             Root<AvatarSelect>("AvatarSelect").gameObject.SetActive(false);
             Root<UserBoardView>("UserBoard");
-        });
+        }, "loadingContainer");
         Host.RegisterScene("BrGameScene", () =>
         {
             Root<SocketIOController>("SocketIO");
@@ -44,6 +53,9 @@ public static partial class Scenes
             game.parentDialog = dialogs;
             game.audioContainer = audio;
             game.waitingText = waiting;
+            // The countdown's second text sits inside the first: it shows and hides with it.
+            game.countingDownText = Child(game, "countingDownText", typeof(Text)).GetComponent<Text>();
+            game.countingDownText2 = Child(game.countingDownText, "countingDownText2", typeof(Text)).GetComponent<Text>();
 
             BrGamePlayerAndRoomDetailController detail = Root<BrGamePlayerAndRoomDetailController>("PlayerAndRoomDetail");
             detail.parentDialog = dialogs;
@@ -90,7 +102,7 @@ public static partial class Scenes
             profile.closeProfileButton = Child(popup.transform, "closeProfileButton").AddComponent<Button>();
 
             AddRoundViews();
-        });
+        }, "startContainer");
     }
 
     /// <summary>The scene's one Dialog with the shared dialog layouts, and the root the dialogs open under.</summary>
