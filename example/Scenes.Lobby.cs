@@ -14,15 +14,14 @@ public static partial class Scenes
     }
 
     // What the panels show as they open and hide as they close starts hidden: profile and nickname popups, the gift
-    // popup with its background, the loading overlays, the transactions panel, the history pages, the wallet's pages.
+    // popup with its background, the loading overlays, the transactions' tabs, the history board, its tabs and panels,
+    // the wallet's background. The pages inside the history board, the wallet and the transactions panel are set as
+    // these open.
     static readonly string[] LobbyClosed =
     {
         "profilePlayerContainer", "changeNameContainer", "giftBgContainer", "giftPopupContainer", "loadingContainer",
-        "firstTransactionText", "secondTransactionText", "toggleGroupTransactionContainer", "firstHeaderIconTransactionText",
-        "secondHeaderIconTransactionText", "closeTransactionButton", "returnTransactionButton",
-        "historyContainer", "textTitle", "historyTextFirstPage", "historyTextSecondPage", "historyThirdPage", "nothingContent",
-        "loadingContent", "toggleBet", "toggleTransaction",
-        "depositBgContainer", "firstPage", "DepositPage", "WithdrawPage", "completedPage", "errorWithdrawPage", "settingBonusPage"
+        "toggleGroupTransactionContainer", "historyContainer", "nothingContent", "loadingContent", "toggleBet", "toggleTransaction",
+        "depositBgContainer"
     };
 
     static void BuildLobby(bool vertical)

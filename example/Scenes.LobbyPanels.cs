@@ -41,23 +41,16 @@ public static partial class Scenes
         transactions.scrollViewTransaction = transactions.transactionContent.transform;
         transactions.firstItemTransactionPrefabs = Host.LoadPrefab("TransactionItem");
         // The panel holds its header: it closes with it.
-        transactions.transactionBgContainer = Child(transactions, "transactionBgContainer");
-        foreach (string header in new[] { "firstTransactionText", "secondTransactionText", "toggleGroupTransactionContainer",
-            "firstHeaderIconTransactionText", "secondHeaderIconTransactionText", "closeTransactionButton", "returnTransactionButton" })
-        {
-            Host.SetField(transactions, header, Child(transactions.transactionBgContainer.transform, header, header.EndsWith("Button") ? new[] { typeof(Button) } : System.Type.EmptyTypes));
-        }
+        transactions.transactionBgContainer = Panel(transactions, "transactionBgContainer", "firstTransactionText", "secondTransactionText",
+            "toggleGroupTransactionContainer", "firstHeaderIconTransactionText", "secondHeaderIconTransactionText", "closeTransactionButton",
+            "returnTransactionButton");
 
         HistoryController history = Root<HistoryController>("History");
         history.historyPrefab = Host.LoadPrefab("HistoryItem");
         history.historyPrefabSecondPage = Host.LoadPrefab("HistoryDetailItem");
         history.textHistory = Texts(history, "textHistory", 17);
         // The board holds its pages: they close with it.
-        history.historyContainer = Child(history, "historyContainer");
-        foreach (string page in new[] { "textTitle", "historyTextFirstPage", "historyTextSecondPage", "historyThirdPage" })
-        {
-            Host.SetField(history, page, Child(history.historyContainer.transform, page));
-        }
+        history.historyContainer = Panel(history, "historyContainer", "textTitle", "historyTextFirstPage", "historyTextSecondPage", "historyThirdPage");
         // BET and TRANSACTION are one toggle group; the BET tab starts chosen, as the close button leaves it.
         history.toggleBet = Child(history, "toggleBet").AddComponent<Toggle>();
         history.toggleTransaction = Child(history, "toggleTransaction").AddComponent<Toggle>();
@@ -71,11 +64,8 @@ public static partial class Scenes
         wallet.errorWithdrawTexts = Texts(wallet, "errorWithdrawTexts", 4);
         wallet.bonusPageTexts = Texts(wallet, "bonusPageTexts", 2);
         // The background holds the pages: they close with it.
-        wallet.depositBgContainer = Child(wallet, "depositBgContainer");
-        foreach (string page in new[] { "firstPage", "DepositPage", "WithdrawPage", "completedPage", "errorWithdrawPage", "settingBonusPage" })
-        {
-            Host.SetField(wallet, page, Child(wallet.depositBgContainer.transform, page));
-        }
+        wallet.depositBgContainer = Panel(wallet, "depositBgContainer", "firstPage", "DepositPage", "WithdrawPage", "completedPage",
+            "errorWithdrawPage", "settingBonusPage");
     }
 
     /// <summary>The avatar picker: a carousel of the server's avatars, closed until its toggle in the More-options
@@ -128,5 +118,17 @@ public static partial class Scenes
             texts[i] = Child(list.transform, name + i).AddComponent<Text>();
         }
         return texts;
+    }
+
+    /// <summary>A panel under the owner holding the named parts (a "...Button" part with its Button), each put in the
+    /// owner's field of that name, so that they close with it.</summary>
+    static GameObject Panel(Component owner, string name, params string[] parts)
+    {
+        GameObject panel = Child(owner, name);
+        foreach (string part in parts)
+        {
+            Host.SetField(owner, part, Child(panel.transform, part, part.EndsWith("Button") ? new[] { typeof(Button) } : System.Type.EmptyTypes));
+        }
+        return panel;
     }
 }
