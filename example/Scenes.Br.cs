@@ -22,13 +22,7 @@ public static partial class Scenes
             lobby.scrollViewRoomRank = tables.transform;
             lobby.crystalRoomSelectorPrefab = lobby.rubyRoomSelectorPrefab = lobby.diamondRoomSelectorPrefab = Host.LoadPrefab("BrRoomSelector");
             // The tier selectors are one toggle group.
-            ToggleGroup tiers = lobby.gameObject.AddComponent<ToggleGroup>();
-            foreach (string tier in new[] { "diamondSelector", "rubySelector", "crystalSelector" })
-            {
-                Toggle toggle = Child(lobby, tier).AddComponent<Toggle>();
-                toggle.group = tiers;
-                Host.SetField(lobby, tier, toggle);
-            }
+            Toggles(lobby, "diamondSelector", "rubySelector", "crystalSelector");
             Root<BrLobbyForegroundBackgroundHandlingController>("FocusHandling").audioContainer = BrSounds("audioContainer", "BrLobby");
             Root<SelectAvatarsController>("SelectAvatars");
             // The avatar picker is a popup: it starts closed.

@@ -37,13 +37,7 @@ public static partial class Scenes
         MainLobbyScript lobby = Root<MainLobbyScript>("MainLobby");
         lobby.parentDialog = dialog.gameObject;
         // The tabs are one toggle group, Home on as the scene opens.
-        ToggleGroup tabs = lobby.gameObject.AddComponent<ToggleGroup>();
-        foreach (string tab in new[] { "homeButton", "singleButton", "multiButton", "gameCardButton", "gameHitButton", "favoriteButton", "liveCasinoButton" })
-        {
-            Toggle toggle = Child(lobby, tab).AddComponent<Toggle>();
-            toggle.group = tabs;
-            Host.SetField(lobby, tab, toggle);
-        }
+        Toggles(lobby, "homeButton", "singleButton", "multiButton", "gameCardButton", "gameHitButton", "favoriteButton", "liveCasinoButton");
         lobby.homeButton.isOn = true;
         // Pages are made under a content object and added to the scroll snap that shows that content.
         if (vertical)
@@ -99,9 +93,7 @@ public static partial class Scenes
         setting.settingContainer = moreOption.settingContainer = Child(moreOption, "settingContainer");
         setting.closeSettingButton = moreOption.closeSettingButton = Child(moreOption.settingContainer.transform, "closeSettingButton").AddComponent<Button>();
         // The language pair is a toggle group too.
-        setting.thButton = Child(setting, "thButton").AddComponent<Toggle>();
-        setting.enButton = Child(setting, "enButton").AddComponent<Toggle>();
-        setting.thButton.group = setting.enButton.group = setting.gameObject.AddComponent<ToggleGroup>();
+        Toggles(setting, "thButton", "enButton");
         // The More button clicks when sound is on.
         moreOption.moreButton = Child(moreOption, "moreButton").AddComponent<Button>();
         moreOption.moreButton.onClick.AddListener(setting.PlayClickAudio);

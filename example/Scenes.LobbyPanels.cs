@@ -52,9 +52,7 @@ public static partial class Scenes
         // The board holds its pages: they close with it.
         history.historyContainer = Panel(history, "historyContainer", "textTitle", "historyTextFirstPage", "historyTextSecondPage", "historyThirdPage");
         // BET and TRANSACTION are one toggle group; the BET tab starts chosen, as the close button leaves it.
-        history.toggleBet = Child(history, "toggleBet").AddComponent<Toggle>();
-        history.toggleTransaction = Child(history, "toggleTransaction").AddComponent<Toggle>();
-        history.toggleBet.group = history.toggleTransaction.group = history.gameObject.AddComponent<ToggleGroup>();
+        Toggles(history, "toggleBet", "toggleTransaction");
         history.toggleBet.isOn = true;
         history.toggleBet.interactable = false;
 

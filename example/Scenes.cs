@@ -3,6 +3,7 @@
 // engine's scene-data rule (blank placeholders).
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -28,6 +29,18 @@ public static partial class Scenes
         GameObject child = new GameObject(name, components);
         child.transform.SetParent(parent.transform, false);
         return child;
+    }
+
+    /// <summary>One toggle group on the owner: a Toggle child for each name, put in the owner's field of that name.</summary>
+    static void Toggles(Component owner, params string[] names)
+    {
+        ToggleGroup group = owner.gameObject.AddComponent<ToggleGroup>();
+        foreach (string name in names)
+        {
+            Toggle toggle = Child(owner, name).AddComponent<Toggle>();
+            toggle.group = group;
+            Host.SetField(owner, name, toggle);
+        }
     }
 
     /// <summary>Adds a root object with one component of the project's, for a scene build.</summary>
