@@ -123,9 +123,7 @@ public class HistoryController : BaseLobbyController
         if (previousPage.Equals("FIRSTPAGE"))
         {
             toggleTransaction.isOn = false;
-            // Setting isOn here can fire the BET listener and start a detail request for the
-            // stored date before SetHistory redraws the first page.
-            toggleBet.isOn = true;
+            toggleBet.SetIsOnWithoutNotify(true);
             toggleBet.interactable = true;
             SetHistory();
         }

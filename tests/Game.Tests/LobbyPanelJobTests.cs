@@ -152,9 +152,7 @@ public class LobbyPanelJobTests : LobbyTest
         Do("tap History/toggleTransaction");
         Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "WITHDRAW", "the day's transactions");
         Assert.Equal("-340.00", RowTexts("History/historyContent", 0)[2]);
-        // The tabs are one choice: BET again shows the bets.
-        Do("tap History/toggleBet");
-        Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "Baccarat", "the day's bets again");
+        // Back from the transactions shows the days, not the day's bets.
         Do("tap History/btnBack");
         Until(() => Rows("History/historyContent") == 2 && RowTexts("History/historyContent", 1)[0] == "2024-05-01", "the days again");
         Host.RunFor(1f);

@@ -32,25 +32,35 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set
+            set { Set(value, true); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            Set(value, false);
+        }
+
+        private void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value)
             {
-                if (m_IsOn == value)
+                return;
+            }
+            // The on toggle of a group that does not allow switch-off stays on; one turned on turns the others off.
+            if (!value && m_Group != null && !m_Group.allowSwitchOff && !m_Group.toggles.Any(t => t != this && t.m_IsOn))
+            {
+                return;
+            }
+            m_IsOn = value;
+            if (value && m_Group != null)
+            {
+                foreach (Toggle other in m_Group.toggles.Where(t => t != this))
                 {
-                    return;
+                    other.Set(false, sendCallback);
                 }
-                // The on toggle of a group that does not allow switch-off stays on; one turned on turns the others off.
-                if (!value && m_Group != null && !m_Group.allowSwitchOff && !m_Group.toggles.Any(t => t != this && t.m_IsOn))
-                {
-                    return;
-                }
-                m_IsOn = value;
-                if (value && m_Group != null)
-                {
-                    foreach (Toggle other in m_Group.toggles.Where(t => t != this))
-                    {
-                        other.isOn = false;
-                    }
-                }
+            }
+            if (sendCallback)
+            {
                 onValueChanged.Invoke(value);
             }
         }
