@@ -111,5 +111,4 @@ public static partial class Scenes
         Child(snap, "Content");
         return snap;
     }
-
 }

@@ -370,16 +370,8 @@ public class BootJobTests : BootTest
 /// <summary>The boot on a server started from data without config.loginUrl.</summary>
 public class BootWithoutLoginUrlJobTests : BootTest
 {
-    public BootWithoutLoginUrlJobTests() : base(WithoutLoginUrl())
+    public BootWithoutLoginUrlJobTests() : base(EditedData("\"loginUrl\": \"https://web.lobby.example/login/index.html\",", ""))
     {
-    }
-
-    static string WithoutLoginUrl()
-    {
-        string file = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
-        Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("\"loginUrl\": \"https://web.lobby.example/login/index.html\",", ""));
-        return file;
     }
 
     [Fact]

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net.WebSockets;
 using System.Reflection;
@@ -371,19 +370,11 @@ public class BrKickJobTests : BrTest
 
 public class BrFullTableJobTests : BrTest
 {
-    public BrFullTableJobTests() : base(200, FullTable())
+    // The server's data with two more computer players in the diamond table's one room: full once a user sits there.
+    public BrFullTableJobTests() : base(200, EditedData("\"balance\": 120000 }",
+        "\"balance\": 120000 }, { \"_id\": \"c-high-1d\", \"nickname\": \"Lek\", \"avatar\": 1, \"balance\": 90000 }, "
+        + "{ \"_id\": \"c-high-1e\", \"nickname\": \"Noi\", \"avatar\": 2, \"balance\": 80000 }"))
     {
-    }
-
-    /// <summary>The server's data with two more computer players in the diamond table's one room: full once a user sits there.</summary>
-    static string FullTable()
-    {
-        string file = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
-        Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("\"balance\": 120000 }",
-            "\"balance\": 120000 }, { \"_id\": \"c-high-1d\", \"nickname\": \"Lek\", \"avatar\": 1, \"balance\": 90000 }, "
-            + "{ \"_id\": \"c-high-1e\", \"nickname\": \"Noi\", \"avatar\": 2, \"balance\": 80000 }"));
-        return file;
     }
 
     [Fact]

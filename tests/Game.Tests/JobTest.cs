@@ -34,6 +34,15 @@ public abstract class JobTest : IDisposable
         Server.Dispose();
     }
 
+    /// <summary>A copy of the server stand-in's data with one text replaced, for a server started from it.</summary>
+    protected static string EditedData(string oldText, string newText)
+    {
+        string file = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace(oldText, newText));
+        return file;
+    }
+
     /// <summary>Runs frames until the condition holds; fails the test when it never does.</summary>
     protected static void Until(Func<bool> done, string what, float maxGameSeconds = 60)
     {
