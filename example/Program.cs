@@ -71,6 +71,8 @@ public static class Program
                 Toggle toggle = target.GetComponentsInChildren<Toggle>().FirstOrDefault(t => t.gameObject == target);
                 if (toggle != null)
                 {
+                    if (!toggle.interactable)
+                        return target.name + " cannot be tapped";
                     toggle.isOn = !toggle.isOn;
                     return target.name + " isOn=" + toggle.isOn;
                 }

@@ -125,6 +125,7 @@ public class HistoryController : BaseLobbyController
             toggleTransaction.isOn = false;
             toggleBet.SetIsOnWithoutNotify(true);
             toggleBet.interactable = true;
+            toggleTransaction.interactable = true;
             SetHistory();
         }
         else if (previousPage.Equals("SECONDPAGE"))

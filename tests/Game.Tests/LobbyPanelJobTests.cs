@@ -85,6 +85,7 @@ public class LobbyPanelJobTests : LobbyTest
         Host.RunFor(0.5f);
         Assert.Null(GameObject.Find("SelectAvatars/avatarSelectPopup"));
         Do("tap moreButton");
+        Host.RunFor(0.1f);
         Do("tap avatarsButton");
         Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the avatars again");
     }
@@ -133,6 +134,7 @@ public class LobbyPanelJobTests : LobbyTest
         Host.RunFor(0.5f);
         Assert.Equal(0, Rows("Transactions/transactionContent"));
         Do("tap moreButton");
+        Host.RunFor(0.1f);
         Do("tap transactionToggle");
         Until(() => Rows("Transactions/transactionContent") == 2, "the daily rows again");
         Assert.NotNull(GameObject.Find("Transactions/transactionBgContainer"));
@@ -157,6 +159,11 @@ public class LobbyPanelJobTests : LobbyTest
         Until(() => Rows("History/historyContent") == 2 && RowTexts("History/historyContent", 1)[0] == "2024-05-01", "the days again");
         Host.RunFor(1f);
         Assert.Equal(2, Rows("History/historyContent"));
+        // The next day's transactions can still be opened.
+        Do("tap History/historyContent/HistoryItem(Clone)");
+        Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "Baccarat", "the day's bets again");
+        Do("tap History/toggleTransaction");
+        Until(() => Rows("History/historyContent") == 1 && RowTexts("History/historyContent", 0)[0] == "WITHDRAW", "the day's transactions again");
     }
 
     [Fact]
