@@ -21,7 +21,6 @@ public abstract class BootTest : JobTest
     protected readonly StringWriter log = new StringWriter();
     readonly TextWriter stdout = Console.Out;
     readonly TextWriter stderr = Console.Error;
-    readonly string language = AllSetting.SettingVelvimex.Language;
 
     protected BootTest(string dataFile) : base(1000, dataFile)
     {
@@ -38,7 +37,6 @@ public abstract class BootTest : JobTest
         Console.SetError(stderr);
         Host.SystemLanguage = SystemLanguage.English;
         Host.AbsoluteURL = "";
-        AllSetting.SettingVelvimex.Language = language;
     }
 }
 

@@ -1,5 +1,5 @@
-// Shared set-up of the job tests: a fresh server stand-in on a loopback port, a fresh engine and data folder,
-// and the example's scene registration.
+// Shared set-up of the job tests: a fresh server stand-in on a loopback port, a fresh engine and data folder, the
+// app's language put back afterwards, and the example's scene registration.
 using System;
 using System.IO;
 using GameServer;
@@ -12,6 +12,8 @@ using Xunit;
 public abstract class JobTest : IDisposable
 {
     protected readonly ServerApp.Handle Server;
+    // The app's language, put back after the test.
+    readonly string language = AllSetting.SettingVelvimex.Language;
 
     static JobTest()
     {
@@ -32,6 +34,7 @@ public abstract class JobTest : IDisposable
     {
         Host.Reset();
         Server.Dispose();
+        AllSetting.SettingVelvimex.Language = language;
     }
 
     /// <summary>A copy of the server stand-in's data with one text replaced, for a server started from it.</summary>

@@ -1,24 +1,16 @@
 // Shared set-up of the lobby's job tests: a fresh install's settings in English, so the server's messages are known
-// (the language is put back afterwards), and entering the lobby with a stored token.
+// (JobTest puts the language back), and entering the lobby with a stored token.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnitySocketIO;
 
 public abstract class LobbyTest : JobTest
 {
-    readonly string language = AllSetting.SettingVelvimex.Language;
-
     protected LobbyTest()
     {
         AllSetting.SettingVelvimex.SetLanguage("en-EN");
         AllSetting.SettingVelvimex.SetSound("On");
         AllSetting.SettingVelvimex.SetMusic("On");
-    }
-
-    public override void Dispose()
-    {
-        AllSetting.SettingVelvimex.Language = language;
-        base.Dispose();
     }
 
     /// <summary>Loads the lobby with a stored token and runs its first frame.</summary>
