@@ -19,7 +19,10 @@ public class WebDelegateController : MonoBehaviour
 	{
 		string[] paramToken = { "?t=" };
 		var url = Application.absoluteURL.Split(paramToken, StringSplitOptions.None);
-		PlayerPrefs.SetString("Token", url[1]);
+		if (url.Length > 1)
+		{
+			PlayerPrefs.SetString("Token", url[1]);
+		}
 		EnterScene();
 	}
 

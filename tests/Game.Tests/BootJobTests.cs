@@ -266,6 +266,12 @@ public class BootJobTests : BootTest
         Assert.Equal("MainLobbyScene", SceneManager.GetActiveScene().name);
         Assert.Equal("Bob", TextOf("MainLobby/nickName"));
         Assert.Equal("token-bob", PlayerPrefs.GetString("Token"));
+
+        // A later visit to the page without the token opens the lobby with the token stored before.
+        Host.AbsoluteURL = "https://web.lobby.example/games/index.html";
+        SceneManager.LoadScene("BeforeDelegateToLobbyGames");
+        Until(() => SceneManager.GetActiveScene().name == "BeforeDelegateToLobbyGames", "the entry scene");
+        Until(() => TextOf("MainLobby/userName") == "bob", "bob's lobby again");
     }
 
     [Fact]
