@@ -58,7 +58,7 @@ public class LoadingSceneScript : MonoBehaviour
 
     /// <summary>
     /// Static so bundles load only once per app run, across every later trip through the loading
-    /// scene.
+    /// scene; a load that failed is tried again on the next trip.
     /// </summary>
     static bool isAssetsLoaded = false;
 
@@ -223,7 +223,7 @@ public class LoadingSceneScript : MonoBehaviour
                 // screen up.
                 yield return new WaitUntil(() => loadingOperation.IsLoadingDone());
 
-                isAssetsLoaded = true;
+                isAssetsLoaded = loadingOperation.GetLoadingError() == null;
             }
         }
 

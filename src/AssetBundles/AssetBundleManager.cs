@@ -270,6 +270,19 @@ namespace AssetBundles
             bool isAlreadyProcessed = LoadAssetBundleInternal(assetBundleName, manager.GetBundleUrl(assetBundleName), manifest);
             if (isAlreadyProcessed)
             {
+                // A dependency that failed to download (its error forgotten by Reset) is asked for
+                // again with the bundle.
+                string[] loadedDependencies;
+                if (m_Dependencies.TryGetValue(assetBundleName, out loadedDependencies))
+                {
+                    foreach (var dependency in loadedDependencies)
+                    {
+                        if (!m_LoadedAssetBundles.ContainsKey(dependency))
+                        {
+                            LoadAssetBundleInternal(dependency, manager.GetBundleUrl(dependency), manifest);
+                        }
+                    }
+                }
                 return;
             }
 

@@ -170,6 +170,13 @@ public class BootJobTests : BootTest
         RemoteAssetBundleLoader loader = GameObject.Find("Bundles").GetComponent<RemoteAssetBundleLoader>();
         Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
         Assert.Contains("404", loader.GetLoadingError().Message);
+
+        // The next trip through the loading scene loads them again, now that the server has them all.
+        Server.State.Data["bundles"]["main"].AsArray().Add(new JsonObject { ["name"] = "lobby_extra" });
+        LoadingSceneScript.StartLoadingScene("VelvimexLoadVerticalScreen", "LoginScene");
+        Until(() => SceneManager.GetSceneByName("VelvimexLoadVerticalScreen").IsValid(), "the loading scene");
+        Until(() => !SceneManager.GetSceneByName("VelvimexLoadVerticalScreen").IsValid(), "the login scene again");
+        Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("tk_scene", out _));
     }
 
     [Fact]
