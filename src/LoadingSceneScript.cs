@@ -173,6 +173,7 @@ public class LoadingSceneScript : MonoBehaviour
     IEnumerator LoadNextScene()
     {
         async = SceneManager.LoadSceneAsync(nextSceneName);
+        async.allowSceneActivation = false;
         yield return LoadOperation(async, true);
     }
 
@@ -187,8 +188,8 @@ public class LoadingSceneScript : MonoBehaviour
             var toProgress = (asyncOp.progress + Mathf.Epsilon + progress) / PROCESS_COUNT;
             slider.value += toProgress;
 
-            // Enable scene at 99% progress
-            if (asyncOp.progress >= 0.99f)
+            // Enable scene at 90% progress, where a load with activation held stops
+            if (asyncOp.progress >= 0.9f)
             {
                 // Invoke OnLoadedScene callback
                 _onNextSceneLoaded?.Invoke();

@@ -125,7 +125,8 @@ public class BootJobTests : BootTest
     {
         SceneManager.LoadScene("LoginScene");
         Host.Step(0.05f);
-        LoadingSceneScript.StartLoadingScene("BrLoadScreen", "TrailerScene");
+        bool loaded = false;
+        LoadingSceneScript.StartLoadingScene("BrLoadScreen", "TrailerScene", 0, () => loaded = true);
         Until(() => SceneManager.GetSceneByName("BrLoadScreen").IsValid(), "the loading scene");
         Assert.Equal("LoginScene", SceneManager.GetActiveScene().name);
         Slider slider = GameObject.Find("Slider").GetComponent<Slider>();
@@ -135,6 +136,7 @@ public class BootJobTests : BootTest
         Assert.True(SceneManager.GetSceneByName("BrLoadScreen").IsValid());
         Until(() => SceneManager.GetActiveScene().name == "TrailerScene", "the next scene");
         Assert.False(SceneManager.GetSceneByName("BrLoadScreen").IsValid());
+        Assert.True(loaded, "the next scene's callback did not run");
     }
 
     [Fact]
