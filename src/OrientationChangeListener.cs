@@ -17,6 +17,11 @@ public class OrientationChangeListener : MonoBehaviour
         OnOrientationChangeHelper.OnOrientationHasChanged += OnOrientationChanged;
     }
 
+    void OnDestroy()
+    {
+        OnOrientationChangeHelper.OnOrientationHasChanged -= OnOrientationChanged;
+    }
+
     void OnOrientationChanged(string rotString)
     {
         ApplyOrientationChanges(rotString);

@@ -323,6 +323,13 @@ public class BootJobTests : BootTest
         Do("send OrientationChange OnOrientationChanged 0");
         Assert.Equal(new Vector2(768, 1366), scaler.referenceResolution);
         Assert.Equal(Quaternion.Euler(0, 0, 0), panel.rotation);
+
+        // The next loading scene turns; the listener of the one unloaded takes no more changes.
+        SceneManager.LoadScene("BrLoadScreen");
+        Until(() => !scaler && Object.FindObjectOfType<CanvasScaler>() != null, "the next loading scene");
+        Do("send OrientationChange OnOrientationChanged 90");
+        Assert.Equal(new Vector2(1366, 768), Object.FindObjectOfType<CanvasScaler>().referenceResolution);
+        Assert.Equal(new Vector2(768, 1366), scaler.referenceResolution);
     }
 
     /// <summary>Runs the splash until it opens the login web view; the game list is then stored.</summary>
