@@ -157,8 +157,7 @@ public class GameDataManager : Singleton<GameDataManager>
     public bool IsNeedToDownload(GameData gameData)
     {
         bool isNeedToDownload = false;
-        // This reads an int under the id key, while SaveGameVersion stores a string there.
-        if (PlayerPrefs.GetInt(gameData._id, -1) <= 0)
+        if (DownloadedModel(gameData._id).assetVersion <= 0)
         {
             isNeedToDownload = true;
         }

@@ -200,6 +200,7 @@ public class BootJobTests : BootTest
         Assert.Equal(0f, Alpha(g6, "downloadContent"));
         Assert.True(g6.transform.Find("progressBar").GetComponent<FastProgressBar>().currentProgress > 0f);
         Assert.Equal(1, GameDataManager.Instance.SavedVersion("g6"));
+        Assert.False(GameDataManager.Instance.IsNeedToDownload(g6.GameData));
         Assert.True(AssetBundleManager.IsPlayable(g6.GameData, false));
     }
 
