@@ -298,7 +298,10 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
 
         TotalBundle += allBundles.Length;
 
-        manager.VersionFolderName = version.ToString();
+        if (manager != null)
+        {
+            manager.VersionFolderName = version.ToString();
+        }
 
         foreach (var bundleName in allBundles)
         {

@@ -161,7 +161,7 @@ namespace Valralix.Core
                 yield break;
             }
 
-            allBundles = null;
+            allBundles = defaultBundles;
             AssetBundleManager manager = null;
             if (initOp != null)
             {
@@ -171,7 +171,10 @@ namespace Valralix.Core
             }
             
             TotalBundle = allBundles.Length;
-            manager.VersionFolderName = gameData.assetVersion.ToString();
+            if (manager != null)
+            {
+                manager.VersionFolderName = gameData.assetVersion.ToString();
+            }
             for (int i = 0; i < allBundles.Length; i++)
             {
                 string bundleName = allBundles[i];
