@@ -68,6 +68,7 @@ public class LoadingSceneScript : MonoBehaviour
         Action onNextSceneLoaded = null)
     {
         nextSceneName = nextScene;
+        bundleWebglIndex = bundleLoadIndex;
         _onNextSceneLoaded = onNextSceneLoaded;
         // Unloads unused assets before adding the loading scene so the old scene's memory can be
         // freed early.
