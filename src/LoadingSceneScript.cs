@@ -212,8 +212,8 @@ public class LoadingSceneScript : MonoBehaviour
     {
         if (!isAssetsLoaded)
         {
-            // This waits a single frame, not until Caching is ready.
-            if (!Caching.ready)
+            // Waits until Caching is ready.
+            while (!Caching.ready)
             {
                 yield return null;
             }
