@@ -74,12 +74,12 @@ public class GameAssetsManager : Singleton<GameAssetsManager>
         if (IsCacheReady())
         {
             // The key is the url with the version appended, e.g. url ".../a" and version 3 give
-            // ".../a3". That same string is hashed and passed to ClearCachedVersion.
+            // ".../a3". That string is hashed; the url names the cached bundle.
             var key = url + version;
             var hash = Hash128.Compute(key);
             if (Caching.IsVersionCached(url, hash))
             {
-                var isRemovedFromCache = Caching.ClearCachedVersion(key, hash);
+                var isRemovedFromCache = Caching.ClearCachedVersion(url, hash);
                 if (!isRemovedFromCache)
                 {
                     ConsoleLog.Error("Cache non cleared: " + key);
