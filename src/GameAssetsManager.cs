@@ -117,8 +117,8 @@ public class GameAssetsManager : Singleton<GameAssetsManager>
     {
         Debug.Log("Start to download..");
         CurrentDownloadingData = fetchList[0];
-        // Waits a single fixed step if the cache is not ready; it does not loop until ready.
-        if (!IsCacheReady())
+        // Waits fixed steps until the cache is ready.
+        while (!IsCacheReady())
         {
             yield return new WaitForFixedUpdate();
         }
