@@ -121,7 +121,7 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
 
     void AssetBundleManager_ProgressUpdated(string bundleName, UnityWebRequest progress)
     {
-        if (pendingBundles!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
+        if (pendingBundles!=null && progress!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
         {
             var totalSize = 0.00001f;
             if (progress!=null && progress.GetResponseHeaders()!=null && progress.GetResponseHeaders().Count > 0)
