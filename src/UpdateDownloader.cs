@@ -39,7 +39,7 @@ public class UpdateDownloader
     {
         get
         {
-            return !CurrentRequest.isDone;
+            return CurrentRequest != null && !CurrentRequest.isDone;
         }
     }
 
