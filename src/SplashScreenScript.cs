@@ -36,6 +36,7 @@ public class SplashScreenScript : MonoBehaviour
 
     private bool isCheckUpdatesDone = false;
     private bool needUpdate = false;
+    private Coroutine routeToLoading;
 
     // Use this for initialization
     void Start()
@@ -43,7 +44,7 @@ public class SplashScreenScript : MonoBehaviour
         appUpdater.gameObject.SetActive(false);
         secToWait = videoPlayer.clip.length;
 
-        StartCoroutine(RouteToLoading());
+        routeToLoading = StartCoroutine(RouteToLoading());
     }
 
     private IEnumerator RouteToLoading()
@@ -118,7 +119,7 @@ public class SplashScreenScript : MonoBehaviour
         // Only a higher major version forces an update; minor and patch differences are ignored.
         if (updateGameModel.data.majorVersion > buildVersion.MajorVersion)
         {
-            StopCoroutine(RouteToLoading());
+            StopCoroutine(routeToLoading);
             needUpdate = true;
             ProcessUpdate(updateGameModel);
         }
