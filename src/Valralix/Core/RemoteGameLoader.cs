@@ -309,10 +309,11 @@ namespace Valralix.Core
         private void ReportError(string error)
         {
             // Resets AssetBundleManager before the error is recorded. Setting done lets
-            // IsLoadingDone end the wait.
+            // IsLoadingDone end the wait, and Destroy lets StartLoading run the routine again.
             AssetBundleManager.Reset();
             this.error = new Exception(error);
             done = true;
+            Destroy();
         }
 
         public void Init()
