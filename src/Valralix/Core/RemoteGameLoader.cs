@@ -139,6 +139,7 @@ namespace Valralix.Core
                 CoroutineHandler.instance.StopCoroutine(downloadingRoutine);
                 TotalBundle = 0;
                 AssetBundleManager.CancelDownload();
+                Destroy();
             }
         }
 
