@@ -35,8 +35,9 @@ namespace AssetBundles
                 var manifest = GetAsset<AssetBundleManifest>();
                 if (manifest == null)
                 {
-                    // If the loaded asset is not a manifest, keep asking for more Update calls.
-                    return true;
+                    // If the loaded asset is not a manifest, there is none to store and the
+                    // finished request will not change: no more Update calls.
+                    return false;
                 }
 
                 manager.AssetBundleManifestObject = manifest;
