@@ -54,7 +54,7 @@ namespace Valralix.Build
         public int CiBuildNumber => ciBuildNumber;
 
         public string FormatedString =>
-            $"{buildVersion.MajorVersion}.{buildVersion.MinorVersion}.{buildVersion.PatchVersion}(13)";
+            $"{MajorVersion}.{MinorVersion}.{PatchVersion}(13)";
 
         /// <summary>
         /// Overwrites every version field. dateOfBuild is text in the current culture's short date
