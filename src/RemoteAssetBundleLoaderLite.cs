@@ -90,7 +90,7 @@ public class RemoteAssetBundleLoaderLite :Singleton<RemoteAssetBundleLoaderLite>
 
     public Exception GetLoadingError()
     {
-        throw new Exception("Loading error in " + name);
+        return gameDownloader != null ? gameDownloader.GetLoadingError() : null;
     }
 
     public void Init()
