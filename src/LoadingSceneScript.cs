@@ -58,7 +58,7 @@ public class LoadingSceneScript : MonoBehaviour
 
     /// <summary>
     /// Static so bundles load only once per app run, across every later trip through the loading
-    /// scene.
+    /// scene; a load that failed is tried again on the next trip.
     /// </summary>
     static bool isAssetsLoaded = false;
 
@@ -68,6 +68,7 @@ public class LoadingSceneScript : MonoBehaviour
         Action onNextSceneLoaded = null)
     {
         nextSceneName = nextScene;
+        bundleWebglIndex = bundleLoadIndex;
         _onNextSceneLoaded = onNextSceneLoaded;
         // Unloads unused assets before adding the loading scene so the old scene's memory can be
         // freed early.
@@ -173,6 +174,7 @@ public class LoadingSceneScript : MonoBehaviour
     IEnumerator LoadNextScene()
     {
         async = SceneManager.LoadSceneAsync(nextSceneName);
+        async.allowSceneActivation = false;
         yield return LoadOperation(async, true);
     }
 
@@ -187,8 +189,8 @@ public class LoadingSceneScript : MonoBehaviour
             var toProgress = (asyncOp.progress + Mathf.Epsilon + progress) / PROCESS_COUNT;
             slider.value += toProgress;
 
-            // Enable scene at 99% progress
-            if (asyncOp.progress >= 0.99f)
+            // Enable scene at 90% progress, where a load with activation held stops
+            if (asyncOp.progress >= 0.9f)
             {
                 // Invoke OnLoadedScene callback
                 _onNextSceneLoaded?.Invoke();
@@ -210,8 +212,8 @@ public class LoadingSceneScript : MonoBehaviour
     {
         if (!isAssetsLoaded)
         {
-            // This waits a single frame, not until Caching is ready.
-            if (!Caching.ready)
+            // Waits until Caching is ready.
+            while (!Caching.ready)
             {
                 yield return null;
             }
@@ -223,7 +225,7 @@ public class LoadingSceneScript : MonoBehaviour
                 // screen up.
                 yield return new WaitUntil(() => loadingOperation.IsLoadingDone());
 
-                isAssetsLoaded = true;
+                isAssetsLoaded = loadingOperation.GetLoadingError() == null;
             }
         }
 

@@ -121,10 +121,10 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
 
     void AssetBundleManager_ProgressUpdated(string bundleName, UnityWebRequest progress)
     {
-        if (pendingBundles!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
+        if (pendingBundles!=null && progress!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
         {
             var totalSize = 0.00001f;
-            if (progress!=null && progress.GetResponseHeaders()!=null && progress.GetResponseHeaders().Count > 0)
+            if (progress!=null && progress.GetResponseHeaders()!=null && progress.GetResponseHeaders().Count > 0 && progress.GetResponseHeader("Content-Length")!=null)
             {
                 totalSize = float.Parse(progress.GetResponseHeader("Content-Length")) / 1048576f;
             }
@@ -298,7 +298,10 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
 
         TotalBundle += allBundles.Length;
 
-        manager.VersionFolderName = version.ToString();
+        if (manager != null)
+        {
+            manager.VersionFolderName = version.ToString();
+        }
 
         foreach (var bundleName in allBundles)
         {

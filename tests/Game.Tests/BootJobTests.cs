@@ -125,7 +125,8 @@ public class BootJobTests : BootTest
     {
         SceneManager.LoadScene("LoginScene");
         Host.Step(0.05f);
-        LoadingSceneScript.StartLoadingScene("BrLoadScreen", "TrailerScene");
+        bool loaded = false;
+        LoadingSceneScript.StartLoadingScene("BrLoadScreen", "TrailerScene", 0, () => loaded = true);
         Until(() => SceneManager.GetSceneByName("BrLoadScreen").IsValid(), "the loading scene");
         Assert.Equal("LoginScene", SceneManager.GetActiveScene().name);
         Slider slider = GameObject.Find("Slider").GetComponent<Slider>();
@@ -135,6 +136,7 @@ public class BootJobTests : BootTest
         Assert.True(SceneManager.GetSceneByName("BrLoadScreen").IsValid());
         Until(() => SceneManager.GetActiveScene().name == "TrailerScene", "the next scene");
         Assert.False(SceneManager.GetSceneByName("BrLoadScreen").IsValid());
+        Assert.True(loaded, "the next scene's callback did not run");
     }
 
     [Fact]
@@ -170,6 +172,13 @@ public class BootJobTests : BootTest
         RemoteAssetBundleLoader loader = GameObject.Find("Bundles").GetComponent<RemoteAssetBundleLoader>();
         Until(() => SceneManager.GetActiveScene().name == "LoginScene", "the login scene");
         Assert.Contains("404", loader.GetLoadingError().Message);
+
+        // The next trip through the loading scene loads them again, now that the server has them all.
+        Server.State.Data["bundles"]["main"].AsArray().Add(new JsonObject { ["name"] = "lobby_extra" });
+        LoadingSceneScript.StartLoadingScene("VelvimexLoadVerticalScreen", "LoginScene");
+        Until(() => SceneManager.GetSceneByName("VelvimexLoadVerticalScreen").IsValid(), "the loading scene");
+        Until(() => !SceneManager.GetSceneByName("VelvimexLoadVerticalScreen").IsValid(), "the login scene again");
+        Assert.NotNull(AssetBundleManager.GetLoadedAssetBundle("tk_scene", out _));
     }
 
     [Fact]
@@ -191,6 +200,7 @@ public class BootJobTests : BootTest
         Assert.Equal(0f, Alpha(g6, "downloadContent"));
         Assert.True(g6.transform.Find("progressBar").GetComponent<FastProgressBar>().currentProgress > 0f);
         Assert.Equal(1, GameDataManager.Instance.SavedVersion("g6"));
+        Assert.False(GameDataManager.Instance.IsNeedToDownload(g6.GameData));
         Assert.True(AssetBundleManager.IsPlayable(g6.GameData, false));
     }
 
@@ -266,6 +276,12 @@ public class BootJobTests : BootTest
         Assert.Equal("MainLobbyScene", SceneManager.GetActiveScene().name);
         Assert.Equal("Bob", TextOf("MainLobby/nickName"));
         Assert.Equal("token-bob", PlayerPrefs.GetString("Token"));
+
+        // A later visit to the page without the token opens the lobby with the token stored before.
+        Host.AbsoluteURL = "https://web.lobby.example/games/index.html";
+        SceneManager.LoadScene("BeforeDelegateToLobbyGames");
+        Until(() => SceneManager.GetActiveScene().name == "BeforeDelegateToLobbyGames", "the entry scene");
+        Until(() => TextOf("MainLobby/userName") == "bob", "bob's lobby again");
     }
 
     [Fact]
@@ -308,6 +324,13 @@ public class BootJobTests : BootTest
         Do("send OrientationChange OnOrientationChanged 0");
         Assert.Equal(new Vector2(768, 1366), scaler.referenceResolution);
         Assert.Equal(Quaternion.Euler(0, 0, 0), panel.rotation);
+
+        // The next loading scene turns; the listener of the one unloaded takes no more changes.
+        SceneManager.LoadScene("BrLoadScreen");
+        Until(() => !scaler && Object.FindObjectOfType<CanvasScaler>() != null, "the next loading scene");
+        Do("send OrientationChange OnOrientationChanged 90");
+        Assert.Equal(new Vector2(1366, 768), Object.FindObjectOfType<CanvasScaler>().referenceResolution);
+        Assert.Equal(new Vector2(768, 1366), scaler.referenceResolution);
     }
 
     /// <summary>Runs the splash until it opens the login web view; the game list is then stored.</summary>

@@ -139,6 +139,7 @@ namespace Valralix.Core
                 CoroutineHandler.instance.StopCoroutine(downloadingRoutine);
                 TotalBundle = 0;
                 AssetBundleManager.CancelDownload();
+                Destroy();
             }
         }
 
@@ -161,7 +162,7 @@ namespace Valralix.Core
                 yield break;
             }
 
-            allBundles = null;
+            allBundles = defaultBundles;
             AssetBundleManager manager = null;
             if (initOp != null)
             {
@@ -171,7 +172,10 @@ namespace Valralix.Core
             }
             
             TotalBundle = allBundles.Length;
-            manager.VersionFolderName = gameData.assetVersion.ToString();
+            if (manager != null)
+            {
+                manager.VersionFolderName = gameData.assetVersion.ToString();
+            }
             for (int i = 0; i < allBundles.Length; i++)
             {
                 string bundleName = allBundles[i];
@@ -306,10 +310,11 @@ namespace Valralix.Core
         private void ReportError(string error)
         {
             // Resets AssetBundleManager before the error is recorded. Setting done lets
-            // IsLoadingDone end the wait.
+            // IsLoadingDone end the wait, and Destroy lets StartLoading run the routine again.
             AssetBundleManager.Reset();
             this.error = new Exception(error);
             done = true;
+            Destroy();
         }
 
         public void Init()
