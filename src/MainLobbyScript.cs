@@ -617,6 +617,11 @@ public class MainLobbyScript : BaseLobbyController
             {
                 dialog.CreateNegativelDialog(parentDialog, respone.status.message, null);
             }
+        })
+        .Catch(error =>
+        {
+            ViewUtility.GameView.SetActive(loadingContainer, false);
+            dialog.CreateNegativelDialog(parentDialog, error.Message, null);
         });
     }
 

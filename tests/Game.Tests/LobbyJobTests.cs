@@ -51,11 +51,16 @@ public class LobbyJobTests : LobbyTest
     }
 
     [Fact]
-    public void AnUnknownTokenShowsTheServersMessage()
+    public void AnUnknownTokenShowsTheServersMessageAndNoServerTheFailure()
     {
         Open(token: "token-nobody");
         Until(() => TextOf("Dialog/NegativeDialog(Clone)/DialogText") == "Your session has ended: please log in again.", "the dialog");
         Assert.Equal("-", TextOf("MainLobby/userBalance"));
+
+        // No server: the game list fails, and a dialog takes the loading overlay's place.
+        Host.ServerUrl = "http://127.0.0.1:1";
+        Open();
+        Until(() => Shown("Dialog/NegativeDialog(Clone)") && !Shown("MainLobby/loadingContainer"), "the failed game list");
     }
 
     [Fact]
