@@ -1511,8 +1511,9 @@ public class MainLobbyScript : BaseLobbyController
 
 	/// <summary>
 	/// Launches a game, and only one launch at a time. The flag and loading overlay are cleared
-	/// when a DRG request returns or a PG launch is made. DRG asks the server for a launch URL, and
-	/// PG opens the URL from the game list directly.
+	/// when a DRG request returns or fails, or a PG launch is made; another partner launches
+	/// nothing. DRG asks the server for a launch URL, and PG opens the URL from the game list
+	/// directly.
 	/// </summary>
 	private void GetGameDetail(string urlVal, string orientation, string gamePartner, string gameCode)
     {
@@ -1544,6 +1545,12 @@ public class MainLobbyScript : BaseLobbyController
                     isEnableGetGameDetail = true;
 
                     ViewUtility.GameView.SetActive(loadingContainer, false);
+                })
+                .Catch(error =>
+                {
+                    dialog.CreateNegativelDialog(parentDialog, error.Message, null);
+                    isEnableGetGameDetail = true;
+                    ViewUtility.GameView.SetActive(loadingContainer, false);
                 });
             }
             else if(gamePartner.Equals("PG"))
@@ -1551,6 +1558,11 @@ public class MainLobbyScript : BaseLobbyController
 				NavigateToGame(urlVal, orientation, gamePartner);
 				isEnableGetGameDetail = true;
 				ViewUtility.GameView.SetActive(loadingContainer, false);
+            }
+            else
+            {
+                isEnableGetGameDetail = true;
+                ViewUtility.GameView.SetActive(loadingContainer, false);
             }
         }
     }

@@ -185,6 +185,16 @@ public class LobbyJobTests : LobbyTest
         Do("tap g5");
         Until(() => TextOf("Dialog/NegativeDialog(Clone)/DialogText") == "The game is under maintenance.", "the refusal");
         Assert.False(Shown("MainLobby/loadingContainer"));
+        // A game of another partner opens nothing and leaves the lobby free.
+        Do("tap g6");
+        Assert.False(Shown("MainLobby/loadingContainer"));
+        // A launch that cannot reach the server ends in a dialog; the next one opens.
+        Do("tap NegativeButton");
+        string server = Host.ServerUrl;
+        Host.ServerUrl = "http://127.0.0.1:1";
+        Do("tap g1");
+        Until(() => Shown("Dialog/NegativeDialog(Clone)") && !Shown("MainLobby/loadingContainer"), "the failed launch");
+        Host.ServerUrl = server;
 
         Do("tap g1");
         Until(() => Host.Screen().Contains("webview url=https://web.lobby.example/games/1001/index.html?mode=real&token=token-alice&lang=en&orientation=landscape"), "the DRG game");
