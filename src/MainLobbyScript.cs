@@ -1039,12 +1039,13 @@ public class MainLobbyScript : BaseLobbyController
                 else
                 {
                     // Normal cards are grouped inside a smallContent holder. The first card of a
-                    // group also sets the holder's image.
-                    if (isThisFirst)
+                    // group, or of a page, also sets the holder's image.
+                    if (isThisFirst || (i - 1) % 6 == 0)
                     {
                         smallPrefab = Instantiate(smallContent, GameObject.Find("Page_" + realPage).transform);
                         smallPrefab.name = LobbyDelegate.LoadModel.data[i - 1]._id;
                         isThisFirst = false;
+                        count = 0;
                         StartCoroutine(SetImage(thisImage, smallPrefab, LobbyDelegate.LoadModel.data[i - 1].url.real, LobbyDelegate.LoadModel.data[i - 1]));
                     }
 
@@ -1052,8 +1053,8 @@ public class MainLobbyScript : BaseLobbyController
                     GameObject boardPrefab = Instantiate(gameSelect, smallPrefab.transform);
                     boardPrefab.name = LobbyDelegate.LoadModel.data[i - 1]._id;
                     // In portrait, a holder takes two cards, and the third starts a new holder. In
-                    // landscape, count never resets here, so all following normal cards share one
-                    // holder until a large card appears.
+                    // landscape, all following normal cards share one holder until a large card or
+                    // a new page appears.
                     if (isSceneVertical && count == 2)
                     {
                         isThisFirst = true;

@@ -46,6 +46,8 @@ public class LobbyJobTests : LobbyTest
         // Page 1 holds four large cards, the other three go to page 2.
         Until(() => Cards("Page_1") == "g1 g2 g3 g4" && Cards("Page_2") == "g5 g6 g7", "the landscape Home pages");
 
+        // g6 as a normal card ends page 1 with a half-filled pair: g7 still starts page 2.
+        Server.State.Data["games"][5]["size"]["portrait"] = "normal";
         Enter("MainLobbyVerticalScene");
         Until(() => Cards("MainLobby/homeScroll/Content/Page_1") == "g1 g2 g3 g4 g5 g6" && Cards("Page_2") == "g7", "the portrait Home pages");
     }
