@@ -53,8 +53,8 @@ public class SoundController : MonoBehaviour
     }
 
     /// <summary>
-    /// Polled every frame. Music "Off" stops tracks and clears isOnPlay so music resumes once it
-    /// turns back on; Sound "Off" stops everything but leaves isOnPlay set.
+    /// Polled every frame. Music "Off" stops the tracks, Sound "Off" also the click; both clear
+    /// isOnPlay, so the music resumes once both are back on.
     /// </summary>
     private void SettingController()
     {
@@ -71,6 +71,7 @@ public class SoundController : MonoBehaviour
             track03.Stop();
             track01.Stop();
             click.Stop();
+            isOnPlay = false;
 
         }
         else if (AllSetting.SettingVelvimex.Music == "On" && isOnPlay == false)

@@ -308,5 +308,15 @@ public class LobbyJobTests : LobbyTest
         Do("tap backSound");
         Assert.Equal("3", TextOf("Sound/nameSound"));
         Assert.True(Playing("Sound/track03"));
+
+        // Sound off with music on, kept over a restart: sound back on resumes the music.
+        Do("tap soundButton");
+        Do("tap stopMusicButton");
+        Host.Reset();
+        Enter();
+        Assert.False(Playing("Sound/track03"));
+        Do("tap stopSoundButton");
+        Host.RunFor(0.1f);
+        Assert.True(Playing("Sound/track03"));
     }
 }
