@@ -110,6 +110,7 @@ public class GameCardView : MonoBehaviour
         }
         downloadProgressImage.alpha = 0f;
         downloadContent.alpha = 0f;
+        updateContent.alpha = 0f;
         maintenanceContent.alpha = 0f;
         comingsoonContent.alpha = 0f;
         CheckAvailability();
@@ -322,6 +323,7 @@ public class GameCardView : MonoBehaviour
     {
         downloadProgressImage.alpha = 0f;
         downloadContent.alpha = 0f;
+        updateContent.alpha = 0f;
     }
 
     void ShowNeedDownload()

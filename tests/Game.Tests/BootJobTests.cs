@@ -192,6 +192,9 @@ public class BootJobTests : BootTest
         Assert.True(g6.transform.Find("progressBar").GetComponent<FastProgressBar>().currentProgress > 0f);
         Assert.Equal(1, GameDataManager.Instance.SavedVersion("g6"));
         Assert.True(AssetBundleManager.IsPlayable(g6.GameData, false));
+        // The update, once downloaded, takes its overlay away.
+        Do("tap g1");
+        Until(() => Alpha(g1, "updateContent") == 0f, "the update");
     }
 
     [Fact]
