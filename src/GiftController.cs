@@ -172,7 +172,7 @@ public class GiftController : MonoBehaviour
     /// </summary>
     IEnumerator PutDataRedeem(GameObject container,bool isActived, GiftRedeem request)
     {
-        RestClient.Put<GiftModel>("https://api.gameserver.example/game/redeem ", request).Then(response =>
+        RestClient.Put<GiftModel>("https://api.gameserver.example/game/redeem", request).Then(response =>
         {
             if (response.status.code == 0)
             {

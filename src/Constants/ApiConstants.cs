@@ -28,7 +28,7 @@ namespace Constants
         public const string ChangeSettingBonus = "https://api.lobby.example/auto/setting/bonus";
         public const string Withdraw = "https://api.lobby.example/auto/withdraw";
         public const string RedeemUrl = "https://api.lobby.example/game/redeem/user";
-        public const string PutRedeemUrl = "https://api.lobby.example/game/redeem ";
+        public const string PutRedeemUrl = "https://api.lobby.example/game/redeem";
         public const string PromotionUrl = "https://api.lobby.example/auto/promotion";
         public const string GetGameDetail = "https://api.lobby.example/game/get/dragon";
         public const string TransferIn = "https://api.lobby.example/transfer/in";
@@ -44,7 +44,7 @@ namespace Constants
         public const string GetAvatarListUrl = "https://api.lobby.example/game/avatar";
         public const string UpdateAvatarUrl = "https://api.lobby.example/game/avatar/select";
         public const string AddFavorite = "https://api.lobby.example/favorite/add";
-        public const string GetFavorite = "https://api.lobby.example/favorite/list ";
+        public const string GetFavorite = "https://api.lobby.example/favorite/list";
         public const string History = "https://api.lobby.example/history/get";
         public const string HistoryDetail = "https://api.lobby.example/history/date";
         public const string GetStatusAngpow = "https://api.lobby.example/angpow/status";

@@ -21,7 +21,7 @@ namespace GameServer
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls(url);
             var app = builder.Build();
-            // PutRedeemUrl ends in a space: "/game/redeem " is "/game/redeem".
+            // A path's trailing spaces are dropped: "/game/redeem " is "/game/redeem".
             app.Use((ctx, next) =>
             {
                 ctx.Request.Path = new PathString(ctx.Request.Path.Value.TrimEnd());
