@@ -1129,8 +1129,8 @@ public class MainLobbyScript : BaseLobbyController
             favoriteEvent[0].isOn = dataGame.isFavorite;
             favoriteEvent[0].onValueChanged.AddListener(delegate (bool state)
             {
-                // Only one favourite request may be in flight. isFavorited is cleared only on a
-                // successful response.
+                // Only one favourite request may be in flight. isFavorited is cleared when the
+                // server answers.
                 if(!isFavorited) {
                     isFavorited = true;
 
@@ -1618,6 +1618,7 @@ public class MainLobbyScript : BaseLobbyController
             }
             else
             {
+                isFavorited = false;
                 Debug.Log("ERROR");
             }
         });

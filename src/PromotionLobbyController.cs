@@ -131,13 +131,14 @@ public class PromotionLobbyController : BaseGameController
 
             // Sprite covers the whole texture with pivot at bottom-left.
             buttonPromotion[i].GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
+            www.Dispose();
             HSS.AddChild(buttonPromotion[i]);
         }
     }
 
     /// <summary>
-    /// Arrows hide at the ends: page 0 hides previous, last page hides next. With one banner, page
-    /// 0 matches first, so next still shows.
+    /// Arrows hide at the ends: page 0 hides previous, last page hides next. With one banner or
+    /// none, next hides too.
     /// </summary>
     private void CheckPageButton()
     {
@@ -146,7 +147,7 @@ public class PromotionLobbyController : BaseGameController
         if (currentImage == 0)
         {
             ViewUtility.GameView.SetActive(prevButton, false);
-            ViewUtility.GameView.SetActive(nextButton, true);
+            ViewUtility.GameView.SetActive(nextButton, countPromotion > 1);
         }
         else if (currentImage > 0 && currentImage < countPromotion - 1)
         {
