@@ -617,6 +617,11 @@ public class MainLobbyScript : BaseLobbyController
             {
                 dialog.CreateNegativelDialog(parentDialog, respone.status.message, null);
             }
+        })
+        .Catch(error =>
+        {
+            ViewUtility.GameView.SetActive(loadingContainer, false);
+            dialog.CreateNegativelDialog(parentDialog, error.Message, null);
         });
     }
 
@@ -1034,12 +1039,13 @@ public class MainLobbyScript : BaseLobbyController
                 else
                 {
                     // Normal cards are grouped inside a smallContent holder. The first card of a
-                    // group also sets the holder's image.
-                    if (isThisFirst)
+                    // group, or of a page, also sets the holder's image.
+                    if (isThisFirst || (i - 1) % 6 == 0)
                     {
                         smallPrefab = Instantiate(smallContent, GameObject.Find("Page_" + realPage).transform);
                         smallPrefab.name = LobbyDelegate.LoadModel.data[i - 1]._id;
                         isThisFirst = false;
+                        count = 0;
                         StartCoroutine(SetImage(thisImage, smallPrefab, LobbyDelegate.LoadModel.data[i - 1].url.real, LobbyDelegate.LoadModel.data[i - 1]));
                     }
 
@@ -1047,8 +1053,8 @@ public class MainLobbyScript : BaseLobbyController
                     GameObject boardPrefab = Instantiate(gameSelect, smallPrefab.transform);
                     boardPrefab.name = LobbyDelegate.LoadModel.data[i - 1]._id;
                     // In portrait, a holder takes two cards, and the third starts a new holder. In
-                    // landscape, count never resets here, so all following normal cards share one
-                    // holder until a large card appears.
+                    // landscape, all following normal cards share one holder until a large card or
+                    // a new page appears.
                     if (isSceneVertical && count == 2)
                     {
                         isThisFirst = true;
@@ -1123,8 +1129,8 @@ public class MainLobbyScript : BaseLobbyController
             favoriteEvent[0].isOn = dataGame.isFavorite;
             favoriteEvent[0].onValueChanged.AddListener(delegate (bool state)
             {
-                // Only one favourite request may be in flight. isFavorited is cleared only on a
-                // successful response.
+                // Only one favourite request may be in flight. isFavorited is cleared when the
+                // server answers.
                 if(!isFavorited) {
                     isFavorited = true;
 
@@ -1506,8 +1512,9 @@ public class MainLobbyScript : BaseLobbyController
 
 	/// <summary>
 	/// Launches a game, and only one launch at a time. The flag and loading overlay are cleared
-	/// when a DRG request returns or a PG launch is made. DRG asks the server for a launch URL, and
-	/// PG opens the URL from the game list directly.
+	/// when a DRG request returns or fails, or a PG launch is made; another partner launches
+	/// nothing. DRG asks the server for a launch URL, and PG opens the URL from the game list
+	/// directly.
 	/// </summary>
 	private void GetGameDetail(string urlVal, string orientation, string gamePartner, string gameCode)
     {
@@ -1539,6 +1546,12 @@ public class MainLobbyScript : BaseLobbyController
                     isEnableGetGameDetail = true;
 
                     ViewUtility.GameView.SetActive(loadingContainer, false);
+                })
+                .Catch(error =>
+                {
+                    dialog.CreateNegativelDialog(parentDialog, error.Message, null);
+                    isEnableGetGameDetail = true;
+                    ViewUtility.GameView.SetActive(loadingContainer, false);
                 });
             }
             else if(gamePartner.Equals("PG"))
@@ -1546,6 +1559,11 @@ public class MainLobbyScript : BaseLobbyController
 				NavigateToGame(urlVal, orientation, gamePartner);
 				isEnableGetGameDetail = true;
 				ViewUtility.GameView.SetActive(loadingContainer, false);
+            }
+            else
+            {
+                isEnableGetGameDetail = true;
+                ViewUtility.GameView.SetActive(loadingContainer, false);
             }
         }
     }
@@ -1600,6 +1618,7 @@ public class MainLobbyScript : BaseLobbyController
             }
             else
             {
+                isFavorited = false;
                 Debug.Log("ERROR");
             }
         });

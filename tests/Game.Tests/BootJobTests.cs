@@ -202,6 +202,9 @@ public class BootJobTests : BootTest
         Assert.Equal(1, GameDataManager.Instance.SavedVersion("g6"));
         Assert.False(GameDataManager.Instance.IsNeedToDownload(g6.GameData));
         Assert.True(AssetBundleManager.IsPlayable(g6.GameData, false));
+        // The update, once downloaded, takes its overlay away.
+        Do("tap g1");
+        Until(() => Alpha(g1, "updateContent") == 0f, "the update");
     }
 
     [Fact]

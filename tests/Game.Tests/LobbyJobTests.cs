@@ -46,16 +46,23 @@ public class LobbyJobTests : LobbyTest
         // Page 1 holds four large cards, the other three go to page 2.
         Until(() => Cards("Page_1") == "g1 g2 g3 g4" && Cards("Page_2") == "g5 g6 g7", "the landscape Home pages");
 
+        // g6 as a normal card ends page 1 with a half-filled pair: g7 still starts page 2.
+        Server.State.Data["games"][5]["size"]["portrait"] = "normal";
         Enter("MainLobbyVerticalScene");
         Until(() => Cards("MainLobby/homeScroll/Content/Page_1") == "g1 g2 g3 g4 g5 g6" && Cards("Page_2") == "g7", "the portrait Home pages");
     }
 
     [Fact]
-    public void AnUnknownTokenShowsTheServersMessage()
+    public void AnUnknownTokenShowsTheServersMessageAndNoServerTheFailure()
     {
         Open(token: "token-nobody");
         Until(() => TextOf("Dialog/NegativeDialog(Clone)/DialogText") == "Your session has ended: please log in again.", "the dialog");
         Assert.Equal("-", TextOf("MainLobby/userBalance"));
+
+        // No server: the game list fails, and a dialog takes the loading overlay's place.
+        Host.ServerUrl = "http://127.0.0.1:1";
+        Open();
+        Until(() => Shown("Dialog/NegativeDialog(Clone)") && !Shown("MainLobby/loadingContainer"), "the failed game list");
     }
 
     [Fact]
@@ -180,6 +187,16 @@ public class LobbyJobTests : LobbyTest
         Do("tap g5");
         Until(() => TextOf("Dialog/NegativeDialog(Clone)/DialogText") == "The game is under maintenance.", "the refusal");
         Assert.False(Shown("MainLobby/loadingContainer"));
+        // A game of another partner opens nothing and leaves the lobby free.
+        Do("tap g6");
+        Assert.False(Shown("MainLobby/loadingContainer"));
+        // A launch that cannot reach the server ends in a dialog; the next one opens.
+        Do("tap NegativeButton");
+        string server = Host.ServerUrl;
+        Host.ServerUrl = "http://127.0.0.1:1";
+        Do("tap g1");
+        Until(() => Shown("Dialog/NegativeDialog(Clone)") && !Shown("MainLobby/loadingContainer"), "the failed launch");
+        Host.ServerUrl = server;
 
         Do("tap g1");
         Until(() => Host.Screen().Contains("webview url=https://web.lobby.example/games/1001/index.html?mode=real&token=token-alice&lang=en&orientation=landscape"), "the DRG game");
@@ -290,6 +307,16 @@ public class LobbyJobTests : LobbyTest
         Do("tap backSound");
         Do("tap backSound");
         Assert.Equal("3", TextOf("Sound/nameSound"));
+        Assert.True(Playing("Sound/track03"));
+
+        // Sound off with music on, kept over a restart: sound back on resumes the music.
+        Do("tap soundButton");
+        Do("tap stopMusicButton");
+        Host.Reset();
+        Enter();
+        Assert.False(Playing("Sound/track03"));
+        Do("tap stopSoundButton");
+        Host.RunFor(0.1f);
         Assert.True(Playing("Sound/track03"));
     }
 }
