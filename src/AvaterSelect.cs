@@ -163,8 +163,7 @@ public class AvatarSelect : MonoBehaviour
     public void SendChangeAvatar()
     {
         AvatarUpdateBodyRequest requestBody = new AvatarUpdateBodyRequest();
-        // The index in the list is sent as the avatar code.
-        requestBody.code = CurrentIndex;
+        requestBody.code = avatarModels[CurrentIndex].code;
         Helpers.RestClientHelper.AddHeader();
         RestClient.Post<AvatarUpdateResponse>("https://api.lobby.example/game/avatar/select", requestBody).Then((respone) =>
         {

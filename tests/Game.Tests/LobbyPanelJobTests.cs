@@ -86,8 +86,13 @@ public class LobbyPanelJobTests : LobbyTest
         Assert.Null(GameObject.Find("SelectAvatars/avatarSelectPopup"));
         Do("tap moreButton");
         Host.RunFor(0.1f);
+        // A list without Yingluk: the fifth avatar, Wonder Woman, is sent by her code, 5, not her place.
+        Server.State.Data["avatars"].AsArray().RemoveAt(1);
         Do("tap avatarsButton");
-        Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the avatars again");
+        Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 10, "the avatars again");
+        Do("tap SelectAvatars/avatarSelectPopup/selectButton");
+        Until(() => SelectSprite() == "selected_en-EN", "Wonder Woman chosen");
+        Assert.Equal(5, User("token-alice").avatar);
     }
 
     [Fact]
