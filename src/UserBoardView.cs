@@ -26,24 +26,17 @@ public class UserBoardView : MonoBehaviour
 
     private void Awake()
     {
-        ChangeUserModelEvent.AddListener((UserModel model) =>
-        {
-            // Reads profile and wallet without null checks, so a null model or part throws here.
-            UpdateContent(model);
-        });
+        // UpdateContent reads profile and wallet without null checks, so a null model or part throws there.
+        ChangeUserModelEvent.AddListener(UpdateContent);
 
-        ChangeUserAvatar.AddListener((int avatarCode) =>
-        {
-            UpdateAvatar(avatarCode);
-        });
+        ChangeUserAvatar.AddListener(UpdateAvatar);
     }
 
     private void OnDestroy()
     {
-        // Clears every listener on the shared events, including those of other live UserBoardView
-        // instances.
-        ChangeUserModelEvent.RemoveAllListeners();
-        ChangeUserAvatar.RemoveAllListeners();
+        // Removes only this view's listeners from the shared events; other live views keep theirs.
+        ChangeUserModelEvent.RemoveListener(UpdateContent);
+        ChangeUserAvatar.RemoveListener(UpdateAvatar);
     }
 
     private void UpdateContent(UserModel userModel)

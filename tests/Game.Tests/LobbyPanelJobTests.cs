@@ -55,6 +55,9 @@ public class LobbyPanelJobTests : LobbyTest
     public void PickingAnAvatarSavesItAndRefreshesTheUserBoard()
     {
         Enter();
+        // A second board view, destroyed, leaves this one listening.
+        Object.Destroy(Object.Instantiate(Object.FindObjectOfType<UserBoardView>()).gameObject);
+        Host.Step(0.05f);
         Do("tap moreButton");
         Do("tap avatarsButton");
         Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the server's avatars");
