@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Valralix.Models;
+using Reusable.Models;
 using Helpers;
 using Proyecto26;
 using UnityEngine;
@@ -46,7 +47,7 @@ public class ProfilePlayerNoButtonController : MonoBehaviour
     public GameObject loadingContainer;
 
 
-    private ProfilePlayerResponse games;
+    private UserDataModel games;
     private List<AirtimesModel> airtimes;
 
 
@@ -112,21 +113,21 @@ public class ProfilePlayerNoButtonController : MonoBehaviour
     {
         AllPopup.Popup.SetActive(profilePlayerContainer, true);
         RestClientHelper.AddHeader();
-        RestClient.Get<ProfilePlayerResponse>("https://backend.lobby.example/favorite/add")
+        RestClient.Post<UserDataModel>("https://backend.lobby.example/user/profile", "")
             .Then(response =>
             {
                 games = response;
-                var username = response.data.user.username;
+                var username = response.data.username;
                 // The Text children are addressed by position in hierarchy order, so reordering
                 // children under textProfilePlayer changes which field receives which value.
                 Text[] textProfilePlayers = textProfilePlayer.GetComponentsInChildren<Text>();
                 
-                textProfilePlayers[0].text = response.data.user.profile.nickname;
+                textProfilePlayers[0].text = response.data.profile.nickname;
 
-                textProfilePlayers[4].text = response.data.user.username;
+                textProfilePlayers[4].text = response.data.username;
 
                 textProfilePlayers[5].text = "THB";
-                textProfilePlayers[3].text = AmountUtility.MoneyFormatter(response.data.user.wallet.balance);
+                textProfilePlayers[3].text = AmountUtility.MoneyFormatter(response.data.wallet.balance);
             });
     }
 

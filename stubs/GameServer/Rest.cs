@@ -122,15 +122,6 @@ namespace GameServer
                 }
             });
 
-            // ProfilePlayerNoButtonController reads the player's profile with GET on this address.
-            Api(app, state, "GET", "/favorite/add", (ctx, user, body) =>
-            {
-                lock (state.Lock)
-                {
-                    return Reply(Ok, "Success", new { user = UserJson(user) });
-                }
-            });
-
             Api(app, state, "GET", "/angpow/status", (ctx, user, body) =>
             {
                 var features = state.Data["features"];
