@@ -109,6 +109,10 @@ public class ChangeNameController : BaseGameController
                     dialog.CreateNegativelDialog(parentDialog, response.status.message, null);
                     inputName.text = "";
                 }
+            }).Catch(error =>
+            {
+                isClicked = true;
+                dialog.CreateNegativelDialog(parentDialog, error.Message, null);
             }); 
         }
     }

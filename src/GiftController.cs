@@ -105,6 +105,10 @@ public class GiftController : MonoBehaviour
                 }
             }
             else { Debug.Log("ERROR"); }
+        }).Catch(error =>
+        {
+            if (isClick) { AllPopup.Popup.SetActive(loadingContainer, false); }
+            Debug.Log(error.Message);
         });
     }
 

@@ -167,6 +167,10 @@ public class HistoryController : BaseLobbyController
             {
                 dialog.CreateNegativelDialog(parentDialog, response.status.message);
             }
+        }).Catch(error =>
+        {
+            ViewUtility.GameView.SetActive(loadingContent, false);
+            dialog.CreateNegativelDialog(parentDialog, error.Message);
         });
     }
 
@@ -264,6 +268,10 @@ public class HistoryController : BaseLobbyController
                 {
                     dialog.CreateNegativelDialog(parentDialog, response.status.message);
                 }
+            }).Catch(error =>
+            {
+                ViewUtility.GameView.SetActive(loadingContent, false);
+                dialog.CreateNegativelDialog(parentDialog, error.Message);
             });
     }
 

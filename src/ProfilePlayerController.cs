@@ -73,6 +73,9 @@ public class ProfilePlayerController : BaseGameController
                 {
                     dialog.CreateNegativelDialog(parentDialog, respone.status.message, null);
                 }
+            }).Catch(error =>
+            {
+                dialog.CreateNegativelDialog(parentDialog, error.Message, null);
             });
     }
 

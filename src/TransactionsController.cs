@@ -153,6 +153,10 @@ public class TransactionsController : MonoBehaviour
 			{
 				Debug.Log("ERROR");
 			}
+		}).Catch(error =>
+		{
+			Popup.SetActive(loadingContainer, false);
+			Debug.Log(error.Message);
 		});
 	}
 
@@ -264,6 +268,14 @@ public class TransactionsController : MonoBehaviour
 					indexNo++;
 				}
 			}
+			else
+			{
+				Debug.Log(response.status.message);
+			}
+		}).Catch(error =>
+		{
+			ViewUtility.GameView.SetActive(loadingContainer, false);
+			Debug.Log(error.Message);
 		});
 	}
 

@@ -175,6 +175,34 @@ public class LobbyPanelJobTests : LobbyTest
     }
 
     [Fact]
+    public void ANetworkErrorHidesEachPanelsLoadingAndShowsOrLogsIt()
+    {
+        Enter();
+        string server = Host.ServerUrl;
+        Host.ServerUrl = "http://127.0.0.1:1";
+        Do("tap Gift/giftButton");
+        Until(() => GameObject.Find("Gift/loadingContainer") == null, "the gifts' loading hidden");
+        Do("tap Gift/closeGiftButton");
+        Do("tap moreButton");
+        Do("tap transactionToggle");
+        Until(() => GameObject.Find("Transactions/loadingContainer") == null, "the transactions' loading hidden");
+        Do("tap transactionBgContainer/closeTransactionButton");
+        Do("tap History/btnHistory");
+        Until(() => TextOf("History/parentDialog/NegativeDialog(Clone)/DialogText") == "Cannot connect to destination host"
+            && GameObject.Find("History/loadingContent") == null, "the history's error");
+        // The nickname the error refused can be sent again.
+        Do("tap ChangeName/changeNameButton");
+        Do("type ChangeName/inputName Alicia");
+        Host.Step(0.05f);
+        Do("tap ChangeName/confirmNameButton");
+        Until(() => TextOf("ChangeName/parentDialog/NegativeDialog(Clone)/DialogText") == "Cannot connect to destination host", "the nickname's error");
+        Host.ServerUrl = server;
+        Do("tap ChangeName/parentDialog/NegativeDialog(Clone)/NegativeButton");
+        Do("tap ChangeName/confirmNameButton");
+        Until(() => User("token-alice").nickname == "Alicia", "the nickname sent again");
+    }
+
+    [Fact]
     public void AUserWithNothingSeesNoWalletNoGiftsAndAnEmptyHistory()
     {
         Enter(token: "token-carol");
