@@ -93,12 +93,14 @@ public class GiftController : MonoBehaviour
 
                 if (response.data.redeems.Count > 0)
                 {
+                    getAllGiftButton.GetComponent<Image>().color = Color.white;
+                    getAllGiftButton.enabled = true;
                     notificationDot.SetActive(true);
                 }
                 else
                 {
-                    // With nothing to redeem, Get All is greyed and disabled; the shown code never
-                    // re-enables it in this class.
+                    // With nothing to redeem, Get All is greyed and disabled until a later fetch
+                    // brings gifts.
                     getAllGiftButton.GetComponent<Image>().color = new Color(100f / 255f, 100f / 255f, 100f / 255f);
                     getAllGiftButton.enabled = false;
                     notificationDot.SetActive(false);
@@ -171,13 +173,15 @@ public class GiftController : MonoBehaviour
 
    
     /// <summary>
-    /// Shows the container for five seconds after the call is sent, whether or not the redeem
+    /// Hides the container five seconds after the reply arrives, whether or not the redeem
     /// succeeds.
     /// </summary>
     IEnumerator PutDataRedeem(GameObject container,bool isActived, GiftRedeem request)
     {
+        bool isAnswered = false;
         RestClient.Put<GiftModel>("https://api.gameserver.example/game/redeem ", request).Then(response =>
         {
+            isAnswered = true;
             if (response.status.code == 0)
             {
                 container.SetActive(isActived);
@@ -208,8 +212,9 @@ public class GiftController : MonoBehaviour
             }
         });
 
-        // This wait starts when the request is sent, not when it answers, so a slow reply can
-        // reopen the container after it was hidden.
+        // The wait starts when the reply arrives, so a slow reply cannot reopen the container
+        // after it was hidden.
+        yield return new WaitUntil(() => isAnswered);
         yield return new WaitForSeconds(5);
         container.SetActive(false);
     }

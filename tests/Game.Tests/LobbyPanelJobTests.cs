@@ -126,6 +126,13 @@ public class LobbyPanelJobTests : LobbyTest
         Do("tap Gift/giftButton");
         Until(() => !GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "get all disabled");
         Assert.DoesNotContain(Server.State.Gifts, g => g.user == "u1");
+        // A new gift enables it again.
+        lock (Server.State.Lock)
+        {
+            Server.State.Gifts.Add(new Gift { _id = "c9", user = "u1", name = "Bonus", description = "A new gift", amount = 10 });
+        }
+        Do("tap Gift/giftButton");
+        Until(() => Rows("Gift/giftContent") == 1 && GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "get all enabled");
     }
 
     [Fact]
