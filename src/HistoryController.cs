@@ -82,7 +82,7 @@ public class HistoryController : BaseLobbyController
         //Close tab History 
         btnCloseHistory.onClick.AddListener(() =>
         {
-            toggleBet.isOn = true;
+            toggleBet.SetIsOnWithoutNotify(true);
             toggleTransaction.isOn = false;
             // The active toggle is made non-interactive so it cannot be turned off and leave
             // neither selected.
@@ -152,6 +152,7 @@ public class HistoryController : BaseLobbyController
 
         OpenHistoryBoard(true);
         RemoveAllHistoryContent();
+        previousPage = "NOTPAGE";
 
         RestClientHelper.AddHeader();
         RestClient.Post<HistoryDataModel>("https://api.gameserver.example/history/get", "").Then(response =>

@@ -216,6 +216,11 @@ public class LobbyPanelJobTests : LobbyTest
         Until(() => GameObject.Find("DepositWithdraw/btnDepositWithdraw") == null, "the wallet button hidden");
         Until(() => GameObject.Find("Gift/notificationDot") == null
             && !GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "no dot and get all disabled");
+        // Back while the history loads closes the board.
+        Do("tap History/btnHistory");
+        Do("tap History/btnBack");
+        Assert.Null(GameObject.Find("History/historyContainer"));
+        Do("tap History/btnHistory");
         Do("tap History/btnHistory");
         Until(() => GameObject.Find("History/nothingContent") != null, "the nothing panel");
         Assert.Equal(0, Rows("History/historyContent"));
