@@ -57,6 +57,8 @@ public class ChangeNameController : BaseGameController
     #region Init 
     void InitListener()
     {
+        // The listeners are added once; Update does not add them again.
+        isDataChecking = true;
         string playerName = PlayerPrefs.GetString("Username");
         string playerNickName = PlayerPrefs.GetString("Nickname");
 

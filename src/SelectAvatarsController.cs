@@ -63,7 +63,7 @@ public class SelectAvatarsController : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (!avatarsButton.isOn)
+        if (avatarsButton != null && !avatarsButton.isOn)
         {
             ViewUtility.GameView.SetActive(avatarSelectPopup.gameObject, false);
         }
@@ -72,7 +72,10 @@ public class SelectAvatarsController : MonoBehaviour
         if (!overlayMoreOptions.activeSelf)
         {
             ViewUtility.GameView.SetActive(avatarSelectPopup.gameObject, false);
-            avatarsButton.isOn = false;
+            if (avatarsButton != null)
+            {
+                avatarsButton.isOn = false;
+            }
         }
     }
 
