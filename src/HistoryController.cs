@@ -82,7 +82,7 @@ public class HistoryController : BaseLobbyController
         //Close tab History 
         btnCloseHistory.onClick.AddListener(() =>
         {
-            toggleBet.isOn = true;
+            toggleBet.SetIsOnWithoutNotify(true);
             toggleTransaction.isOn = false;
             // The active toggle is made non-interactive so it cannot be turned off and leave
             // neither selected.
@@ -152,6 +152,7 @@ public class HistoryController : BaseLobbyController
 
         OpenHistoryBoard(true);
         RemoveAllHistoryContent();
+        previousPage = "NOTPAGE";
 
         RestClientHelper.AddHeader();
         RestClient.Post<HistoryDataModel>("https://api.gameserver.example/history/get", "").Then(response =>
@@ -167,6 +168,10 @@ public class HistoryController : BaseLobbyController
             {
                 dialog.CreateNegativelDialog(parentDialog, response.status.message);
             }
+        }).Catch(error =>
+        {
+            ViewUtility.GameView.SetActive(loadingContent, false);
+            dialog.CreateNegativelDialog(parentDialog, error.Message);
         });
     }
 
@@ -264,6 +269,10 @@ public class HistoryController : BaseLobbyController
                 {
                     dialog.CreateNegativelDialog(parentDialog, response.status.message);
                 }
+            }).Catch(error =>
+            {
+                ViewUtility.GameView.SetActive(loadingContent, false);
+                dialog.CreateNegativelDialog(parentDialog, error.Message);
             });
     }
 

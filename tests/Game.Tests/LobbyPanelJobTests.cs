@@ -55,6 +55,9 @@ public class LobbyPanelJobTests : LobbyTest
     public void PickingAnAvatarSavesItAndRefreshesTheUserBoard()
     {
         Enter();
+        // A second board view, destroyed, leaves this one listening.
+        Object.Destroy(Object.Instantiate(Object.FindObjectOfType<UserBoardView>()).gameObject);
+        Host.Step(0.05f);
         Do("tap moreButton");
         Do("tap avatarsButton");
         Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the server's avatars");
@@ -86,8 +89,13 @@ public class LobbyPanelJobTests : LobbyTest
         Assert.Null(GameObject.Find("SelectAvatars/avatarSelectPopup"));
         Do("tap moreButton");
         Host.RunFor(0.1f);
+        // A list without Yingluk: the fifth avatar, Wonder Woman, is sent by her code, 5, not her place.
+        Server.State.Data["avatars"].AsArray().RemoveAt(1);
         Do("tap avatarsButton");
-        Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 11, "the avatars again");
+        Until(() => Rows("SelectAvatars/avatarSelectPopup/scrollSnap/Content") == 10, "the avatars again");
+        Do("tap SelectAvatars/avatarSelectPopup/selectButton");
+        Until(() => SelectSprite() == "selected_en-EN", "Wonder Woman chosen");
+        Assert.Equal(5, User("token-alice").avatar);
     }
 
     [Fact]
@@ -118,6 +126,13 @@ public class LobbyPanelJobTests : LobbyTest
         Do("tap Gift/giftButton");
         Until(() => !GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "get all disabled");
         Assert.DoesNotContain(Server.State.Gifts, g => g.user == "u1");
+        // A new gift enables it again.
+        lock (Server.State.Lock)
+        {
+            Server.State.Gifts.Add(new Gift { _id = "c9", user = "u1", name = "Bonus", description = "A new gift", amount = 10 });
+        }
+        Do("tap Gift/giftButton");
+        Until(() => Rows("Gift/giftContent") == 1 && GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "get all enabled");
     }
 
     [Fact]
@@ -167,12 +182,45 @@ public class LobbyPanelJobTests : LobbyTest
     }
 
     [Fact]
+    public void ANetworkErrorHidesEachPanelsLoadingAndShowsOrLogsIt()
+    {
+        Enter();
+        string server = Host.ServerUrl;
+        Host.ServerUrl = "http://127.0.0.1:1";
+        Do("tap Gift/giftButton");
+        Until(() => GameObject.Find("Gift/loadingContainer") == null, "the gifts' loading hidden");
+        Do("tap Gift/closeGiftButton");
+        Do("tap moreButton");
+        Do("tap transactionToggle");
+        Until(() => GameObject.Find("Transactions/loadingContainer") == null, "the transactions' loading hidden");
+        Do("tap transactionBgContainer/closeTransactionButton");
+        Do("tap History/btnHistory");
+        Until(() => TextOf("History/parentDialog/NegativeDialog(Clone)/DialogText") == "Cannot connect to destination host"
+            && GameObject.Find("History/loadingContent") == null, "the history's error");
+        // The nickname the error refused can be sent again.
+        Do("tap ChangeName/changeNameButton");
+        Do("type ChangeName/inputName Alicia");
+        Host.Step(0.05f);
+        Do("tap ChangeName/confirmNameButton");
+        Until(() => TextOf("ChangeName/parentDialog/NegativeDialog(Clone)/DialogText") == "Cannot connect to destination host", "the nickname's error");
+        Host.ServerUrl = server;
+        Do("tap ChangeName/parentDialog/NegativeDialog(Clone)/NegativeButton");
+        Do("tap ChangeName/confirmNameButton");
+        Until(() => User("token-alice").nickname == "Alicia", "the nickname sent again");
+    }
+
+    [Fact]
     public void AUserWithNothingSeesNoWalletNoGiftsAndAnEmptyHistory()
     {
         Enter(token: "token-carol");
         Until(() => GameObject.Find("DepositWithdraw/btnDepositWithdraw") == null, "the wallet button hidden");
         Until(() => GameObject.Find("Gift/notificationDot") == null
             && !GameObject.Find("Gift/getAllGiftButton").GetComponent<Button>().enabled, "no dot and get all disabled");
+        // Back while the history loads closes the board.
+        Do("tap History/btnHistory");
+        Do("tap History/btnBack");
+        Assert.Null(GameObject.Find("History/historyContainer"));
+        Do("tap History/btnHistory");
         Do("tap History/btnHistory");
         Until(() => GameObject.Find("History/nothingContent") != null, "the nothing panel");
         Assert.Equal(0, Rows("History/historyContent"));
