@@ -193,10 +193,11 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
             _id = BrDelegate.BrRoomDelegate.RoomId,
         };
         // On the rejoin path the deal-me-in dialog that called EnterRoom is removed, and that also
-        // clears isDealMeIn.
+        // clears isDealMeIn; its countdown stops, so it cannot send the user to the lobby.
         if (isDealMeIn)
         {
             CloseDialog();
+            StopAllCoroutines();
         }
         io.Emit("brp_enterRoom", JsonUtility.ToJson(enterRequestModel), (string data) =>
         {
@@ -336,8 +337,8 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
     }
     private void DealMeInRequest ()
     {
-        // Prevents a second request while one is pending. It is reset only on success, so after a
-        // failed reply no later request is sent.
+        // Prevents a second request while one is pending. A refused request enters the room as the
+        // other platforms do.
         if (!isRequested)
         {
             isRequested = true;
@@ -357,6 +358,12 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
                     // cd is the cooldown count in seconds from the server; the dialog counts it
                     // down, and the user must accept before it ends or is sent to the lobby.
                     StartCoroutine(Time(result.data.cd));
+                }
+                else
+                {
+                    isRequested = false;
+                    isDealMeIn = false;
+                    EnterRoom();
                 }
             });
         }

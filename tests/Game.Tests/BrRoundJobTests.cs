@@ -3,6 +3,7 @@
 // sit down with the first one.
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -248,7 +249,41 @@ public class BrRoundJobTests : BrTest
         Do("focus on");
         Until(() => Dialog("DealMeInDialog") == "ต้องการกลับเข้าเกมส์ไหม? (9)", "the deal-me-in countdown");
         Assert.False(Shown("c-low-1a"));
-        Assert.Equal("tapped NegativeButton", Do("tap NegativeButton"));
+        // The countdown ends with the rejoin: it neither fails on the closed dialog nor sends the user to the lobby.
+        TextWriter stderr = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try
+        {
+            Assert.Equal("tapped NegativeButton", Do("tap NegativeButton"));
+            Until(() => Shown("c-low-1a") && Shown("c-low-1b"), "the table again");
+            Assert.False(Shown("DealMeInDialog(Clone)"));
+            Until(() => Shown("Rows") || Asked != null, "the round's summary");
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+        Assert.Null(Asked);
+        Assert.Equal("", errors.ToString());
+    }
+
+    [Fact]
+    public void OnIPhoneRegainingFocusAfterLeavingTheRoomElsewhereSitsDownAgain()
+    {
+        Host.Platform = RuntimePlatform.IPhonePlayer;
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("focus off");
+        // Meanwhile Alice leaves the room on another device, once the round she sat out is revealed.
+        using (Guest other = new Guest(Server.Url, "token-alice"))
+        {
+            other.Send("brp_enterRoom", "{\"_id\":\"r-low-1\"}");
+            Until(() => other.Got("brp_countdownTimesUp"), "the reveal");
+            other.Send("brp_getStatusExitRoom", "{}");
+        }
+        Do("focus on");
+        // There is no seat to be dealt back into: the room is entered again.
         Until(() => Shown("c-low-1a") && Shown("c-low-1b"), "the table again");
         Assert.False(Shown("DealMeInDialog(Clone)"));
     }
