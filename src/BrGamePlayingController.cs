@@ -184,12 +184,12 @@ public class BrGamePlayingController : MonoBehaviour {
                             // The 0.85 s delay lets the random effect finish before the result
                             // view replaces it; a confirmed pick opens at once.
                             StartCoroutine (OpenSelectedIcon (0.85f));
+                            // FixedUpdate's "PLAYING" branch then shows the result view rather
+                            // than the picker for this round.
+                            isPlayerDone = true;
                         } else {
                             this.isRandoming = false;
                         }
-                        // Set even on failure, so FixedUpdate's "PLAYING" branch shows the result
-                        // view rather than the picker for this round.
-                        isPlayerDone = true;
                     });
             } else {
                 ViewUtility.GameView.SetActive (randomLight, false);
@@ -205,10 +205,10 @@ public class BrGamePlayingController : MonoBehaviour {
                         var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
                         if (event_result.status.code.Equals (0)) {
                             StartCoroutine (OpenSelectedIcon (0));
+                            isPlayerDone = true;
                         } else {
                             this.isRandoming = false;
                         }
-                        isPlayerDone = true;
                     });
             }
 

@@ -289,6 +289,29 @@ public class BrRoundJobTests : BrTest
     }
 
     [Fact]
+    public void APickRefusedAsTooLateIsNotTakenForOneWhenTheNextRoundIsSynced()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        using Guest carol = new Guest(Server.Url, "token-carol");
+        carol.Send("brp_enterRoom", "{\"_id\":\"r-low-1\"}");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("tap Icon1");
+        Until(() => TextOf("Timer") is "00:02" or "00:01", "the pick window's last seconds");
+        // The frame that sends the confirm comes once the server has closed the picks: the pick is refused.
+        Assert.True(SpinWait.SpinUntil(() => carol.Got("brp_countdownTimesUp"), 5000), "no reveal at the table");
+        Assert.Equal("tapped Confirm", Do("tap Confirm"));
+        Thread.Sleep(Tick);
+        Host.Step(0.01f);
+        // Away from the app, from the reveal until the next round is played, and back.
+        Do("focus off");
+        carol.Clear();
+        Until(() => carol.Got("brp_gameStarting"), "the next round");
+        Do("focus on");
+        Until(() => Shown("Picker") || Shown("OwnIcon"), "the next pick window");
+        Assert.False(Shown("OwnIcon"));
+    }
+
+    [Fact]
     public void TheBrLobbyMutesItsMusicWithoutFocus()
     {
         PlayerPrefs.SetString("Token", "token-alice");
