@@ -17,7 +17,7 @@ public class BrForegroundBackgroundHandlingController : MonoBehaviour
 	public Button exitButton;
 
 	private bool isPlaying = true, isAuth = false;
-	private bool soundIsOn = false;
+	private string sound, music;
 	private bool isBetting = false;
 	private List<BrPlayerDetailModel> playerList;
 
@@ -53,6 +53,12 @@ public class BrForegroundBackgroundHandlingController : MonoBehaviour
 				HandleSound();
 				HandlePlayer();
 			}
+			else
+			{
+				// Before the first Authenticated there is no room to ask about, but the sound comes back.
+				isPlaying = true;
+				PlaySoundLobby();
+			}
 		}
 		else
 		{
@@ -69,6 +75,12 @@ public class BrForegroundBackgroundHandlingController : MonoBehaviour
 				HideAllGameObject();
 				HandleSound();
 				HandlePlayer();
+			}
+			else
+			{
+				// Before the first Authenticated there is no room to ask about, but the sound comes back.
+				isPlaying = true;
+				PlaySoundLobby();
 			}
 		}
 	}
@@ -135,38 +147,26 @@ public class BrForegroundBackgroundHandlingController : MonoBehaviour
 		var itemAudio = audioContainer.GetComponentsInChildren<AudioSource>();
 		foreach (AudioSource audio in itemAudio)
 		{
-			if (audio.name == "BgMusic")
+			if (audio.name == "BgMusic" && music == "On")
 			{
 				audio.Play();
 			}
 		}
 
-		if (soundIsOn == true)
+		// Nothing is saved before the first focus loss; the settings then stay as they are.
+		if (sound != null)
 		{
-			AllSetting.SettingVelvimex.Sound = "On";
-			AllSetting.SettingVelvimex.Music = "On";
-		}
-		else
-		{
-			AllSetting.SettingVelvimex.Sound = "Off";
-			AllSetting.SettingVelvimex.Music = "Off";
+			AllSetting.SettingVelvimex.Sound = sound;
+			AllSetting.SettingVelvimex.Music = music;
 		}
 	}
 
 	private void HandleSound()
 	{
-		if (AllSetting.SettingVelvimex.Sound == "On" || AllSetting.SettingVelvimex.Music == "On")
-		{
-			soundIsOn = true;
-			AllSetting.SettingVelvimex.Sound = "Off";
-			AllSetting.SettingVelvimex.Music = "Off";
-		}
-		else
-		{
-			soundIsOn = false;
-			AllSetting.SettingVelvimex.Sound = "Off";
-			AllSetting.SettingVelvimex.Music = "Off";
-		}
+		sound = AllSetting.SettingVelvimex.Sound;
+		music = AllSetting.SettingVelvimex.Music;
+		AllSetting.SettingVelvimex.Sound = "Off";
+		AllSetting.SettingVelvimex.Music = "Off";
 	}
 
 	private void HideAllGameObject()

@@ -7,7 +7,7 @@ using UnityEngine;
 public class BrLobbyForegroundBackgroundHandlingController : MonoBehaviour
 {
     public GameObject audioContainer;
-    bool soundIsOn;
+    string sound, music;
 
     private bool isPlaying = true;
 
@@ -56,20 +56,11 @@ public class BrLobbyForegroundBackgroundHandlingController : MonoBehaviour
 
     void HandleSound()
     {
-        // Remembers whether either setting was on before forcing both Off, so PlaySoundLobby can
-        // restore them.
-        if(AllSetting.SettingVelvimex.Sound == "On" || AllSetting.SettingVelvimex.Music == "On")
-        {
-            soundIsOn = true;
-            AllSetting.SettingVelvimex.Sound = "Off";
-            AllSetting.SettingVelvimex.Music = "Off";
-        }
-        else
-        {
-            soundIsOn = false;
-            AllSetting.SettingVelvimex.Sound = "Off";
-            AllSetting.SettingVelvimex.Music = "Off";
-        }
+        // Remembers each setting before forcing both Off, so PlaySoundLobby can restore them.
+        sound = AllSetting.SettingVelvimex.Sound;
+        music = AllSetting.SettingVelvimex.Music;
+        AllSetting.SettingVelvimex.Sound = "Off";
+        AllSetting.SettingVelvimex.Music = "Off";
     }
 
     void StopAllSound()
@@ -84,21 +75,18 @@ public class BrLobbyForegroundBackgroundHandlingController : MonoBehaviour
     {
         foreach (AudioSource audio in audioContainer.GetComponentsInChildren<AudioSource>())
         {
-                // Only the source named "BrLobby" restarts; other sources stay stopped.
-                if(audio.name == "BrLobby")
+                // Only the source named "BrLobby" restarts, and only with music on; other sources
+                // stay stopped.
+                if(audio.name == "BrLobby" && music == "On")
                 {
                      audio.Play();
                 }
         }
-        if (soundIsOn)
+        // Focus can come before any loss (at launch): then nothing was saved and the settings stay.
+        if (sound != null)
         {
-            AllSetting.SettingVelvimex.Sound = "On";
-            AllSetting.SettingVelvimex.Music = "On";
-        }
-        else
-        {
-            AllSetting.SettingVelvimex.Sound = "Off";
-            AllSetting.SettingVelvimex.Music = "Off";
+            AllSetting.SettingVelvimex.Sound = sound;
+            AllSetting.SettingVelvimex.Music = music;
         }
     }
 }

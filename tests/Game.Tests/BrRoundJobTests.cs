@@ -237,6 +237,15 @@ public class BrRoundJobTests : BrTest
         Assert.False(Shown("Timer"));
         Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
         Assert.Contains("BgMusic  playing", Host.Screen());
+
+        // With the music turned off and the sound on, coming back restores each as it was, and the music stays off.
+        AllSetting.SettingVelvimex.Music = "Off";
+        Do("focus off");
+        Host.Step(0.05f);
+        Do("focus on");
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Music);
+        Assert.DoesNotContain("BgMusic  playing", Host.Screen());
     }
 
     [Fact]
@@ -319,6 +328,10 @@ public class BrRoundJobTests : BrTest
         Host.Step(0.05f);
         AudioSource music = GameObject.Find("audioContainer/BrLobby").GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
+        // The focus the app gets at launch changes no setting.
+        Do("focus on");
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.Equal("On", AllSetting.SettingVelvimex.Music);
         Do("focus off");
         Host.RunFor(0.1f);
         Assert.False(music.isPlaying);
@@ -327,6 +340,15 @@ public class BrRoundJobTests : BrTest
         Assert.True(music.isPlaying);
         Assert.Equal("On", AllSetting.SettingVelvimex.Music);
         Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+
+        // With the music off and the sound on, each comes back as it was, and the music stays off.
+        AllSetting.SettingVelvimex.Music = "Off";
+        Do("focus off");
+        Host.RunFor(0.1f);
+        Do("focus on");
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Music);
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.False(music.isPlaying);
     }
 
     [Fact]
