@@ -508,7 +508,8 @@ public class card : MonoBehaviour
 		{
 			this.releaseCard(true);
 		}
-		bool flag8 = t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
+		// Past the side and above the flip height in one frame, the card is released only once.
+		bool flag8 = !flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
 		if (flag8)
 		{
 			this.releaseCard(true);
@@ -604,7 +605,7 @@ public class card : MonoBehaviour
 		{
 			this.releaseCard(true);
 		}
-		bool flag8 = t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
+		bool flag8 = !flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
 		if (flag8)
 		{
 			this.releaseCard(true);

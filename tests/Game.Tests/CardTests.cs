@@ -78,6 +78,29 @@ public class CardTests : JobTest
     }
 
     [Fact]
+    public void ACornerFlungPastTheFarSideFlipsTheCardOnce()
+    {
+        card squeezed = Deal(9);
+        Do("drag -100 -150 left");
+        Do("drag 300 200");
+        Until(() => flips > 0, "the flip");
+        Host.RunFor(0.5f);
+        Assert.Equal(1, flips);
+        FaceUp(squeezed, "Card_9");
+
+        Object.Destroy(squeezed.gameObject);
+        Host.Step(0.05f);
+        flips = 0;
+        squeezed = Deal(10);
+        Do("drag 100 -150 right");
+        Do("drag -300 200");
+        Until(() => flips > 0, "the flip");
+        Host.RunFor(0.5f);
+        Assert.Equal(1, flips);
+        Assert.Equal(10u, flipped);
+    }
+
+    [Fact]
     public void TurnedSidewaysTheCardIsPulledByItsSidewaysBars()
     {
         card squeezed = Deal(12);
