@@ -10,7 +10,7 @@ namespace Valralix.Models
     [System.Serializable]
     public class RoomRankModel
     {
-        public string _Id;
+        public string _id;
         public string roomRankName;
         public string displayRoomRank;
         public int minBet;
