@@ -137,14 +137,15 @@ public class BrGameResultController : BaseGameController
         {
             sumTextResultText.text = "";
             GameView.SetActive(resultContainer.gameObject, true);
-            // Old icons are destroyed first; otherwise PlayResultAnimation, which finds icons by
-            // the "Result" tag, would index into a mix of old and new ones.
-            Utility.DestroyObjectsByTag("Result");
             GameView.SetActive(timerText.gameObject, false);
             GameView.SetActive(playingContainer.gameObject, false);
             HideIsPlayingContainer();
             if (!isStateOpening)
             {
+                // Old icons are destroyed first; otherwise PlayResultAnimation, which finds icons by
+                // the "Result" tag, would index into a mix of old and new ones. Icons built on
+                // joining during OPENING stay.
+                Utility.DestroyObjectsByTag("Result");
                 ResultDelay = 1.5f;
                 showSummary = false;
                 BrResultModel results = JsonUtility.FromJson<BrResultModel>(socket.data);

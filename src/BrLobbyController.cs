@@ -117,8 +117,7 @@ public class BrLobbyController : BaseLobbyController
     private void UpdatePlayerRoomRank(GameObject roomPage, RankModel roomRank)
     {
         // Each table selector was named after its room _id in CreateRoomSelector, so Find locates
-        // it by that id. If a pushed id has no selector on screen, Find returns null and the
-        // lookup throws.
+        // it by that id. A pushed id with no selector on screen is skipped.
         foreach (RoomRankDetailModel roomList in roomRank.list)
         {
             List<string> roomIdList = new List<string>();
@@ -128,8 +127,12 @@ public class BrLobbyController : BaseLobbyController
             {
                 // Text index 1 is the player-count label, in the same order CreateRoomSelector
                 // filled it.
-                roomPage.transform.Find(BrDelegate.BrRoomDelegate.IdRoomPlayers[i]).gameObject.GetComponentsInChildren<Text>()[1].text =
-                BrAmountUtility.AmountFormatter(roomList.players);
+                Transform roomSelector = roomPage.transform.Find(BrDelegate.BrRoomDelegate.IdRoomPlayers[i]);
+                if (roomSelector != null)
+                {
+                    roomSelector.gameObject.GetComponentsInChildren<Text>()[1].text =
+                    BrAmountUtility.AmountFormatter(roomList.players);
+                }
             }
         }
     }
@@ -266,7 +269,7 @@ public class BrLobbyController : BaseLobbyController
             roomListCopied.GetComponentsInChildren<Button>()[1].GetComponent<Image>().enabled = false;
             roomListCopied.GetComponentInChildren<Button>().onClick.AddListener(delegate
             {
-                EnterRoom(roomList._id, roomName, roomList.limit.bet.max, roomList.limit.bet.min, roomList.name);
+                EnterRoom(roomList._id, roomList.name, roomList.limit.bet.max, roomList.limit.bet.min, roomList.name);
             });
             // The lock key starts hidden and is shown only when the balance is below the table's
             // player limit. For example, a balance of 1500 against a limit of 2000 locks the
@@ -302,7 +305,7 @@ public class BrLobbyController : BaseLobbyController
     private void EnterRoom(string id, string roomList, int maxBet, int minBet, string gameid)
     {
         BrDelegate.BrRoomDelegate.RankId = id;
-        BrDelegate.BrRoomDelegate.RoomName = roomName;
+        BrDelegate.BrRoomDelegate.RoomName = roomList;
         BrDelegate.BrRoomDelegate.MaxBet = maxBet;
         BrDelegate.BrRoomDelegate.MinBet = minBet;
         BrDelegate.BrRoomDelegate.GameId = gameid;

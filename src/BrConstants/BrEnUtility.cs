@@ -27,7 +27,7 @@ namespace BrConstants
             "Bet value is lower room's min bet" ,
             "lack money"
         };
-        public static string lackmoney_bet = "Bet value is more than room's max bet";
+        public static string lackmoney_bet = "Not enough money for this bet";
         public static string max_bet = "Bet value is more than room's max bet";
         public static string not_money = "not enough money";
         public static string quit_next_round = "You will quit next round";
