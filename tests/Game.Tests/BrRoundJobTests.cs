@@ -3,6 +3,7 @@
 // sit down with the first one.
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -236,6 +237,15 @@ public class BrRoundJobTests : BrTest
         Assert.False(Shown("Timer"));
         Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
         Assert.Contains("BgMusic  playing", Host.Screen());
+
+        // With the music turned off and the sound on, coming back restores each as it was, and the music stays off.
+        AllSetting.SettingVelvimex.Music = "Off";
+        Do("focus off");
+        Host.Step(0.05f);
+        Do("focus on");
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Music);
+        Assert.DoesNotContain("BgMusic  playing", Host.Screen());
     }
 
     [Fact]
@@ -248,9 +258,66 @@ public class BrRoundJobTests : BrTest
         Do("focus on");
         Until(() => Dialog("DealMeInDialog") == "ต้องการกลับเข้าเกมส์ไหม? (9)", "the deal-me-in countdown");
         Assert.False(Shown("c-low-1a"));
-        Assert.Equal("tapped NegativeButton", Do("tap NegativeButton"));
+        // The countdown ends with the rejoin: it neither fails on the closed dialog nor sends the user to the lobby.
+        TextWriter stderr = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try
+        {
+            Assert.Equal("tapped NegativeButton", Do("tap NegativeButton"));
+            Until(() => Shown("c-low-1a") && Shown("c-low-1b"), "the table again");
+            Assert.False(Shown("DealMeInDialog(Clone)"));
+            Until(() => Shown("Rows") || Asked != null, "the round's summary");
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+        Assert.Null(Asked);
+        Assert.Equal("", errors.ToString());
+    }
+
+    [Fact]
+    public void OnIPhoneRegainingFocusAfterLeavingTheRoomElsewhereSitsDownAgain()
+    {
+        Host.Platform = RuntimePlatform.IPhonePlayer;
+        Enter("token-alice", "u1", "r-low-1");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("focus off");
+        // Meanwhile Alice leaves the room on another device, once the round she sat out is revealed.
+        using (Guest other = new Guest(Server.Url, "token-alice"))
+        {
+            other.Send("brp_enterRoom", "{\"_id\":\"r-low-1\"}");
+            Until(() => other.Got("brp_countdownTimesUp"), "the reveal");
+            other.Send("brp_getStatusExitRoom", "{}");
+        }
+        Do("focus on");
+        // There is no seat to be dealt back into: the room is entered again.
         Until(() => Shown("c-low-1a") && Shown("c-low-1b"), "the table again");
         Assert.False(Shown("DealMeInDialog(Clone)"));
+    }
+
+    [Fact]
+    public void APickRefusedAsTooLateIsNotTakenForOneWhenTheNextRoundIsSynced()
+    {
+        Enter("token-alice", "u1", "r-low-1");
+        using Guest carol = new Guest(Server.Url, "token-carol");
+        carol.Send("brp_enterRoom", "{\"_id\":\"r-low-1\"}");
+        Until(() => Shown("Picker"), "the pick window");
+        Do("tap Icon1");
+        Until(() => TextOf("Timer") is "00:02" or "00:01", "the pick window's last seconds");
+        // The frame that sends the confirm comes once the server has closed the picks: the pick is refused.
+        Assert.True(SpinWait.SpinUntil(() => carol.Got("brp_countdownTimesUp"), 5000), "no reveal at the table");
+        Assert.Equal("tapped Confirm", Do("tap Confirm"));
+        Thread.Sleep(Tick);
+        Host.Step(0.01f);
+        // Away from the app, from the reveal until the next round is played, and back.
+        Do("focus off");
+        carol.Clear();
+        Until(() => carol.Got("brp_gameStarting"), "the next round");
+        Do("focus on");
+        Until(() => Shown("Picker") || Shown("OwnIcon"), "the next pick window");
+        Assert.False(Shown("OwnIcon"));
     }
 
     [Fact]
@@ -261,6 +328,10 @@ public class BrRoundJobTests : BrTest
         Host.Step(0.05f);
         AudioSource music = GameObject.Find("audioContainer/BrLobby").GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
+        // The focus the app gets at launch changes no setting.
+        Do("focus on");
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.Equal("On", AllSetting.SettingVelvimex.Music);
         Do("focus off");
         Host.RunFor(0.1f);
         Assert.False(music.isPlaying);
@@ -269,6 +340,15 @@ public class BrRoundJobTests : BrTest
         Assert.True(music.isPlaying);
         Assert.Equal("On", AllSetting.SettingVelvimex.Music);
         Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+
+        // With the music off and the sound on, each comes back as it was, and the music stays off.
+        AllSetting.SettingVelvimex.Music = "Off";
+        Do("focus off");
+        Host.RunFor(0.1f);
+        Do("focus on");
+        Assert.Equal("Off", AllSetting.SettingVelvimex.Music);
+        Assert.Equal("On", AllSetting.SettingVelvimex.Sound);
+        Assert.False(music.isPlaying);
     }
 
     [Fact]
