@@ -21,12 +21,6 @@ namespace GameServer
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls(url);
             var app = builder.Build();
-            // A path's trailing spaces are dropped: "/game/redeem " is "/game/redeem".
-            app.Use((ctx, next) =>
-            {
-                ctx.Request.Path = new PathString(ctx.Request.Path.Value.TrimEnd());
-                return next(ctx);
-            });
             app.UseRouting();
             app.UseWebSockets();
             SocketServer.Map(app, state);

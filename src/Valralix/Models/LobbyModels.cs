@@ -210,21 +210,6 @@ namespace Valralix.Models
         }
     }
 
-    /// <summary>
-    /// Reply read by the in-game profile popup.
-    /// </summary>
-    [Serializable]
-    public class ProfilePlayerResponse
-    {
-        public Data data;
-
-        [Serializable]
-        public class Data
-        {
-            public UserModel user;
-        }
-    }
-
     [Serializable]
     public class AirtimesModel
     {
