@@ -124,7 +124,7 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
         if (pendingBundles!=null && progress!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
         {
             var totalSize = 0.00001f;
-            if (progress!=null && progress.GetResponseHeaders()!=null && progress.GetResponseHeaders().Count > 0 && progress.GetResponseHeader("Content-Length")!=null)
+            if (progress.GetResponseHeaders()!=null && progress.GetResponseHeaders().Count > 0 && progress.GetResponseHeader("Content-Length")!=null)
             {
                 totalSize = float.Parse(progress.GetResponseHeader("Content-Length")) / 1048576f;
             }

@@ -221,7 +221,6 @@ public class LobbyPanelJobTests : LobbyTest
         Do("tap History/btnBack");
         Assert.Null(GameObject.Find("History/historyContainer"));
         Do("tap History/btnHistory");
-        Do("tap History/btnHistory");
         Until(() => GameObject.Find("History/nothingContent") != null, "the nothing panel");
         Assert.Equal(0, Rows("History/historyContent"));
     }
