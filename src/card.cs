@@ -19,13 +19,11 @@ public class card : MonoBehaviour
 		// arithmetic, and any value under 50 would wrap to a huge number, so the flip would never
 		// trigger.
 		this.flippingPoint = _flippingPoint;
-		bool flag = this.flippingPoint < 50U;
-		if (flag)
+		if (this.flippingPoint < 50U)
 		{
 			this.flippingPoint = 50U;
 		}
-		bool flag2 = this.flippingPoint > 100U;
-		if (flag2)
+		if (this.flippingPoint > 100U)
 		{
 			this.flippingPoint = 100U;
 		}
@@ -202,8 +200,7 @@ public class card : MonoBehaviour
 	{
 		// While dragging, the card geometry follows the pointer every frame. Otherwise the panel
 		// eases towards rotationVector, which is how OnRotate's 0 or 90 degree turn is animated.
-		bool pageDragging = this.pageDragging;
-		if (pageDragging)
+		if (this.pageDragging)
 		{
 			this.updateCard();
 		}
@@ -236,8 +233,7 @@ public class card : MonoBehaviour
 		// A straight-up reveal: x is pinned to the card's left edge, so xDelta is always 0 here
 		// and only the drag height matters.
 		t.x = this.globalConstXPosition - this.cardWidth / 2f;
-		bool flag = t.y < this.globalConstYPosition - this.cardHeight / 2f;
-		if (flag)
+		if (t.y < this.globalConstYPosition - this.cardHeight / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f;
 		}
@@ -246,14 +242,12 @@ public class card : MonoBehaviour
 		// diagonal.
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardWidth / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardHeight / 2f);
-		bool flag2 = this.yDelta < this.xDelta;
-		if (flag2)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
 		}
-		bool flag3 = this.yDelta > 0f;
-		if (flag3)
+		if (this.yDelta > 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(true);
 		}
@@ -269,8 +263,7 @@ public class card : MonoBehaviour
 		// 0, which is replaced by 90 so the front is never left rotated -180 degrees.
 		this.Arad = Mathf.Atan2(this.yDelta, this.xDelta);
 		this.A = this.Arad * 57.29578f;
-		bool flag4 = this.A == 0f;
-		if (flag4)
+		if (this.A == 0f)
 		{
 			this.A = 90f;
 		}
@@ -283,8 +276,7 @@ public class card : MonoBehaviour
 		// perpendicular bisector of the corner-to-pointer segment meets the edge at r / (2 sin A).
 		// For a vertical drag of 60, the crease is at 30, halfway up.
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag5 = this.radius1 != 0f;
-		if (flag5)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(this.Arad));
 		}
@@ -316,8 +308,7 @@ public class card : MonoBehaviour
 		this.cardBackImage.transform.SetAsFirstSibling();
 		// Once the pointer is past the opposite side, measured here with half the card height, the
 		// card flips without waiting for release.
-		bool flag6 = t.x >= this.globalConstXPosition + this.cardHeight / 2f;
-		if (flag6)
+		if (t.x >= this.globalConstXPosition + this.cardHeight / 2f)
 		{
 			this.releaseCard(true);
 		}
@@ -325,8 +316,7 @@ public class card : MonoBehaviour
 		// has to reach the centre line, 100 means the top edge. With height 300 and flippingPoint
 		// 80, t.y must reach centre + 300 * 30 / 100 = centre + 90. init clamps flippingPoint to
 		// 50..100, so the unsigned subtraction cannot wrap below zero.
-		bool flag7 = t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag7)
+		if (t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -339,15 +329,13 @@ public class card : MonoBehaviour
 	private void HorisontalDragCardToPointWithTwoHands(Vector2 t)
 	{
 		t.x = this.globalConstXPosition - this.cardHeight / 2f;
-		bool flag = t.y < this.globalConstYPosition - this.cardWidth / 2f;
-		if (flag)
+		if (t.y < this.globalConstYPosition - this.cardWidth / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f;
 		}
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardHeight / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardWidth / 2f);
-		bool flag2 = this.yDelta < this.xDelta;
-		if (flag2)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -360,8 +348,7 @@ public class card : MonoBehaviour
 		this.fingerLeftHor.gameObject.SetActive(true);
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag3 = this.yDelta > 0f;
-		if (flag3)
+		if (this.yDelta > 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(true);
 		}
@@ -376,16 +363,14 @@ public class card : MonoBehaviour
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
 		float num = Mathf.Atan2(this.yDelta, this.xDelta);
 		float num2 = num * 57.29578f;
-		bool flag4 = num2 == 0f;
-		if (flag4)
+		if (num2 == 0f)
 		{
 			num2 = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, 2f * num2 - 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (2f * num2 - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag5 = this.radius1 != 0f;
-		if (flag5)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
 		}
@@ -413,8 +398,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag6 = t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag6)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -434,28 +418,24 @@ public class card : MonoBehaviour
 		this.fingerRight.gameObject.SetActive(true);
 		// The pointer is clamped to the card's left and bottom edges, so both deltas stay at 0 or
 		// above.
-		bool flag = t.x < this.globalConstXPosition - this.cardWidth / 2f;
-		if (flag)
+		if (t.x < this.globalConstXPosition - this.cardWidth / 2f)
 		{
 			t.x = this.globalConstXPosition - this.cardWidth / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardHeight / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardHeight / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f;
 		}
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardWidth / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardHeight / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
 		}
 		this.cardFrontImage.rectTransform.pivot = new Vector2(0f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag4 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag4)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -469,16 +449,14 @@ public class card : MonoBehaviour
 		this.Arad = Mathf.Atan2(this.yDelta, this.xDelta);
 		this.A = this.Arad * 57.29578f;
 		// This uses <= rather than ==: any angle of 0 or below falls back to 90.
-		bool flag5 = this.A <= 0f;
-		if (flag5)
+		if (this.A <= 0f)
 		{
 			this.A = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, 2f * this.A - 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (2f * this.A - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag6 = this.radius1 != 0f;
-		if (flag6)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(this.Arad));
 		}
@@ -509,8 +487,7 @@ public class card : MonoBehaviour
 			this.releaseCard(true);
 		}
 		// Past the side and above the flip height in one frame, the card is released only once.
-		bool flag8 = !flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag8)
+		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -522,20 +499,17 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void DragCardToPointFromBRCorner(Vector2 t)
 	{
-		bool flag = t.x > this.globalConstXPosition + this.cardWidth / 2f;
-		if (flag)
+		if (t.x > this.globalConstXPosition + this.cardWidth / 2f)
 		{
 			t.x = this.globalConstXPosition + this.cardWidth / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardHeight / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardHeight / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f;
 		}
 		this.xDelta = this.globalConstXPosition + this.cardWidth / 2f - t.x;
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardHeight / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -548,8 +522,7 @@ public class card : MonoBehaviour
 		this.fingerRight.gameObject.SetActive(true);
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag4 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag4)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -564,16 +537,14 @@ public class card : MonoBehaviour
 		this.Arad = Mathf.Atan2(this.yDelta, this.xDelta);
 		this.A = this.Arad * 57.29578f;
 		// Clamped to 90 so the mirrored fold never turns past vertical.
-		bool flag5 = this.A > 90f || this.A == 0f;
-		if (flag5)
+		if (this.A > 90f || this.A == 0f)
 		{
 			this.A = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, -2f * this.A + 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (-2f * this.A + 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag6 = this.radius1 != 0f;
-		if (flag6)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(this.Arad));
 		}
@@ -605,8 +576,7 @@ public class card : MonoBehaviour
 		{
 			this.releaseCard(true);
 		}
-		bool flag8 = !flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag8)
+		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -618,20 +588,17 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void HorisontalDragCardToPointFromBLCorner(Vector2 t)
 	{
-		bool flag = t.x < this.globalConstXPosition - this.cardHeight / 2f;
-		if (flag)
+		if (t.x < this.globalConstXPosition - this.cardHeight / 2f)
 		{
 			t.x = this.globalConstXPosition - this.cardHeight / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardWidth / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardWidth / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f;
 		}
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardHeight / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardWidth / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -643,15 +610,13 @@ public class card : MonoBehaviour
 		this.fingerRightHor.gameObject.SetActive(true);
 		this.fingerLeftHor.gameObject.SetActive(true);
 		// Repeats the x clamp done above; t.x cannot change in between.
-		bool flag4 = t.x < this.globalConstXPosition - this.cardHeight / 2f;
-		if (flag4)
+		if (t.x < this.globalConstXPosition - this.cardHeight / 2f)
 		{
 			t.x = this.globalConstXPosition - this.cardHeight / 2f;
 		}
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag5 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag5)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -665,16 +630,14 @@ public class card : MonoBehaviour
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
 		float num = Mathf.Atan2(this.yDelta, this.xDelta);
 		float num2 = num * 57.29578f;
-		bool flag6 = num2 == 0f;
-		if (flag6)
+		if (num2 == 0f)
 		{
 			num2 = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, 2f * num2 - 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (2f * num2 - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag7 = this.radius1 != 0f;
-		if (flag7)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
 		}
@@ -699,8 +662,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag8 = t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag8)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -712,20 +674,17 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void HorisontalDragCardToPointFromBRCorner(Vector2 t)
 	{
-		bool flag = t.x > this.globalConstXPosition + this.cardHeight / 2f;
-		if (flag)
+		if (t.x > this.globalConstXPosition + this.cardHeight / 2f)
 		{
 			t.x = this.globalConstXPosition + this.cardHeight / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardWidth / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardWidth / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f;
 		}
 		this.xDelta = this.globalConstXPosition + this.cardHeight / 2f - t.x;
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardWidth / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -739,8 +698,7 @@ public class card : MonoBehaviour
 		// The pivot here is (1, 0), while the other sideways corner uses (1, 1).
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 0f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag4 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag4)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -754,16 +712,14 @@ public class card : MonoBehaviour
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
 		float num = Mathf.Atan2(this.yDelta, this.xDelta);
 		float num2 = num * 57.29578f;
-		bool flag5 = num2 >= 90f || num2 == 0f;
-		if (flag5)
+		if (num2 >= 90f || num2 == 0f)
 		{
 			num2 = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, -2f * num2 + 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (-2f * num2 + 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag6 = this.radius1 != 0f;
-		if (flag6)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
 		}
@@ -788,8 +744,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag7 = t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag7)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -850,8 +805,7 @@ public class card : MonoBehaviour
 		// Smoothing: f moves 10 * deltaTime of the remaining distance each frame, so the card
 		// trails the pointer slightly. At 60 fps that is about a sixth of the gap per frame.
 		this.f = Vector3.Lerp(this.f, this.transformPoint(Input.mousePosition), Time.deltaTime * 10f);
-		bool flag = !this.hPosition;
-		if (flag)
+		if (!this.hPosition)
 		{
 			this.lbArrow.gameObject.SetActive(false);
 			this.rbArrow.gameObject.SetActive(false);
@@ -915,8 +869,7 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void flipBack()
 	{
-		bool flag = !this.hPosition;
-		if (flag)
+		if (!this.hPosition)
 		{
 			this.lbArrow.gameObject.SetActive(true);
 			this.rbArrow.gameObject.SetActive(false);
@@ -980,8 +933,7 @@ public class card : MonoBehaviour
 		this.fingerRightHor.gameObject.SetActive(false);
 		this.fingerRight.gameObject.SetActive(false);
 		this.fingerLeftHor.gameObject.SetActive(false);
-		bool flag = flippingForward;
-		if (flag)
+		if (flippingForward)
 		{
 			this.flipForward();
 		}
@@ -997,8 +949,7 @@ public class card : MonoBehaviour
 	/// </summary>
 	public void MouseRelease()
 	{
-		bool flag = this.pageDragging;
-		if (flag)
+		if (this.pageDragging)
 		{
 			this.releaseCard(false);
 		}
@@ -1011,8 +962,7 @@ public class card : MonoBehaviour
 	public void OnRotate()
 	{
 		this.hPosition = !this.hPosition;
-		bool flag = this.hPosition;
-		if (flag)
+		if (this.hPosition)
 		{
 			this.rotationVector.z = 90f;
 			this.dragBar.gameObject.SetActive(false);
