@@ -206,7 +206,7 @@ public class card : MonoBehaviour
 		}
 		else
 		{
-			this.CardPanel.transform.rotation = Quaternion.Lerp(this.CardPanel.transform.rotation, Quaternion.Euler(this.rotationVector), Time.deltaTime * (float)this.rotateSpeed);
+			this.CardPanel.transform.rotation = Quaternion.Lerp(this.CardPanel.transform.rotation, Quaternion.Euler(this.rotationVector), Time.deltaTime * this.rotateSpeed);
 		}
 	}
 
@@ -316,7 +316,7 @@ public class card : MonoBehaviour
 		// has to reach the centre line, 100 means the top edge. With height 300 and flippingPoint
 		// 80, t.y must reach centre + 300 * 30 / 100 = centre + 90. init clamps flippingPoint to
 		// 50..100, so the unsigned subtraction cannot wrap below zero.
-		if (t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f)
+		if (t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -398,7 +398,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		if (t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -487,7 +487,7 @@ public class card : MonoBehaviour
 			this.releaseCard(true);
 		}
 		// Past the side and above the flip height in one frame, the card is released only once.
-		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f)
+		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -576,7 +576,7 @@ public class card : MonoBehaviour
 		{
 			this.releaseCard(true);
 		}
-		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f)
+		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -662,7 +662,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		if (t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -744,7 +744,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		if (t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -811,14 +811,13 @@ public class card : MonoBehaviour
 			this.rbArrow.gameObject.SetActive(false);
 			this.bArrow.gameObject.SetActive(false);
 			FlipMode flipMode = this.mode;
-			FlipMode flipMode2 = flipMode;
 			// Upright mode dispatch. Sideways modes set while hPosition is false fall through and
 			// do nothing.
-			if (flipMode2 != FlipMode.FromBLCorner)
+			if (flipMode != FlipMode.FromBLCorner)
 			{
-				if (flipMode2 != FlipMode.FromBRCorner)
+				if (flipMode != FlipMode.FromBRCorner)
 				{
-					if (flipMode2 == FlipMode.FromBottom)
+					if (flipMode == FlipMode.FromBottom)
 					{
 						this.DragCardToPointByTwoHands(this.f);
 					}
@@ -839,14 +838,13 @@ public class card : MonoBehaviour
 			this.hrbArrow.gameObject.SetActive(false);
 			this.hbArrow.gameObject.SetActive(false);
 			FlipMode flipMode = this.mode;
-			FlipMode flipMode3 = flipMode;
 			// In sideways position FromBottom maps to the sideways two-hand drag. Upright corner
 			// modes do nothing here.
-			if (flipMode3 != FlipMode.FromBottom)
+			if (flipMode != FlipMode.FromBottom)
 			{
-				if (flipMode3 != FlipMode.FromBLCornerHorisontal)
+				if (flipMode != FlipMode.FromBLCornerHorisontal)
 				{
-					if (flipMode3 == FlipMode.FromBRCornerHorisontal)
+					if (flipMode == FlipMode.FromBRCornerHorisontal)
 					{
 						this.HorisontalDragCardToPointFromBRCorner(this.f);
 					}
