@@ -122,20 +122,20 @@ public class card : MonoBehaviour
 		this.cornerBRDragBar.transform.SetParent(this.CardPanel);
 		// The sideways bars are turned -90 degrees, so their sizeDelta is given as (height, width)
 		// to cover the rotated card edge.
-		Vector3 b = new Vector3(0f, 0f, -90f);
+		Vector3 sidewaysRotation = new Vector3(0f, 0f, -90f);
 		this.horisontalDragBar.rectTransform.pivot = new Vector2(0.5f, 0.5f);
 		this.shadowHorisontal.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-		this.horisontalDragBar.transform.rotation = Quaternion.Euler(b);
+		this.horisontalDragBar.transform.rotation = Quaternion.Euler(sidewaysRotation);
 		this.horisontalDragBar.rectTransform.sizeDelta = new Vector2(this.cardHeight / 2f, this.cardWidth / 2f);
 		this.horisontalDragBar.transform.position = new Vector2(this.constXPosition - this.scaledCardWidth / 2f, this.constYPosition);
 		this.horisontalDragBar.transform.SetParent(this.CardPanel);
 		this.horisontalCornerBLDragBar.rectTransform.pivot = new Vector2(0.5f, 0.5f);
-		this.horisontalCornerBLDragBar.transform.rotation = Quaternion.Euler(b);
+		this.horisontalCornerBLDragBar.transform.rotation = Quaternion.Euler(sidewaysRotation);
 		this.horisontalCornerBLDragBar.rectTransform.sizeDelta = new Vector2(this.cardHeight / 2f, this.cardWidth / 2f);
 		this.horisontalCornerBLDragBar.transform.position = new Vector2(this.constXPosition - this.scaledCardWidth / 2f, this.constYPosition - this.scaledCardHeight / 2f);
 		this.horisontalCornerBLDragBar.transform.SetParent(this.CardPanel);
 		this.horisontalCornerBRDragBar.rectTransform.pivot = new Vector2(0.5f, 0.5f);
-		this.horisontalCornerBRDragBar.transform.rotation = Quaternion.Euler(b);
+		this.horisontalCornerBRDragBar.transform.rotation = Quaternion.Euler(sidewaysRotation);
 		this.horisontalCornerBRDragBar.rectTransform.sizeDelta = new Vector2(this.cardHeight / 2f, this.cardWidth / 2f);
 		this.horisontalCornerBRDragBar.transform.position = new Vector2(this.constXPosition - this.scaledCardWidth / 2f, this.constYPosition + this.scaledCardHeight / 2f);
 		this.horisontalCornerBRDragBar.transform.SetParent(this.CardPanel);
@@ -361,18 +361,18 @@ public class card : MonoBehaviour
 		// This position is overwritten a few lines below, once radius2 is known.
 		this.frontClippingPlane.transform.position = t * this.scaleFactor;
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
-		float num = Mathf.Atan2(this.yDelta, this.xDelta);
-		float num2 = num * 57.29578f;
-		if (num2 == 0f)
+		float angleRad = Mathf.Atan2(this.yDelta, this.xDelta);
+		float angleDeg = angleRad * 57.29578f;
+		if (angleDeg == 0f)
 		{
-			num2 = 90f;
+			angleDeg = 90f;
 		}
-		Vector3 euler = new Vector3(0f, 0f, 2f * num2 - 180f);
-		Vector3 euler2 = new Vector3(0f, 0f, (2f * num2 - 180f) / 2f);
+		Vector3 euler = new Vector3(0f, 0f, 2f * angleDeg - 180f);
+		Vector3 euler2 = new Vector3(0f, 0f, (2f * angleDeg - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
 		if (this.radius1 != 0f)
 		{
-			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
+			this.radius2 = this.radius1 / (2f * Mathf.Sin(angleRad));
 		}
 		else
 		{
@@ -481,13 +481,13 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag7 = t.x >= this.globalConstXPosition + this.cardHeight / 2f;
-		if (flag7)
+		bool pastSide = t.x >= this.globalConstXPosition + this.cardHeight / 2f;
+		if (pastSide)
 		{
 			this.releaseCard(true);
 		}
 		// Past the side and above the flip height in one frame, the card is released only once.
-		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
+		if (!pastSide && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -571,12 +571,12 @@ public class card : MonoBehaviour
 		this.cardBackImage.transform.SetAsFirstSibling();
 		// Flips once the pointer crosses the left side, measured with half the card height as in
 		// the other upright modes.
-		bool flag7 = t.x <= this.globalConstXPosition - this.cardHeight / 2f;
-		if (flag7)
+		bool pastSide = t.x <= this.globalConstXPosition - this.cardHeight / 2f;
+		if (pastSide)
 		{
 			this.releaseCard(true);
 		}
-		if (!flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
+		if (!pastSide && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -628,18 +628,18 @@ public class card : MonoBehaviour
 		this.frontClippingPlane.rectTransform.sizeDelta = new Vector2(this.cardHeight * 10f, this.cardWidth * 10f);
 		this.frontClippingPlane.transform.position = t * this.scaleFactor;
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
-		float num = Mathf.Atan2(this.yDelta, this.xDelta);
-		float num2 = num * 57.29578f;
-		if (num2 == 0f)
+		float angleRad = Mathf.Atan2(this.yDelta, this.xDelta);
+		float angleDeg = angleRad * 57.29578f;
+		if (angleDeg == 0f)
 		{
-			num2 = 90f;
+			angleDeg = 90f;
 		}
-		Vector3 euler = new Vector3(0f, 0f, 2f * num2 - 180f);
-		Vector3 euler2 = new Vector3(0f, 0f, (2f * num2 - 180f) / 2f);
+		Vector3 euler = new Vector3(0f, 0f, 2f * angleDeg - 180f);
+		Vector3 euler2 = new Vector3(0f, 0f, (2f * angleDeg - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
 		if (this.radius1 != 0f)
 		{
-			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
+			this.radius2 = this.radius1 / (2f * Mathf.Sin(angleRad));
 		}
 		else
 		{
@@ -710,18 +710,18 @@ public class card : MonoBehaviour
 		this.frontClippingPlane.rectTransform.sizeDelta = new Vector2(this.cardHeight * 10f, this.cardWidth * 10f);
 		this.frontClippingPlane.transform.position = t * this.scaleFactor;
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
-		float num = Mathf.Atan2(this.yDelta, this.xDelta);
-		float num2 = num * 57.29578f;
-		if (num2 >= 90f || num2 == 0f)
+		float angleRad = Mathf.Atan2(this.yDelta, this.xDelta);
+		float angleDeg = angleRad * 57.29578f;
+		if (angleDeg >= 90f || angleDeg == 0f)
 		{
-			num2 = 90f;
+			angleDeg = 90f;
 		}
-		Vector3 euler = new Vector3(0f, 0f, -2f * num2 + 180f);
-		Vector3 euler2 = new Vector3(0f, 0f, (-2f * num2 + 180f) / 2f);
+		Vector3 euler = new Vector3(0f, 0f, -2f * angleDeg + 180f);
+		Vector3 euler2 = new Vector3(0f, 0f, (-2f * angleDeg + 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
 		if (this.radius1 != 0f)
 		{
-			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
+			this.radius2 = this.radius1 / (2f * Mathf.Sin(angleRad));
 		}
 		else
 		{
