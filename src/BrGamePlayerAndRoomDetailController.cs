@@ -40,7 +40,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
     /// Set once the low air time dialog has been shown so later updates do not stack more dialogs.
     /// </summary>
     private bool checkTopupAlert = false;
-    private bool isCorrect = true, checkPlayerIsOn;
+    private bool isCorrect = true;
     private BrTimeUpdateModel airtimeUpdateModel;
     private bool isRequested = false;
     /// <summary>
@@ -113,13 +113,12 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
             // used for a full room can be reused.
             List<BrPlayerDetailModel> listPlayer = new List<BrPlayerDetailModel>();
             listPlayer.Add(result.data.player);
-            List<BrPlayerDetailModel> player = listPlayer;
            if (result.data.type.Equals("IN"))
             {
                 playerInSound.Play();
                 // Seats are placed relative to ownSequence, so this depends on EnterRoom having
                 // already set it; before that it is zero.
-                SetOtherPlayerDetail(player, ownSequence);
+                SetOtherPlayerDetail(listPlayer, ownSequence);
                 BrDelegate.BrRoomDelegate.PlayersCount++;
             }
             else
@@ -129,7 +128,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
                 GameObject[] playerContainerList = GameObject.FindGameObjectsWithTag("PlayerContainer");
                 foreach (GameObject item in playerContainerList)
                 {
-                    foreach (BrPlayerDetailModel brp in player)
+                    foreach (BrPlayerDetailModel brp in listPlayer)
                     {
                         if (item.name.Equals(brp.player._id))
                         {
@@ -154,8 +153,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
     {
         // Find returns null when no such dialog exists, and the .gameObject access then throws, so
         // this assumes the dialog is still open.
-        GameObject gameObject = parentDialog.transform.Find("FullDialog(Clone)").gameObject;
-        Destroy(gameObject);
+        Destroy(parentDialog.transform.Find("FullDialog(Clone)").gameObject);
     }
     private void KickPlayer ()
     {
@@ -183,8 +181,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
         LoadingSceneScript.StartLoadingScene("BrLoadScreen", "BrLobby");
         // If the user already closed the dialog before the timer ends, Find returns null here and
         // this line throws after the scene load has started.
-        GameObject gameObject = parentDialog.transform.Find("NegativeDialog(Clone)").gameObject;
-        Destroy(gameObject);
+        Destroy(parentDialog.transform.Find("NegativeDialog(Clone)").gameObject);
     }
     private void EnterRoom ()
     {
@@ -271,15 +268,14 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
                 }
             }
             BrDelegate.BrRoomDelegate.PlayersCount = playerLength;
-            GameObject[] go = GameObject.FindGameObjectsWithTag("PlayerContainer");
-            foreach (GameObject game in go)
+            GameObject[] playerContainers = GameObject.FindGameObjectsWithTag("PlayerContainer");
+            foreach (GameObject container in playerContainers)
             {
                 // Any container whose name is no longer in the room's player list is removed. The
                 // own container carries the user's id, so it stays while the user is listed.
-                checkPlayerIsOn = BrUtility.CheckPlayerIsOn(BrDelegate.BrRoomDelegate.RoomStatusModel.data.room.players, game.name);
-                if (!checkPlayerIsOn)
+                if (!BrUtility.CheckPlayerIsOn(BrDelegate.BrRoomDelegate.RoomStatusModel.data.room.players, container.name))
                 {
-                    Destroy(game);
+                    Destroy(container);
                 }
             }
         }
@@ -357,7 +353,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
                     dialog.CreateDealMeInDialog(parentDialog, "", EnterRoom);
                     // cd is the cooldown count in seconds from the server; the dialog counts it
                     // down, and the user must accept before it ends or is sent to the lobby.
-                    StartCoroutine(Time(result.data.cd));
+                    StartCoroutine(DealMeInCountdown(result.data.cd));
                 }
                 else
                 {
@@ -374,17 +370,17 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
     /// </summary>
     private void ClearPlayer ()
     {
-        GameObject[] go = GameObject.FindGameObjectsWithTag("PlayerContainer");
-        GameObject[] card = GameObject.FindGameObjectsWithTag("Card");
-        foreach (GameObject game in go)
+        GameObject[] playerContainers = GameObject.FindGameObjectsWithTag("PlayerContainer");
+        GameObject[] cards = GameObject.FindGameObjectsWithTag("Card");
+        foreach (GameObject container in playerContainers)
         {
-            if (game.name != userId)
+            if (container.name != userId)
             {
-                Destroy(game);
+                Destroy(container);
             }
         }
 
-        foreach (GameObject item in card)
+        foreach (GameObject item in cards)
         {
             Destroy(item);
         }
@@ -392,15 +388,14 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
     private void CloseDialog ()
     {
         isDealMeIn = false;
-        GameObject gameObject = parentDialog.transform.Find("DealMeInDialog(Clone)").gameObject;
-        Destroy(gameObject);
+        Destroy(parentDialog.transform.Find("DealMeInDialog(Clone)").gameObject);
     }
     /// <summary>
     /// Updates the dialog text once a second, showing cd, cd-1, down to 0, and then loads the
     /// lobby. isCorrect is never cleared, so only the zero check or StopAllCoroutines ends the
     /// loop.
     /// </summary>
-    IEnumerator Time(int cd)
+    IEnumerator DealMeInCountdown(int cd)
     {
         while (isCorrect)
         {
@@ -657,7 +652,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
                             SetPlayerDetail(player, Utility.GetFrontAvatar(player.player.profile.avatar), centerFrontContainer);
                             break;
                         case 3:
-                            SetPlayerDetail(player, Utility.GetSecondFrontAvatar(player.player.profile.avatar), rightFrontContainer); ;
+                            SetPlayerDetail(player, Utility.GetSecondFrontAvatar(player.player.profile.avatar), rightFrontContainer);
                             break;
                         case 4:
                             SetPlayerDetail(player, Utility.GetSideAvatar(player.player.profile.avatar), rightContainer);
