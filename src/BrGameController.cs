@@ -64,15 +64,13 @@ public class BrGameController : BaseGameController
     {
       ViewUtility.GameView.SetActive(waitingText, false);
 
-      var value = 0;
       var data = JsonUtility.FromJson<BrCooldownModel>(socket.data);
 
-      if (data.data.cd != value && 
+      if (data.data.cd != 0 && 
         data.data.cd != 1 && 
         data.data.cd <= 6)
       {
         ViewUtility.GameView.SetActive(waitingText, false);
-        value = data.data.cd;
         ViewUtility.GameView.SetActive(countingDownText.gameObject, false);
         ViewUtility.GameView.SetActive(countingDownText.gameObject, true);
         countingDownText.GetComponent<Text>().text = (data.data.cd - 1).ToString();
