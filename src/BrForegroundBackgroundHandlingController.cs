@@ -188,7 +188,7 @@ public class BrForegroundBackgroundHandlingController : MonoBehaviour
 			BrDelegate.BrRoomDelegate.StateForResult = BrDelegate.BrRoomDelegate.RoomStatusModel.data.room.status;
 			BrDelegate.BrRoomDelegate.StateForPlaying = BrDelegate.BrRoomDelegate.RoomStatusModel.data.room.status;
 			BrDelegate.BrRoomDelegate.StateForRoomDetail = BrDelegate.BrRoomDelegate.RoomStatusModel.data.room.status;
-			BrDelegate.BrRoomDelegate.CountDown = BrDelegate.BrRoomDelegate.RoomStatusModel.data.cd; ;
+			BrDelegate.BrRoomDelegate.CountDown = BrDelegate.BrRoomDelegate.RoomStatusModel.data.cd;
 
 			foreach (var item in BrDelegate.BrRoomDelegate.RoomStatusModel.data.room.players)
 			{
