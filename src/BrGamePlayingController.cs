@@ -127,21 +127,21 @@ public class BrGamePlayingController : MonoBehaviour {
      * @param bool isDefault
      * @return None.
      */
-    private void SetColorIcons (bool IsDefault) {
+    private void SetColorIcons (bool isDefault) {
         confirmButtons.GetComponent<Image> ().color = new Color32 (140, 140, 140, 255);
         confirmButtons.GetComponent<Button> ().enabled = false;
         // 255 shows all icons at full brightness for a fresh round; 140 greys them so the selected
         // one stands out.
-        byte num = 255;
-        if (IsDefault) {
-            num = 255;
+        byte brightness = 255;
+        if (isDefault) {
+            brightness = 255;
         } else {
-            num = 140;
+            brightness = 140;
         }
         foreach (GameObject item in iconButtons) {
             item.GetComponent<Animator> ().Play ("DefaultIcon");
             item.GetComponent<Button> ().enabled = true;
-            item.GetComponent<Image> ().color = new Color32 (num, num, num, 255);
+            item.GetComponent<Image> ().color = new Color32 (brightness, brightness, brightness, 255);
         }
     }
 
@@ -165,8 +165,7 @@ public class BrGamePlayingController : MonoBehaviour {
                 var rand = new System.Random();
                 // Next(0, 3) yields 0, 1 or 2, matching the three icon slots and the
                 // "RandomEffect0".."RandomEffect2" animation names.
-                int i = rand.Next(0, 3);
-                this.iconNumber = i;
+                this.iconNumber = rand.Next(0, 3);
                 // Turning the light off and on again restarts its object so the random effect
                 // animation plays from the beginning.
                 ViewUtility.GameView.SetActive (randomLight, false);
