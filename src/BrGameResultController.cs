@@ -162,8 +162,8 @@ public class BrGameResultController : BaseGameController
     /// player's seat, whose name equals userId, is left alone.
     /// </summary>
     void HideIsPlayingContainer () {
-        GameObject[] FindObj = GameObject.FindGameObjectsWithTag("PlayerContainer");
-        foreach (GameObject player in FindObj) {
+        GameObject[] playerContainers = GameObject.FindGameObjectsWithTag("PlayerContainer");
+        foreach (GameObject player in playerContainers) {
             if (player.name != userId && player.activeSelf) {
                 GameView.SetActive(player.transform.Find("IsPlaying").gameObject.transform.Find("Wait").gameObject, true);
                 GameView.SetActive(player.transform.Find("IsPlaying").gameObject.transform.Find("Ready").gameObject, false);
