@@ -34,7 +34,7 @@ public class BrInfoController : BaseGameController
     /// </summary>
     private string id = BrDelegate.BrRoomDelegate.RoomSecondId;
     private string urlSprite = "BrAsset/Images/GameInfo/";
-    private string textTime = "";
+    private string redeemText = "";
     private BrTimeUpdateModel airtimeUpdateModel;
     private bool isRedeem;
 
@@ -66,7 +66,7 @@ public class BrInfoController : BaseGameController
             GameView.SetActive(infoBoard, false);
         });
 
-        exitButton.onClick.AddListener(() => dialog.CreateFullDialog(parentDialog, textTime, () => GetStatusExitRoom("exit")));
+        exitButton.onClick.AddListener(() => dialog.CreateFullDialog(parentDialog, redeemText, () => GetStatusExitRoom("exit")));
 
         playerToggle.onValueChanged.AddListener((bool isOn) =>
         {
@@ -134,7 +134,7 @@ public class BrInfoController : BaseGameController
         {
             airtimeUpdateModel = JsonUtility.FromJson<BrTimeUpdateModel>(airtimeUpdate.data);
 
-            textTime = airtimeUpdateModel.data.redeemText;
+            redeemText = airtimeUpdateModel.data.redeemText;
         });
     }
 
