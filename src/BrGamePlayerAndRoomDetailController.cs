@@ -8,6 +8,7 @@ using UnitySocketIO.Events;
 using UnityEngine.Events;
 using Reusable.Models;
 using Br.Models;
+using BrConstants;
 using BrUtilities;
 using RSG;
 using System.Collections;
@@ -200,7 +201,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
         {
             StatusModel status = JsonUtility.FromJson<StatusModel>(data);
             // A status code of 0 means success; any other code sends the user back to the lobby.
-            if (status.status.code.Equals(0))
+            if (status.status.code.Equals(BrApiConstants.BrStatusCode.Success))
             {
                 BrEnterRoomModel brEnterRoomResult = JsonUtility.FromJson<BrEnterRoomModel>(data);
 
@@ -346,7 +347,7 @@ public class BrGamePlayerAndRoomDetailController : BaseGameController
             io.Emit("brp_dealMeIn", JsonUtility.ToJson(dealRequest), (string data) =>
             {
                 BrCooldownModel result = JsonUtility.FromJson<BrCooldownModel>(data);
-                if (result.status.code.Equals(0))
+                if (result.status.code.Equals(BrApiConstants.BrStatusCode.Success))
                 {
                     isRequested = false;
                     isDealMeIn = true;

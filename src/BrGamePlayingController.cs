@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using BrConstants;
 using BrDelegate;
 using BrUtilities;
 using Constants;
@@ -179,7 +180,7 @@ public class BrGamePlayingController : MonoBehaviour {
                         var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
                         // A status code of 0 means the server accepted the choice; any other code
                         // clears the guard so the player can choose again.
-                        if (event_result.status.code.Equals (0)) {
+                        if (event_result.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
                             // The 0.85 s delay lets the random effect finish before the result
                             // view replaces it; a confirmed pick opens at once.
                             StartCoroutine (OpenSelectedIcon (0.85f));
@@ -202,7 +203,7 @@ public class BrGamePlayingController : MonoBehaviour {
                 io.Emit ("brp_donePlaying", JsonUtility.ToJson (model),
                     data => {
                         var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
-                        if (event_result.status.code.Equals (0)) {
+                        if (event_result.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
                             StartCoroutine (OpenSelectedIcon (0));
                             isPlayerDone = true;
                         } else {

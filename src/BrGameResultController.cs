@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using Br.Models;
+using BrConstants;
 using BrUtilities;
 using Reusable.Models;
 using UnityEngine;
@@ -276,7 +277,7 @@ public class BrGameResultController : BaseGameController
         io.Emit("brp_skipResult", JsonUtility.ToJson("{}"), (data) =>
         {
             StatusModel status = JsonUtility.FromJson<StatusModel>(data);
-            if (status.status.code.Equals(0))
+            if (status.status.code.Equals(BrApiConstants.BrStatusCode.Success))
             {
                 CloseResulting();
             }

@@ -6,6 +6,7 @@ using UnitySocketIO.Events;
 using Reusable.Models;
 using ViewUtility;
 using Br.Models;
+using BrConstants;
 using BrUtilities;
 
 /// <summary>
@@ -165,7 +166,7 @@ public class BrInfoController : BaseGameController
     {
         CloseDialog();
         isRedeem = false;
-        if (statusRedeem.status.code == 0)
+        if (statusRedeem.status.code == BrApiConstants.BrStatusCode.Success)
         {
             io.Close();
             BrDelegate.BrRoomDelegate.PlayersCount = 0;

@@ -1,5 +1,6 @@
 using Br.Models;
 using BrAllPopup;
+using BrConstants;
 using BrUtilities;
 using Reusable.Models;
 using System;
@@ -169,7 +170,7 @@ public class BrLobbyController : BaseLobbyController
             BrPopupUtility.SetActive(loadingContainer, false);
             // Code 0 means a normal lobby entry; 803 means the user already has a room and is sent
             // straight into the game scene.
-            if (roomRankModel.status.code.Equals(0))
+            if (roomRankModel.status.code.Equals(BrApiConstants.BrStatusCode.Success))
             {
                 SetUserModel(roomRankModel.data.user);
                 FindObjectOfType<SelectAvatarsController>().Init();
@@ -317,7 +318,7 @@ public class BrLobbyController : BaseLobbyController
         io.Emit("brp_getRoomList", brRoomData, (data) =>
         {
             StatusModel statusModel = JsonUtility.FromJson<StatusModel>(data);
-            if (statusModel.status.code.Equals(0))
+            if (statusModel.status.code.Equals(BrApiConstants.BrStatusCode.Success))
             {
                 roomModel = JsonUtility.FromJson<RoomModel>(data);
                 // Only rooms[0] is used; an empty rooms array makes this index throw.
@@ -352,7 +353,7 @@ public class BrLobbyController : BaseLobbyController
             BrPopupUtility.SetActive(loadingContainer, false);
             StatusModel statusModel = JsonUtility.FromJson<StatusModel>(data);
             roomModel = JsonUtility.FromJson<RoomModel>(data);
-            if (statusModel.status.code.Equals(0))
+            if (statusModel.status.code.Equals(BrApiConstants.BrStatusCode.Success))
             {
                 BrDelegate.BrRoomDelegate.RoomId = id;
                 LoadingSceneScript.StartLoadingScene("BrLoadScreen", "BrGameScene");
