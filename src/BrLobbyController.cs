@@ -119,10 +119,10 @@ public class BrLobbyController : BaseLobbyController
     {
         // Each table selector was named after its room _id in CreateRoomSelector, so Find locates
         // it by that id. A pushed id with no selector on screen is skipped.
-        foreach (RoomRankDetailModel roomList in roomRank.list)
+        foreach (RoomRankDetailModel room in roomRank.list)
         {
             List<string> roomIdList = new List<string>();
-            roomIdList.Add(roomList._id);
+            roomIdList.Add(room._id);
             BrDelegate.BrRoomDelegate.IdRoomPlayers = roomIdList;
             for (int i = 0; i < BrDelegate.BrRoomDelegate.IdRoomPlayers.Count; i++)
             {
@@ -132,7 +132,7 @@ public class BrLobbyController : BaseLobbyController
                 if (roomSelector != null)
                 {
                     roomSelector.gameObject.GetComponentsInChildren<Text>()[1].text =
-                    BrAmountUtility.AmountFormatter(roomList.players);
+                    BrAmountUtility.AmountFormatter(room.players);
                 }
             }
         }
@@ -255,41 +255,41 @@ public class BrLobbyController : BaseLobbyController
 
     private void CreateRoomSelector(GameObject roomPage, GameObject roomSelector, string roomType, RankModel roomRank)
     {
-        foreach (RoomRankDetailModel roomList in roomRank.list)
+        foreach (RoomRankDetailModel room in roomRank.list)
         {
             // One selector per table. Its name is set to the room _id so count updates can find it
             // later.
-            var roomListCopied = Instantiate(roomSelector);
-            roomListCopied.transform.SetParent(roomPage.transform, false);
-            roomListCopied.name = roomList._id;
+            var selector = Instantiate(roomSelector);
+            selector.transform.SetParent(roomPage.transform, false);
+            selector.name = room._id;
             // Text indices follow the prefab's child order: 0 is max bet, 1 is player count, 2 is
             // the minimum balance label.
-            roomListCopied.GetComponentsInChildren<Text>()[0].text = BrUtilities.BrAmountUtility.AmountFormatter(roomList.limit.bet.max);
-            roomListCopied.GetComponentsInChildren<Text>()[1].text = BrUtilities.BrAmountUtility.AmountFormatter(roomList.players);
-            roomListCopied.GetComponentsInChildren<Text>()[2].text = "ยอดขั้นต่ำ : " + BrUtilities.BrAmountUtility.AmountFormatter(roomList.limit.player);
-            roomListCopied.GetComponentsInChildren<Button>()[1].GetComponent<Image>().enabled = false;
-            roomListCopied.GetComponentInChildren<Button>().onClick.AddListener(delegate
+            selector.GetComponentsInChildren<Text>()[0].text = BrUtilities.BrAmountUtility.AmountFormatter(room.limit.bet.max);
+            selector.GetComponentsInChildren<Text>()[1].text = BrUtilities.BrAmountUtility.AmountFormatter(room.players);
+            selector.GetComponentsInChildren<Text>()[2].text = "ยอดขั้นต่ำ : " + BrUtilities.BrAmountUtility.AmountFormatter(room.limit.player);
+            selector.GetComponentsInChildren<Button>()[1].GetComponent<Image>().enabled = false;
+            selector.GetComponentInChildren<Button>().onClick.AddListener(delegate
             {
-                EnterRoom(roomList._id, roomList.name, roomList.limit.bet.max, roomList.limit.bet.min, roomList.name);
+                EnterRoom(room._id, room.name, room.limit.bet.max, room.limit.bet.min, room.name);
             });
             // The lock key starts hidden and is shown only when the balance is below the table's
             // player limit. For example, a balance of 1500 against a limit of 2000 locks the
             // table.
-            roomListCopied.transform.Find("LockRoom").gameObject.transform.Find("Key").GetComponent<Image>().enabled = false;
-            if (availableBalance < roomList.limit.player)
+            selector.transform.Find("LockRoom").gameObject.transform.Find("Key").GetComponent<Image>().enabled = false;
+            if (availableBalance < room.limit.player)
             {
-                roomListCopied.transform.Find("LockRoom").gameObject.transform.Find("Key").GetComponent<Image>().enabled = true;
+                selector.transform.Find("LockRoom").gameObject.transform.Find("Key").GetComponent<Image>().enabled = true;
                 // Button index 1 is the lock overlay; when shown, it catches taps and opens the
                 // insufficient-balance dialog.
-                roomListCopied.GetComponentsInChildren<Button>()[1].GetComponent<Image>().enabled = true;
-                roomListCopied.GetComponentsInChildren<Button>()[1].onClick.AddListener(delegate
+                selector.GetComponentsInChildren<Button>()[1].GetComponent<Image>().enabled = true;
+                selector.GetComponentsInChildren<Button>()[1].onClick.AddListener(delegate
                 {
                     CheckAvailablebalance();
                 });
             }
             else
             {
-                Animator enterRoomAnimator = roomListCopied.GetComponent<Animator>();
+                Animator enterRoomAnimator = selector.GetComponent<Animator>();
                 enterRoomAnimator.Play("SetCardAnimationAndPlay", 0);
             }
         }
@@ -303,10 +303,10 @@ public class BrLobbyController : BaseLobbyController
     /// First step of entering: stores the bet limits, then asks for the rooms under this rank and
     /// enters the first one returned.
     /// </summary>
-    private void EnterRoom(string id, string roomList, int maxBet, int minBet, string gameid)
+    private void EnterRoom(string id, string roomName, int maxBet, int minBet, string gameid)
     {
         BrDelegate.BrRoomDelegate.RankId = id;
-        BrDelegate.BrRoomDelegate.RoomName = roomList;
+        BrDelegate.BrRoomDelegate.RoomName = roomName;
         BrDelegate.BrRoomDelegate.MaxBet = maxBet;
         BrDelegate.BrRoomDelegate.MinBet = minBet;
         BrDelegate.BrRoomDelegate.GameId = gameid;
