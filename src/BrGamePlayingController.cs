@@ -177,10 +177,10 @@ public class BrGamePlayingController : MonoBehaviour {
                 };
                 io.Emit ("brp_donePlaying", JsonUtility.ToJson (model),
                     data => {
-                        var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
+                        var eventResult = JsonUtility.FromJson<BrEnterRoomModel> (data);
                         // A status code of 0 means the server accepted the choice; any other code
                         // clears the guard so the player can choose again.
-                        if (event_result.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
+                        if (eventResult.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
                             // The 0.85 s delay lets the random effect finish before the result
                             // view replaces it; a confirmed pick opens at once.
                             StartCoroutine (OpenSelectedIcon (0.85f));
@@ -202,8 +202,8 @@ public class BrGamePlayingController : MonoBehaviour {
                 
                 io.Emit ("brp_donePlaying", JsonUtility.ToJson (model),
                     data => {
-                        var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
-                        if (event_result.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
+                        var eventResult = JsonUtility.FromJson<BrEnterRoomModel> (data);
+                        if (eventResult.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
                             StartCoroutine (OpenSelectedIcon (0));
                             isPlayerDone = true;
                         } else {
