@@ -35,8 +35,7 @@ public class BrGameController : BaseGameController
 
   private void FixedUpdate()
   {
-    var count = BrDelegate.BrRoomDelegate.PlayersCount;
-    if (count <= 1)
+    if (BrDelegate.BrRoomDelegate.PlayersCount <= 1)
     {
       ViewUtility.GameView.SetActive(countingDownText.gameObject, false);
       soundCountDown.GetComponent<AudioSource>().Stop();
