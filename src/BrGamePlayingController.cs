@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using BrConstants;
 using BrDelegate;
 using BrUtilities;
 using Constants;
@@ -127,21 +128,21 @@ public class BrGamePlayingController : MonoBehaviour {
      * @param bool isDefault
      * @return None.
      */
-    private void SetColorIcons (bool IsDefault) {
+    private void SetColorIcons (bool isDefault) {
         confirmButtons.GetComponent<Image> ().color = new Color32 (140, 140, 140, 255);
         confirmButtons.GetComponent<Button> ().enabled = false;
         // 255 shows all icons at full brightness for a fresh round; 140 greys them so the selected
         // one stands out.
-        byte num = 255;
-        if (IsDefault) {
-            num = 255;
+        byte brightness = 255;
+        if (isDefault) {
+            brightness = 255;
         } else {
-            num = 140;
+            brightness = 140;
         }
         foreach (GameObject item in iconButtons) {
             item.GetComponent<Animator> ().Play ("DefaultIcon");
             item.GetComponent<Button> ().enabled = true;
-            item.GetComponent<Image> ().color = new Color32 (num, num, num, 255);
+            item.GetComponent<Image> ().color = new Color32 (brightness, brightness, brightness, 255);
         }
     }
 
@@ -165,8 +166,7 @@ public class BrGamePlayingController : MonoBehaviour {
                 var rand = new System.Random();
                 // Next(0, 3) yields 0, 1 or 2, matching the three icon slots and the
                 // "RandomEffect0".."RandomEffect2" animation names.
-                int i = rand.Next(0, 3);
-                this.iconNumber = i;
+                this.iconNumber = rand.Next(0, 3);
                 // Turning the light off and on again restarts its object so the random effect
                 // animation plays from the beginning.
                 ViewUtility.GameView.SetActive (randomLight, false);
@@ -177,10 +177,10 @@ public class BrGamePlayingController : MonoBehaviour {
                 };
                 io.Emit ("brp_donePlaying", JsonUtility.ToJson (model),
                     data => {
-                        var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
+                        var eventResult = JsonUtility.FromJson<BrEnterRoomModel> (data);
                         // A status code of 0 means the server accepted the choice; any other code
                         // clears the guard so the player can choose again.
-                        if (event_result.status.code.Equals (0)) {
+                        if (eventResult.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
                             // The 0.85 s delay lets the random effect finish before the result
                             // view replaces it; a confirmed pick opens at once.
                             StartCoroutine (OpenSelectedIcon (0.85f));
@@ -202,8 +202,8 @@ public class BrGamePlayingController : MonoBehaviour {
                 
                 io.Emit ("brp_donePlaying", JsonUtility.ToJson (model),
                     data => {
-                        var event_result = JsonUtility.FromJson<BrEnterRoomModel> (data);
-                        if (event_result.status.code.Equals (0)) {
+                        var eventResult = JsonUtility.FromJson<BrEnterRoomModel> (data);
+                        if (eventResult.status.code.Equals (BrApiConstants.BrStatusCode.Success)) {
                             StartCoroutine (OpenSelectedIcon (0));
                             isPlayerDone = true;
                         } else {

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using Br.Models;
+using BrConstants;
 using BrUtilities;
 using Reusable.Models;
 using UnityEngine;
@@ -162,8 +163,8 @@ public class BrGameResultController : BaseGameController
     /// player's seat, whose name equals userId, is left alone.
     /// </summary>
     void HideIsPlayingContainer () {
-        GameObject[] FindObj = GameObject.FindGameObjectsWithTag("PlayerContainer");
-        foreach (GameObject player in FindObj) {
+        GameObject[] playerContainers = GameObject.FindGameObjectsWithTag("PlayerContainer");
+        foreach (GameObject player in playerContainers) {
             if (player.name != userId && player.activeSelf) {
                 GameView.SetActive(player.transform.Find("IsPlaying").gameObject.transform.Find("Wait").gameObject, true);
                 GameView.SetActive(player.transform.Find("IsPlaying").gameObject.transform.Find("Ready").gameObject, false);
@@ -276,7 +277,7 @@ public class BrGameResultController : BaseGameController
         io.Emit("brp_skipResult", JsonUtility.ToJson("{}"), (data) =>
         {
             StatusModel status = JsonUtility.FromJson<StatusModel>(data);
-            if (status.status.code.Equals(0))
+            if (status.status.code.Equals(BrApiConstants.BrStatusCode.Success))
             {
                 CloseResulting();
             }

@@ -6,6 +6,7 @@ using UnitySocketIO.Events;
 using Reusable.Models;
 using ViewUtility;
 using Br.Models;
+using BrConstants;
 using BrUtilities;
 
 /// <summary>
@@ -34,7 +35,7 @@ public class BrInfoController : BaseGameController
     /// </summary>
     private string id = BrDelegate.BrRoomDelegate.RoomSecondId;
     private string urlSprite = "BrAsset/Images/GameInfo/";
-    private string textTime = "";
+    private string redeemText = "";
     private BrTimeUpdateModel airtimeUpdateModel;
     private bool isRedeem;
 
@@ -66,7 +67,7 @@ public class BrInfoController : BaseGameController
             GameView.SetActive(infoBoard, false);
         });
 
-        exitButton.onClick.AddListener(() => dialog.CreateFullDialog(parentDialog, textTime, () => GetStatusExitRoom("exit")));
+        exitButton.onClick.AddListener(() => dialog.CreateFullDialog(parentDialog, redeemText, () => GetStatusExitRoom("exit")));
 
         playerToggle.onValueChanged.AddListener((bool isOn) =>
         {
@@ -134,7 +135,7 @@ public class BrInfoController : BaseGameController
         {
             airtimeUpdateModel = JsonUtility.FromJson<BrTimeUpdateModel>(airtimeUpdate.data);
 
-            textTime = airtimeUpdateModel.data.redeemText;
+            redeemText = airtimeUpdateModel.data.redeemText;
         });
     }
 
@@ -165,7 +166,7 @@ public class BrInfoController : BaseGameController
     {
         CloseDialog();
         isRedeem = false;
-        if (statusRedeem.status.code == 0)
+        if (statusRedeem.status.code == BrApiConstants.BrStatusCode.Success)
         {
             io.Close();
             BrDelegate.BrRoomDelegate.PlayersCount = 0;

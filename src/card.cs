@@ -19,13 +19,11 @@ public class card : MonoBehaviour
 		// arithmetic, and any value under 50 would wrap to a huge number, so the flip would never
 		// trigger.
 		this.flippingPoint = _flippingPoint;
-		bool flag = this.flippingPoint < 50U;
-		if (flag)
+		if (this.flippingPoint < 50U)
 		{
 			this.flippingPoint = 50U;
 		}
-		bool flag2 = this.flippingPoint > 100U;
-		if (flag2)
+		if (this.flippingPoint > 100U)
 		{
 			this.flippingPoint = 100U;
 		}
@@ -124,20 +122,20 @@ public class card : MonoBehaviour
 		this.cornerBRDragBar.transform.SetParent(this.CardPanel);
 		// The sideways bars are turned -90 degrees, so their sizeDelta is given as (height, width)
 		// to cover the rotated card edge.
-		Vector3 b = new Vector3(0f, 0f, -90f);
+		Vector3 sidewaysRotation = new Vector3(0f, 0f, -90f);
 		this.horisontalDragBar.rectTransform.pivot = new Vector2(0.5f, 0.5f);
 		this.shadowHorisontal.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, -90f));
-		this.horisontalDragBar.transform.rotation = Quaternion.Euler(b);
+		this.horisontalDragBar.transform.rotation = Quaternion.Euler(sidewaysRotation);
 		this.horisontalDragBar.rectTransform.sizeDelta = new Vector2(this.cardHeight / 2f, this.cardWidth / 2f);
 		this.horisontalDragBar.transform.position = new Vector2(this.constXPosition - this.scaledCardWidth / 2f, this.constYPosition);
 		this.horisontalDragBar.transform.SetParent(this.CardPanel);
 		this.horisontalCornerBLDragBar.rectTransform.pivot = new Vector2(0.5f, 0.5f);
-		this.horisontalCornerBLDragBar.transform.rotation = Quaternion.Euler(b);
+		this.horisontalCornerBLDragBar.transform.rotation = Quaternion.Euler(sidewaysRotation);
 		this.horisontalCornerBLDragBar.rectTransform.sizeDelta = new Vector2(this.cardHeight / 2f, this.cardWidth / 2f);
 		this.horisontalCornerBLDragBar.transform.position = new Vector2(this.constXPosition - this.scaledCardWidth / 2f, this.constYPosition - this.scaledCardHeight / 2f);
 		this.horisontalCornerBLDragBar.transform.SetParent(this.CardPanel);
 		this.horisontalCornerBRDragBar.rectTransform.pivot = new Vector2(0.5f, 0.5f);
-		this.horisontalCornerBRDragBar.transform.rotation = Quaternion.Euler(b);
+		this.horisontalCornerBRDragBar.transform.rotation = Quaternion.Euler(sidewaysRotation);
 		this.horisontalCornerBRDragBar.rectTransform.sizeDelta = new Vector2(this.cardHeight / 2f, this.cardWidth / 2f);
 		this.horisontalCornerBRDragBar.transform.position = new Vector2(this.constXPosition - this.scaledCardWidth / 2f, this.constYPosition + this.scaledCardHeight / 2f);
 		this.horisontalCornerBRDragBar.transform.SetParent(this.CardPanel);
@@ -202,14 +200,13 @@ public class card : MonoBehaviour
 	{
 		// While dragging, the card geometry follows the pointer every frame. Otherwise the panel
 		// eases towards rotationVector, which is how OnRotate's 0 or 90 degree turn is animated.
-		bool pageDragging = this.pageDragging;
-		if (pageDragging)
+		if (this.pageDragging)
 		{
 			this.updateCard();
 		}
 		else
 		{
-			this.CardPanel.transform.rotation = Quaternion.Lerp(this.CardPanel.transform.rotation, Quaternion.Euler(this.rotationVector), Time.deltaTime * (float)this.rotateSpeed);
+			this.CardPanel.transform.rotation = Quaternion.Lerp(this.CardPanel.transform.rotation, Quaternion.Euler(this.rotationVector), Time.deltaTime * this.rotateSpeed);
 		}
 	}
 
@@ -236,8 +233,7 @@ public class card : MonoBehaviour
 		// A straight-up reveal: x is pinned to the card's left edge, so xDelta is always 0 here
 		// and only the drag height matters.
 		t.x = this.globalConstXPosition - this.cardWidth / 2f;
-		bool flag = t.y < this.globalConstYPosition - this.cardHeight / 2f;
-		if (flag)
+		if (t.y < this.globalConstYPosition - this.cardHeight / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f;
 		}
@@ -246,14 +242,12 @@ public class card : MonoBehaviour
 		// diagonal.
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardWidth / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardHeight / 2f);
-		bool flag2 = this.yDelta < this.xDelta;
-		if (flag2)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
 		}
-		bool flag3 = this.yDelta > 0f;
-		if (flag3)
+		if (this.yDelta > 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(true);
 		}
@@ -269,8 +263,7 @@ public class card : MonoBehaviour
 		// 0, which is replaced by 90 so the front is never left rotated -180 degrees.
 		this.Arad = Mathf.Atan2(this.yDelta, this.xDelta);
 		this.A = this.Arad * 57.29578f;
-		bool flag4 = this.A == 0f;
-		if (flag4)
+		if (this.A == 0f)
 		{
 			this.A = 90f;
 		}
@@ -283,8 +276,7 @@ public class card : MonoBehaviour
 		// perpendicular bisector of the corner-to-pointer segment meets the edge at r / (2 sin A).
 		// For a vertical drag of 60, the crease is at 30, halfway up.
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag5 = this.radius1 != 0f;
-		if (flag5)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(this.Arad));
 		}
@@ -316,8 +308,7 @@ public class card : MonoBehaviour
 		this.cardBackImage.transform.SetAsFirstSibling();
 		// Once the pointer is past the opposite side, measured here with half the card height, the
 		// card flips without waiting for release.
-		bool flag6 = t.x >= this.globalConstXPosition + this.cardHeight / 2f;
-		if (flag6)
+		if (t.x >= this.globalConstXPosition + this.cardHeight / 2f)
 		{
 			this.releaseCard(true);
 		}
@@ -325,8 +316,7 @@ public class card : MonoBehaviour
 		// has to reach the centre line, 100 means the top edge. With height 300 and flippingPoint
 		// 80, t.y must reach centre + 300 * 30 / 100 = centre + 90. init clamps flippingPoint to
 		// 50..100, so the unsigned subtraction cannot wrap below zero.
-		bool flag7 = t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag7)
+		if (t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -339,15 +329,13 @@ public class card : MonoBehaviour
 	private void HorisontalDragCardToPointWithTwoHands(Vector2 t)
 	{
 		t.x = this.globalConstXPosition - this.cardHeight / 2f;
-		bool flag = t.y < this.globalConstYPosition - this.cardWidth / 2f;
-		if (flag)
+		if (t.y < this.globalConstYPosition - this.cardWidth / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f;
 		}
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardHeight / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardWidth / 2f);
-		bool flag2 = this.yDelta < this.xDelta;
-		if (flag2)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -360,8 +348,7 @@ public class card : MonoBehaviour
 		this.fingerLeftHor.gameObject.SetActive(true);
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag3 = this.yDelta > 0f;
-		if (flag3)
+		if (this.yDelta > 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(true);
 		}
@@ -374,20 +361,18 @@ public class card : MonoBehaviour
 		// This position is overwritten a few lines below, once radius2 is known.
 		this.frontClippingPlane.transform.position = t * this.scaleFactor;
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
-		float num = Mathf.Atan2(this.yDelta, this.xDelta);
-		float num2 = num * 57.29578f;
-		bool flag4 = num2 == 0f;
-		if (flag4)
+		float angleRad = Mathf.Atan2(this.yDelta, this.xDelta);
+		float angleDeg = angleRad * 57.29578f;
+		if (angleDeg == 0f)
 		{
-			num2 = 90f;
+			angleDeg = 90f;
 		}
-		Vector3 euler = new Vector3(0f, 0f, 2f * num2 - 180f);
-		Vector3 euler2 = new Vector3(0f, 0f, (2f * num2 - 180f) / 2f);
+		Vector3 euler = new Vector3(0f, 0f, 2f * angleDeg - 180f);
+		Vector3 euler2 = new Vector3(0f, 0f, (2f * angleDeg - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag5 = this.radius1 != 0f;
-		if (flag5)
+		if (this.radius1 != 0f)
 		{
-			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
+			this.radius2 = this.radius1 / (2f * Mathf.Sin(angleRad));
 		}
 		else
 		{
@@ -413,8 +398,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag6 = t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag6)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -434,28 +418,24 @@ public class card : MonoBehaviour
 		this.fingerRight.gameObject.SetActive(true);
 		// The pointer is clamped to the card's left and bottom edges, so both deltas stay at 0 or
 		// above.
-		bool flag = t.x < this.globalConstXPosition - this.cardWidth / 2f;
-		if (flag)
+		if (t.x < this.globalConstXPosition - this.cardWidth / 2f)
 		{
 			t.x = this.globalConstXPosition - this.cardWidth / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardHeight / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardHeight / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f;
 		}
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardWidth / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardHeight / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
 		}
 		this.cardFrontImage.rectTransform.pivot = new Vector2(0f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag4 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag4)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -469,16 +449,14 @@ public class card : MonoBehaviour
 		this.Arad = Mathf.Atan2(this.yDelta, this.xDelta);
 		this.A = this.Arad * 57.29578f;
 		// This uses <= rather than ==: any angle of 0 or below falls back to 90.
-		bool flag5 = this.A <= 0f;
-		if (flag5)
+		if (this.A <= 0f)
 		{
 			this.A = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, 2f * this.A - 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (2f * this.A - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag6 = this.radius1 != 0f;
-		if (flag6)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(this.Arad));
 		}
@@ -503,14 +481,13 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag7 = t.x >= this.globalConstXPosition + this.cardHeight / 2f;
-		if (flag7)
+		bool pastSide = t.x >= this.globalConstXPosition + this.cardHeight / 2f;
+		if (pastSide)
 		{
 			this.releaseCard(true);
 		}
 		// Past the side and above the flip height in one frame, the card is released only once.
-		bool flag8 = !flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag8)
+		if (!pastSide && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -522,20 +499,17 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void DragCardToPointFromBRCorner(Vector2 t)
 	{
-		bool flag = t.x > this.globalConstXPosition + this.cardWidth / 2f;
-		if (flag)
+		if (t.x > this.globalConstXPosition + this.cardWidth / 2f)
 		{
 			t.x = this.globalConstXPosition + this.cardWidth / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardHeight / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardHeight / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f;
 		}
 		this.xDelta = this.globalConstXPosition + this.cardWidth / 2f - t.x;
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardHeight / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardHeight / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -548,8 +522,7 @@ public class card : MonoBehaviour
 		this.fingerRight.gameObject.SetActive(true);
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag4 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag4)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -564,16 +537,14 @@ public class card : MonoBehaviour
 		this.Arad = Mathf.Atan2(this.yDelta, this.xDelta);
 		this.A = this.Arad * 57.29578f;
 		// Clamped to 90 so the mirrored fold never turns past vertical.
-		bool flag5 = this.A > 90f || this.A == 0f;
-		if (flag5)
+		if (this.A > 90f || this.A == 0f)
 		{
 			this.A = 90f;
 		}
 		Vector3 euler = new Vector3(0f, 0f, -2f * this.A + 180f);
 		Vector3 euler2 = new Vector3(0f, 0f, (-2f * this.A + 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag6 = this.radius1 != 0f;
-		if (flag6)
+		if (this.radius1 != 0f)
 		{
 			this.radius2 = this.radius1 / (2f * Mathf.Sin(this.Arad));
 		}
@@ -600,13 +571,12 @@ public class card : MonoBehaviour
 		this.cardBackImage.transform.SetAsFirstSibling();
 		// Flips once the pointer crosses the left side, measured with half the card height as in
 		// the other upright modes.
-		bool flag7 = t.x <= this.globalConstXPosition - this.cardHeight / 2f;
-		if (flag7)
+		bool pastSide = t.x <= this.globalConstXPosition - this.cardHeight / 2f;
+		if (pastSide)
 		{
 			this.releaseCard(true);
 		}
-		bool flag8 = !flag7 && t.y >= this.globalConstYPosition + this.cardHeight * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag8)
+		if (!pastSide && t.y >= this.globalConstYPosition + this.cardHeight * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -618,20 +588,17 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void HorisontalDragCardToPointFromBLCorner(Vector2 t)
 	{
-		bool flag = t.x < this.globalConstXPosition - this.cardHeight / 2f;
-		if (flag)
+		if (t.x < this.globalConstXPosition - this.cardHeight / 2f)
 		{
 			t.x = this.globalConstXPosition - this.cardHeight / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardWidth / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardWidth / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f;
 		}
 		this.xDelta = t.x - (this.globalConstXPosition - this.cardHeight / 2f);
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardWidth / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -643,15 +610,13 @@ public class card : MonoBehaviour
 		this.fingerRightHor.gameObject.SetActive(true);
 		this.fingerLeftHor.gameObject.SetActive(true);
 		// Repeats the x clamp done above; t.x cannot change in between.
-		bool flag4 = t.x < this.globalConstXPosition - this.cardHeight / 2f;
-		if (flag4)
+		if (t.x < this.globalConstXPosition - this.cardHeight / 2f)
 		{
 			t.x = this.globalConstXPosition - this.cardHeight / 2f;
 		}
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 1f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag5 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag5)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -663,20 +628,18 @@ public class card : MonoBehaviour
 		this.frontClippingPlane.rectTransform.sizeDelta = new Vector2(this.cardHeight * 10f, this.cardWidth * 10f);
 		this.frontClippingPlane.transform.position = t * this.scaleFactor;
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
-		float num = Mathf.Atan2(this.yDelta, this.xDelta);
-		float num2 = num * 57.29578f;
-		bool flag6 = num2 == 0f;
-		if (flag6)
+		float angleRad = Mathf.Atan2(this.yDelta, this.xDelta);
+		float angleDeg = angleRad * 57.29578f;
+		if (angleDeg == 0f)
 		{
-			num2 = 90f;
+			angleDeg = 90f;
 		}
-		Vector3 euler = new Vector3(0f, 0f, 2f * num2 - 180f);
-		Vector3 euler2 = new Vector3(0f, 0f, (2f * num2 - 180f) / 2f);
+		Vector3 euler = new Vector3(0f, 0f, 2f * angleDeg - 180f);
+		Vector3 euler2 = new Vector3(0f, 0f, (2f * angleDeg - 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag7 = this.radius1 != 0f;
-		if (flag7)
+		if (this.radius1 != 0f)
 		{
-			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
+			this.radius2 = this.radius1 / (2f * Mathf.Sin(angleRad));
 		}
 		else
 		{
@@ -699,8 +662,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag8 = t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag8)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -712,20 +674,17 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void HorisontalDragCardToPointFromBRCorner(Vector2 t)
 	{
-		bool flag = t.x > this.globalConstXPosition + this.cardHeight / 2f;
-		if (flag)
+		if (t.x > this.globalConstXPosition + this.cardHeight / 2f)
 		{
 			t.x = this.globalConstXPosition + this.cardHeight / 2f;
 		}
-		bool flag2 = t.y < this.globalConstYPosition - this.cardWidth / 2f;
-		if (flag2)
+		if (t.y < this.globalConstYPosition - this.cardWidth / 2f)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f;
 		}
 		this.xDelta = this.globalConstXPosition + this.cardHeight / 2f - t.x;
 		this.yDelta = t.y - (this.globalConstYPosition - this.cardWidth / 2f);
-		bool flag3 = this.yDelta < this.xDelta;
-		if (flag3)
+		if (this.yDelta < this.xDelta)
 		{
 			t.y = this.globalConstYPosition - this.cardWidth / 2f + this.xDelta;
 			this.yDelta = this.xDelta;
@@ -739,8 +698,7 @@ public class card : MonoBehaviour
 		// The pivot here is (1, 0), while the other sideways corner uses (1, 1).
 		this.cardFrontImage.rectTransform.pivot = new Vector2(1f, 0f);
 		this.cardFrontImage.transform.position = t * this.scaleFactor;
-		bool flag4 = this.yDelta == 0f && this.xDelta == 0f;
-		if (flag4)
+		if (this.yDelta == 0f && this.xDelta == 0f)
 		{
 			this.cardFrontImage.gameObject.SetActive(false);
 		}
@@ -752,20 +710,18 @@ public class card : MonoBehaviour
 		this.frontClippingPlane.rectTransform.sizeDelta = new Vector2(this.cardHeight * 10f, this.cardWidth * 10f);
 		this.frontClippingPlane.transform.position = t * this.scaleFactor;
 		this.backClippingPlane.rectTransform.pivot = new Vector2(0.5f, 1f);
-		float num = Mathf.Atan2(this.yDelta, this.xDelta);
-		float num2 = num * 57.29578f;
-		bool flag5 = num2 >= 90f || num2 == 0f;
-		if (flag5)
+		float angleRad = Mathf.Atan2(this.yDelta, this.xDelta);
+		float angleDeg = angleRad * 57.29578f;
+		if (angleDeg >= 90f || angleDeg == 0f)
 		{
-			num2 = 90f;
+			angleDeg = 90f;
 		}
-		Vector3 euler = new Vector3(0f, 0f, -2f * num2 + 180f);
-		Vector3 euler2 = new Vector3(0f, 0f, (-2f * num2 + 180f) / 2f);
+		Vector3 euler = new Vector3(0f, 0f, -2f * angleDeg + 180f);
+		Vector3 euler2 = new Vector3(0f, 0f, (-2f * angleDeg + 180f) / 2f);
 		this.radius1 = Mathf.Sqrt(this.xDelta * this.xDelta + this.yDelta * this.yDelta);
-		bool flag6 = this.radius1 != 0f;
-		if (flag6)
+		if (this.radius1 != 0f)
 		{
-			this.radius2 = this.radius1 / (2f * Mathf.Sin(num));
+			this.radius2 = this.radius1 / (2f * Mathf.Sin(angleRad));
 		}
 		else
 		{
@@ -788,8 +744,7 @@ public class card : MonoBehaviour
 		this.cardFrontImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetParent(this.frontClippingPlane.transform, true);
 		this.cardBackImage.transform.SetAsFirstSibling();
-		bool flag7 = t.y >= this.globalConstYPosition + this.cardWidth * (float)(this.flippingPoint - 50U) / 100f;
-		if (flag7)
+		if (t.y >= this.globalConstYPosition + this.cardWidth * (this.flippingPoint - 50U) / 100f)
 		{
 			this.releaseCard(true);
 		}
@@ -850,21 +805,19 @@ public class card : MonoBehaviour
 		// Smoothing: f moves 10 * deltaTime of the remaining distance each frame, so the card
 		// trails the pointer slightly. At 60 fps that is about a sixth of the gap per frame.
 		this.f = Vector3.Lerp(this.f, this.transformPoint(Input.mousePosition), Time.deltaTime * 10f);
-		bool flag = !this.hPosition;
-		if (flag)
+		if (!this.hPosition)
 		{
 			this.lbArrow.gameObject.SetActive(false);
 			this.rbArrow.gameObject.SetActive(false);
 			this.bArrow.gameObject.SetActive(false);
 			FlipMode flipMode = this.mode;
-			FlipMode flipMode2 = flipMode;
 			// Upright mode dispatch. Sideways modes set while hPosition is false fall through and
 			// do nothing.
-			if (flipMode2 != FlipMode.FromBLCorner)
+			if (flipMode != FlipMode.FromBLCorner)
 			{
-				if (flipMode2 != FlipMode.FromBRCorner)
+				if (flipMode != FlipMode.FromBRCorner)
 				{
-					if (flipMode2 == FlipMode.FromBottom)
+					if (flipMode == FlipMode.FromBottom)
 					{
 						this.DragCardToPointByTwoHands(this.f);
 					}
@@ -885,14 +838,13 @@ public class card : MonoBehaviour
 			this.hrbArrow.gameObject.SetActive(false);
 			this.hbArrow.gameObject.SetActive(false);
 			FlipMode flipMode = this.mode;
-			FlipMode flipMode3 = flipMode;
 			// In sideways position FromBottom maps to the sideways two-hand drag. Upright corner
 			// modes do nothing here.
-			if (flipMode3 != FlipMode.FromBottom)
+			if (flipMode != FlipMode.FromBottom)
 			{
-				if (flipMode3 != FlipMode.FromBLCornerHorisontal)
+				if (flipMode != FlipMode.FromBLCornerHorisontal)
 				{
-					if (flipMode3 == FlipMode.FromBRCornerHorisontal)
+					if (flipMode == FlipMode.FromBRCornerHorisontal)
 					{
 						this.HorisontalDragCardToPointFromBRCorner(this.f);
 					}
@@ -915,8 +867,7 @@ public class card : MonoBehaviour
 	/// </summary>
 	private void flipBack()
 	{
-		bool flag = !this.hPosition;
-		if (flag)
+		if (!this.hPosition)
 		{
 			this.lbArrow.gameObject.SetActive(true);
 			this.rbArrow.gameObject.SetActive(false);
@@ -980,8 +931,7 @@ public class card : MonoBehaviour
 		this.fingerRightHor.gameObject.SetActive(false);
 		this.fingerRight.gameObject.SetActive(false);
 		this.fingerLeftHor.gameObject.SetActive(false);
-		bool flag = flippingForward;
-		if (flag)
+		if (flippingForward)
 		{
 			this.flipForward();
 		}
@@ -997,8 +947,7 @@ public class card : MonoBehaviour
 	/// </summary>
 	public void MouseRelease()
 	{
-		bool flag = this.pageDragging;
-		if (flag)
+		if (this.pageDragging)
 		{
 			this.releaseCard(false);
 		}
@@ -1011,8 +960,7 @@ public class card : MonoBehaviour
 	public void OnRotate()
 	{
 		this.hPosition = !this.hPosition;
-		bool flag = this.hPosition;
-		if (flag)
+		if (this.hPosition)
 		{
 			this.rotationVector.z = 90f;
 			this.dragBar.gameObject.SetActive(false);
