@@ -136,7 +136,7 @@ public class GiftController : MonoBehaviour
             List<string> l1 = l;
             dataRedeems.Add(data._id);
             
-            GameObject tempItemList = Instantiate(giftItemPrefabs) as GameObject;
+            GameObject tempItemList = Instantiate(giftItemPrefabs);
             tempItemList.transform.SetParent(giftContent.transform, false);
             var text = tempItemList.GetComponentsInChildren<Text>();
             text[0].text = data.gift.name;

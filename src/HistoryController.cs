@@ -196,7 +196,7 @@ public class HistoryController : BaseLobbyController
             ViewUtility.GameView.SetActive(nothingContent, false);
             foreach (HistoryModel item in historyModel)
             {
-                var tempItemList = Instantiate(historyPrefab, historyContent.transform) as GameObject;
+                var tempItemList = Instantiate(historyPrefab, historyContent.transform);
                 SetColorMoney(tempItemList, item.WinLose);
                 tempItemList.GetComponentsInChildren<Text>()[0].text = item.date;
                 tempItemList.GetComponentsInChildren<Text>()[1].text =
@@ -290,7 +290,7 @@ public class HistoryController : BaseLobbyController
             ViewUtility.GameView.SetActive(nothingContent, false);
             foreach (HistoryDetailDataModel item in historyDetailModel)
             {
-                var tempItemList = Instantiate(historyPrefabSecondPage, historyContent.transform) as GameObject;
+                var tempItemList = Instantiate(historyPrefabSecondPage, historyContent.transform);
 
                 if (item.name == "WITHDRAW")
                 {
