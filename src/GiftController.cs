@@ -128,12 +128,11 @@ public class GiftController : MonoBehaviour
         foreach (var data in response.redeems)
         {
 
-            List<string> l = new List<string>();
-            l.Add(data._id);
-
             // Each item gets its own one-element coupon list, so its button redeems only that
             // coupon.
-            List<string> l1 = l;
+            List<string> itemCoupons = new List<string>();
+            itemCoupons.Add(data._id);
+
             dataRedeems.Add(data._id);
             
             GameObject tempItemList = Instantiate(giftItemPrefabs);
@@ -149,7 +148,7 @@ public class GiftController : MonoBehaviour
             
             GiftRedeem requestSingle = new GiftRedeem
             {
-                coupons = l1
+                coupons = itemCoupons
             };
             tempItemList.GetComponentInChildren<Button>().onClick.AddListener(()=>
             {
