@@ -160,7 +160,6 @@ public class HistoryController : BaseLobbyController
             ViewUtility.GameView.SetActive(loadingContent, false);
             if (response.status.code.Equals(0))
             {
-                historyModel = new List<Reusable.Models.HistoryModel>();
                 historyModel = response.data;
                 SetHistory();
             }
@@ -261,7 +260,6 @@ public class HistoryController : BaseLobbyController
                 ViewUtility.GameView.SetActive(loadingContent, false);
                 if (response.status.code.Equals(0))
                 {
-                    historyDetailModel = new List<HistoryDetailDataModel>();
                     historyDetailModel = response.data;
                     SetHistorySecondPage();
                 }
