@@ -41,10 +41,7 @@ public class UserBoardView : MonoBehaviour
 
     private void UpdateContent(UserModel userModel)
     {
-        string name = "";
-        name = userModel.profile.nickname;
-
-        nameText.text = name;
+        nameText.text = userModel.profile.nickname;
         balanceText.text = AmountUtility.MoneyFormatter(userModel.wallet.balance);
         // The currency label is always "THB", whatever the wallet holds.
         currencyText.text = "THB";
