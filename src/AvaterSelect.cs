@@ -67,14 +67,13 @@ public class AvatarSelect : MonoBehaviour
     /// </summary>
     public void InitUserModel()
     {
-        IUserModel _userModel = null;
-        _userModel = FindObjectOfType<BaseLobbyController>();
-        if (_userModel == null)
+        IUserModel userModelSource = FindObjectOfType<BaseLobbyController>();
+        if (userModelSource == null)
         {
             Utilities.ConsoleLog.Error("User model is null");
             return;
         }
-        userModel = _userModel.UserModel;
+        userModel = userModelSource.UserModel;
         SetUserAvatar();
     }
 
