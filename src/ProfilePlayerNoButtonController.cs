@@ -47,7 +47,7 @@ public class ProfilePlayerNoButtonController : MonoBehaviour
     public GameObject loadingContainer;
 
 
-    private UserDataModel games;
+    private UserDataModel userData;
     private List<AirtimesModel> airtimes;
 
 
@@ -116,7 +116,7 @@ public class ProfilePlayerNoButtonController : MonoBehaviour
         RestClient.Post<UserDataModel>("https://backend.lobby.example/user/profile", "")
             .Then(response =>
             {
-                games = response;
+                userData = response;
                 var username = response.data.username;
                 // The Text children are addressed by position in hierarchy order, so reordering
                 // children under textProfilePlayer changes which field receives which value.
