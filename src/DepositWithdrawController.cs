@@ -469,10 +469,10 @@ public class DepositWithdrawController : BaseGameController
     /// "123-4-56789-0". Shorter input gets only the dashes its length reaches, and longer input is
     /// copied on without more dashes.
     /// </summary>
-    private static string BankAccFormatter(string backAcc)
+    private static string BankAccFormatter(string accountNumber)
     {
         var formattedAccountNumber = "";
-        var accountNumberChars = backAcc.ToCharArray();
+        var accountNumberChars = accountNumber.ToCharArray();
         for (var i = 0; i < accountNumberChars.Length; i++)
         {
             if (i == 3 || i == 4 || i == 9)
