@@ -10,6 +10,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using RestClient = Proyecto26.RestClient;
 using System.Text.RegularExpressions;
+using Constants;
 
 public class ChangeNameController : BaseGameController
 {
@@ -97,7 +98,7 @@ public class ChangeNameController : BaseGameController
             RestClient.Post<NickNameResponse>("https://api.example/user/change/nickname", nameBodyRequest)
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     isClicked = true;
                     textProfilePlayer.GetComponentsInChildren<Text>()[0].text = response.data.nickname;

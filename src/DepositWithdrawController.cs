@@ -6,6 +6,7 @@ using Valralix.Models;
 using Helpers;
 using Reusable.Models;
 using Utilities;
+using Constants;
 
 /// <summary>
 /// Panel for deposit info, withdrawal and the bonus preference; each page is a child container and
@@ -234,7 +235,7 @@ public class DepositWithdrawController : BaseGameController
         Proyecto26.RestClient.Post<CheckAutoBtnBonusModel>("https://api-prod.game-service.example/auto/preload", "")
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     ViewUtility.GameView.SetActive(btnDepositWithdraw.gameObject,
                         response.data.showAutoBtn);
@@ -257,7 +258,7 @@ public class DepositWithdrawController : BaseGameController
         Proyecto26.RestClient.Post<ChangeSettingBonusModel>("https://api-prod.game-service.example/auto/setting/bonus", new ChangeSettingBonusData { isBonus = bonus })
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     dialog.CreateNoPositivelDialog(parentDialog, response.status.message);
                     if (bonus)
@@ -288,7 +289,7 @@ public class DepositWithdrawController : BaseGameController
         Proyecto26.RestClient.Post<WithdrawCheckModel>("https://api-prod.game-service.example/auto/withdraw/check", "")
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     GoBackPreviousPage(WithdrawPage);
                 }
@@ -308,7 +309,7 @@ public class DepositWithdrawController : BaseGameController
                 // Removes the confirmation dialog by its instantiated name before showing the
                 // result; this expects the dialog to still exist when the response arrives.
                 Destroy(parentDialog.transform.Find("FullDialog(Clone)").gameObject);
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     GoBackPreviousPage(completedPage);
                 }
@@ -325,7 +326,7 @@ public class DepositWithdrawController : BaseGameController
         Proyecto26.RestClient.Post<DepositWithdrawProfileModel>("https://api-prod.game-service.example/auto/profile", "")
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     userAccountText.text= BankAccFormatter(response.data.accountNumber);
                     userBankImage.sprite = SpriteUtility.GetSpriteFromSpriteSheet(pathIconBank, response.data.bankName);
@@ -346,7 +347,7 @@ public class DepositWithdrawController : BaseGameController
         Proyecto26.RestClient.Post<DepositWithdrawModel>("https://api-prod.game-service.example/auto/deposit/info", "")
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     GoBackPreviousPage(DepositPage);
                     bankerAccountText.text = BankAccFormatter(response.data.accountNumber);
@@ -370,7 +371,7 @@ public class DepositWithdrawController : BaseGameController
         Proyecto26.RestClient.Post<UserDataModel>("https://api-prod.game-service.example/user/profile", "")
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     // The same wallet balance fills the first page and both withdraw page labels,
                     // all suffixed with THB.

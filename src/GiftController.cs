@@ -9,6 +9,7 @@ using Proyecto26;
 using Utilities;
 using Debug = UnityEngine.Debug;
 using GiftRedeem = Valralix.Models.DetailRedeem;
+using Constants;
 
 /// <summary>
 /// Lists the user's unredeemed gifts and redeems one or all of them, then shows the credited amount
@@ -87,7 +88,7 @@ public class GiftController : MonoBehaviour
         RestClient.Get<GiftModel>("https://api.gameserver.example/game/redeem/user").Then(response =>
         {
             if (isClick) { AllPopup.Popup.SetActive(loadingContainer, false); }
-            if (response.status.code == 0)
+            if (response.status.code == StatusCode.Success)
             {
                 Content(response.data);
 
@@ -181,7 +182,7 @@ public class GiftController : MonoBehaviour
         RestClient.Put<GiftModel>("https://api.gameserver.example/game/redeem", request).Then(response =>
         {
             isAnswered = true;
-            if (response.status.code == 0)
+            if (response.status.code == StatusCode.Success)
             {
                 container.SetActive(isActived);
                 // Play animation gift

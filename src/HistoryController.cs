@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Utilities;
+using Constants;
 
 /// <summary>
 /// Three-level history view: daily totals, then per-day BET or TRANSACTION rows, then a single-row
@@ -158,7 +159,7 @@ public class HistoryController : BaseLobbyController
         RestClient.Post<HistoryDataModel>("https://api.gameserver.example/history/get", "").Then(response =>
         {
             ViewUtility.GameView.SetActive(loadingContent, false);
-            if (response.status.code.Equals(0))
+            if (response.status.code.Equals(StatusCode.Success))
             {
                 historyModel = response.data;
                 SetHistory();
@@ -258,7 +259,7 @@ public class HistoryController : BaseLobbyController
             response =>
             {
                 ViewUtility.GameView.SetActive(loadingContent, false);
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     historyDetailModel = response.data;
                     SetHistorySecondPage();

@@ -5,6 +5,7 @@ using Proyecto26;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
+using Constants;
 
 /// <summary>
 /// Profile popup showing nickname, username, balance and avatar fetched from the server each time
@@ -60,7 +61,7 @@ public class ProfilePlayerController : BaseGameController
             {
                 // Status code 0 means success; any other code shows the server message in a dialog
                 // and leaves old fields unchanged.
-                if (respone.status.code.Equals(0))
+                if (respone.status.code.Equals(StatusCode.Success))
                 {
                     this.nickName.text = respone.data.profile.nickname;
                     this.userName.text = respone.data.username;

@@ -10,6 +10,7 @@ using Valralix.Models;
 using System;
 using Helpers;
 using Delegate;
+using Constants;
 
 public class TransactionsController : MonoBehaviour
 {
@@ -122,7 +123,7 @@ public class TransactionsController : MonoBehaviour
 		request.Then(response =>
 		{
 			Popup.SetActive(loadingContainer, false);
-			if (response.status.code == 0)
+			if (response.status.code == StatusCode.Success)
 			{
 				foreach (var item in response.data.transactionLogs)
 				{
@@ -214,7 +215,7 @@ public class TransactionsController : MonoBehaviour
 		request.Then(response =>
 		{
 			ViewUtility.GameView.SetActive(loadingContainer, false);
-			if (response.status.code == 0)
+			if (response.status.code == StatusCode.Success)
 			{
 				int indexNo = 1;
 				foreach (var item in response.data.transactionLogs)
