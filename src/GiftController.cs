@@ -9,6 +9,7 @@ using Proyecto26;
 using Utilities;
 using Debug = UnityEngine.Debug;
 using GiftRedeem = Valralix.Models.DetailRedeem;
+using Constants;
 
 /// <summary>
 /// Lists the user's unredeemed gifts and redeems one or all of them, then shows the credited amount
@@ -87,7 +88,7 @@ public class GiftController : MonoBehaviour
         RestClient.Get<GiftModel>("https://api.gameserver.example/game/redeem/user").Then(response =>
         {
             if (isClick) { AllPopup.Popup.SetActive(loadingContainer, false); }
-            if (response.status.code == 0)
+            if (response.status.code == StatusCode.Success)
             {
                 Content(response.data);
 
@@ -128,15 +129,14 @@ public class GiftController : MonoBehaviour
         foreach (var data in response.redeems)
         {
 
-            List<string> l = new List<string>();
-            l.Add(data._id);
-
             // Each item gets its own one-element coupon list, so its button redeems only that
             // coupon.
-            List<string> l1 = l;
+            List<string> itemCoupons = new List<string>();
+            itemCoupons.Add(data._id);
+
             dataRedeems.Add(data._id);
             
-            GameObject tempItemList = Instantiate(giftItemPrefabs) as GameObject;
+            GameObject tempItemList = Instantiate(giftItemPrefabs);
             tempItemList.transform.SetParent(giftContent.transform, false);
             var text = tempItemList.GetComponentsInChildren<Text>();
             text[0].text = data.gift.name;
@@ -149,7 +149,7 @@ public class GiftController : MonoBehaviour
             
             GiftRedeem requestSingle = new GiftRedeem
             {
-                coupons = l1
+                coupons = itemCoupons
             };
             tempItemList.GetComponentInChildren<Button>().onClick.AddListener(()=>
             {
@@ -182,7 +182,7 @@ public class GiftController : MonoBehaviour
         RestClient.Put<GiftModel>("https://api.gameserver.example/game/redeem", request).Then(response =>
         {
             isAnswered = true;
-            if (response.status.code == 0)
+            if (response.status.code == StatusCode.Success)
             {
                 container.SetActive(isActived);
                 // Play animation gift

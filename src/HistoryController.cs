@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Utilities;
+using Constants;
 
 /// <summary>
 /// Three-level history view: daily totals, then per-day BET or TRANSACTION rows, then a single-row
@@ -158,9 +159,8 @@ public class HistoryController : BaseLobbyController
         RestClient.Post<HistoryDataModel>("https://api.gameserver.example/history/get", "").Then(response =>
         {
             ViewUtility.GameView.SetActive(loadingContent, false);
-            if (response.status.code.Equals(0))
+            if (response.status.code.Equals(StatusCode.Success))
             {
-                historyModel = new List<Reusable.Models.HistoryModel>();
                 historyModel = response.data;
                 SetHistory();
             }
@@ -196,7 +196,7 @@ public class HistoryController : BaseLobbyController
             ViewUtility.GameView.SetActive(nothingContent, false);
             foreach (HistoryModel item in historyModel)
             {
-                var tempItemList = Instantiate(historyPrefab, historyContent.transform) as GameObject;
+                var tempItemList = Instantiate(historyPrefab, historyContent.transform);
                 SetColorMoney(tempItemList, item.WinLose);
                 tempItemList.GetComponentsInChildren<Text>()[0].text = item.date;
                 tempItemList.GetComponentsInChildren<Text>()[1].text =
@@ -259,9 +259,8 @@ public class HistoryController : BaseLobbyController
             response =>
             {
                 ViewUtility.GameView.SetActive(loadingContent, false);
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
-                    historyDetailModel = new List<HistoryDetailDataModel>();
                     historyDetailModel = response.data;
                     SetHistorySecondPage();
                 }
@@ -290,7 +289,7 @@ public class HistoryController : BaseLobbyController
             ViewUtility.GameView.SetActive(nothingContent, false);
             foreach (HistoryDetailDataModel item in historyDetailModel)
             {
-                var tempItemList = Instantiate(historyPrefabSecondPage, historyContent.transform) as GameObject;
+                var tempItemList = Instantiate(historyPrefabSecondPage, historyContent.transform);
 
                 if (item.name == "WITHDRAW")
                 {
