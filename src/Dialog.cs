@@ -22,7 +22,7 @@ public class Dialog : MonoBehaviour
     /// </summary>
     public void CreateFullDialog(GameObject parentObject, string textString, UnityAction action)
     {
-        GameObject dialog = Instantiate(fullDialogPrefab) as GameObject;
+        GameObject dialog = Instantiate(fullDialogPrefab);
         dialog.transform.SetParent(parentObject.transform, false);
 
         SetText(dialog, textString);
@@ -42,7 +42,7 @@ public class Dialog : MonoBehaviour
     /// <param name="cancelAction">The cancel action<see cref="UnityAction"/>.</param>
     public void CreateFullDialogMultiAction(GameObject parentObject, string textString, UnityAction action, UnityAction cancelAction)
     {
-        GameObject dialog = Instantiate(fullDialogPrefab) as GameObject;
+        GameObject dialog = Instantiate(fullDialogPrefab);
         dialog.transform.SetParent(parentObject.transform, false);
 
         SetText(dialog, textString);
@@ -51,7 +51,7 @@ public class Dialog : MonoBehaviour
     }
     public void CreateDealMeInDialog(GameObject parentObject, string textString, UnityAction action)
     {
-        GameObject dialog = Instantiate(DealMeInDialogPrefab) as GameObject;
+        GameObject dialog = Instantiate(DealMeInDialogPrefab);
         dialog.transform.SetParent(parentObject.transform, false);
         SetText(dialog, textString);
         // With no action the negative button just closes the dialog; a given action replaces that,
@@ -71,7 +71,7 @@ public class Dialog : MonoBehaviour
     }
     public void CreateNoPositivelDialog(GameObject parentObject, string textString, UnityAction action = null)
     {
-        GameObject dialog = Instantiate(noPositiveDialogPrefab) as GameObject;
+        GameObject dialog = Instantiate(noPositiveDialogPrefab);
         dialog.transform.SetParent(parentObject.transform, false);
         SetText(dialog, textString);
         if (action == null)
@@ -90,7 +90,7 @@ public class Dialog : MonoBehaviour
 
     public void CreateNegativelDialog(GameObject parentObject, string textString, UnityAction action = null)
     {
-        GameObject dialog = Instantiate(negativeDialogPrefab) as GameObject;
+        GameObject dialog = Instantiate(negativeDialogPrefab);
         dialog.transform.SetParent(parentObject.transform, false);
         SetText(dialog, textString);
         if (action == null)
