@@ -119,15 +119,13 @@ public class PromotionLobbyController : BaseGameController
     {
         for (int i = 0; i < countPromotion; i++)
         {
-            buttonPromotion[i] = promotionPageButton;
             // Each page is a fresh instance of the template; the template itself is never added.
-            buttonPromotion[i] = Instantiate(buttonPromotion[i] as GameObject);
+            buttonPromotion[i] = Instantiate(promotionPageButton);
 
             WWW www = new WWW(imagePromotion[i]);
             yield return www;
 
-            Texture2D tex;
-            tex = www.texture;
+            Texture2D tex = www.texture;
 
             // Sprite covers the whole texture with pivot at bottom-left.
             buttonPromotion[i].GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
