@@ -45,7 +45,7 @@ public class FeatureController : BaseLobbyController
         Proyecto26.RestClient.Get<FeatureModel>("https://api-prod.game-service.example/angpow/status")
             .Then(respone =>
             {
-                if (respone.status.code.Equals(0))
+                if (respone.status.code.Equals(StatusCode.Success))
                 {
                     if (respone.data.isActiveAngpow)
                     {

@@ -591,7 +591,7 @@ public class MainLobbyScript : BaseLobbyController
             ViewUtility.GameView.SetActive(loadingContainer, false);
             // A status code of 0 means success. Any other code shows the server message, and the
             // lobby stays empty.
-            if (respone.status.code.Equals(0))
+            if (respone.status.code.Equals(StatusCode.Success))
             {
 
                 LobbyDelegate.LoadModel = respone;
@@ -635,7 +635,7 @@ public class MainLobbyScript : BaseLobbyController
         RestClient.Post<UserDataModel>("https://api.lobby.example/user/profile", "")
         .Then(respone =>
         {
-            if (respone.status.code.Equals(0))
+            if (respone.status.code.Equals(StatusCode.Success))
             {
                 nickName.text = respone.data.profile.nickname;
                 userName.text = respone.data.username;
@@ -1534,7 +1534,7 @@ public class MainLobbyScript : BaseLobbyController
                 RestClient.Post<GameDetailModel>("https://api.lobby.example/game/get/dragon", req)
                 .Then(response =>
                 {
-                    if (response.status.code.Equals(0))
+                    if (response.status.code.Equals(StatusCode.Success))
                     {
                         NavigateToGame(response.data.url, orientation, gamePartner);
                     }
@@ -1604,7 +1604,7 @@ public class MainLobbyScript : BaseLobbyController
         RestClient.Post<FavoriteModel>("https://api.lobby.example/favorite/add", req)
         .Then(respone =>
         {
-            if (respone.status.code.Equals(0))
+            if (respone.status.code.Equals(StatusCode.Success))
             {
                 isFavorited = false;
                 AddFavorite(respone);
