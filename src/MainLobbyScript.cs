@@ -1114,13 +1114,12 @@ public class MainLobbyScript : BaseLobbyController
             prefab.GetComponentsInChildren<Image>()[0].sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
             var buttons = prefab.GetComponentsInChildren<Button>();
-            string urlVal = realUrl;
             buttons[0].onClick.AddListener(delegate ()
             {
                 ViewUtility.GameView.SetActive(loadingContainer, true);
                 // The URL and game fields are captured per card, so each button launches its own
                 // game.
-                GetGameDetail(urlVal, dataGame.orientation, dataGame.partner, dataGame.code);
+                GetGameDetail(realUrl, dataGame.orientation, dataGame.partner, dataGame.code);
             });
 
             var favoriteEvent = prefab.GetComponentsInChildren<Toggle>();
