@@ -91,7 +91,7 @@ public class MainLobbyScript : BaseLobbyController
     private bool isRefreshMulti = false;
     private bool isRefreshGameCard = false;
 
-    private bool isFavorited = false;
+    private bool isSendingFavorite = false;
     private bool isEnableHome = true;
 
     public Text homeText;
@@ -292,9 +292,9 @@ public class MainLobbyScript : BaseLobbyController
 
         DateTime myDT = DateTime.UtcNow;
 
-        double v = myDT.Subtract(new DateTime(2019, 11, 20)).TotalSeconds;
+        double elapsedSeconds = myDT.Subtract(new DateTime(2019, 11, 20)).TotalSeconds;
 
-        jackpotText.text = AmountUtility.MoneyFormatter(v);
+        jackpotText.text = AmountUtility.MoneyFormatter(elapsedSeconds);
     }
 
 
@@ -1122,18 +1122,18 @@ public class MainLobbyScript : BaseLobbyController
                 GetGameDetail(realUrl, dataGame.orientation, dataGame.partner, dataGame.code);
             });
 
-            var favoriteEvent = prefab.GetComponentsInChildren<Toggle>();
+            var favoriteToggles = prefab.GetComponentsInChildren<Toggle>();
             // isOn is set before the listener is added, so showing the saved state does not send a
             // favourite request.
-            favoriteEvent[0].isOn = dataGame.isFavorite;
-            favoriteEvent[0].onValueChanged.AddListener(delegate (bool state)
+            favoriteToggles[0].isOn = dataGame.isFavorite;
+            favoriteToggles[0].onValueChanged.AddListener(delegate (bool state)
             {
-                // Only one favourite request may be in flight. isFavorited is cleared when the
-                // server answers.
-                if(!isFavorited) {
-                    isFavorited = true;
+                // Only one favourite request may be in flight. isSendingFavorite is cleared when
+                // the server answers.
+                if(!isSendingFavorite) {
+                    isSendingFavorite = true;
 
-                    Favorite(favoriteEvent[0], dataGame._id);
+                    Favorite(favoriteToggles[0], dataGame._id);
                 }
 
             });
@@ -1605,7 +1605,7 @@ public class MainLobbyScript : BaseLobbyController
         {
             if (respone.status.code.Equals(StatusCode.Success))
             {
-                isFavorited = false;
+                isSendingFavorite = false;
                 AddFavorite(respone);
 
                 // These refresh flags are set for every tab after any favourite change.
@@ -1617,7 +1617,7 @@ public class MainLobbyScript : BaseLobbyController
             }
             else
             {
-                isFavorited = false;
+                isSendingFavorite = false;
                 Debug.Log("ERROR");
             }
         });
