@@ -91,7 +91,7 @@ public class MainLobbyScript : BaseLobbyController
     private bool isRefreshMulti = false;
     private bool isRefreshGameCard = false;
 
-    private bool isFavorited = false;
+    private bool isSendingFavorite = false;
     private bool isEnableHome = true;
 
     public Text homeText;
@@ -292,9 +292,9 @@ public class MainLobbyScript : BaseLobbyController
 
         DateTime myDT = DateTime.UtcNow;
 
-        double v = myDT.Subtract(new DateTime(2019, 11, 20)).TotalSeconds;
+        double elapsedSeconds = myDT.Subtract(new DateTime(2019, 11, 20)).TotalSeconds;
 
-        jackpotText.text = AmountUtility.MoneyFormatter(v);
+        jackpotText.text = AmountUtility.MoneyFormatter(elapsedSeconds);
     }
 
 
@@ -591,7 +591,7 @@ public class MainLobbyScript : BaseLobbyController
             ViewUtility.GameView.SetActive(loadingContainer, false);
             // A status code of 0 means success. Any other code shows the server message, and the
             // lobby stays empty.
-            if (respone.status.code.Equals(0))
+            if (respone.status.code.Equals(StatusCode.Success))
             {
 
                 LobbyDelegate.LoadModel = respone;
@@ -635,7 +635,7 @@ public class MainLobbyScript : BaseLobbyController
         RestClient.Post<UserDataModel>("https://api.lobby.example/user/profile", "")
         .Then(respone =>
         {
-            if (respone.status.code.Equals(0))
+            if (respone.status.code.Equals(StatusCode.Success))
             {
                 nickName.text = respone.data.profile.nickname;
                 userName.text = respone.data.username;
@@ -1114,27 +1114,26 @@ public class MainLobbyScript : BaseLobbyController
             prefab.GetComponentsInChildren<Image>()[0].sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
             var buttons = prefab.GetComponentsInChildren<Button>();
-            string urlVal = realUrl;
             buttons[0].onClick.AddListener(delegate ()
             {
                 ViewUtility.GameView.SetActive(loadingContainer, true);
                 // The URL and game fields are captured per card, so each button launches its own
                 // game.
-                GetGameDetail(urlVal, dataGame.orientation, dataGame.partner, dataGame.code);
+                GetGameDetail(realUrl, dataGame.orientation, dataGame.partner, dataGame.code);
             });
 
-            var favoriteEvent = prefab.GetComponentsInChildren<Toggle>();
+            var favoriteToggles = prefab.GetComponentsInChildren<Toggle>();
             // isOn is set before the listener is added, so showing the saved state does not send a
             // favourite request.
-            favoriteEvent[0].isOn = dataGame.isFavorite;
-            favoriteEvent[0].onValueChanged.AddListener(delegate (bool state)
+            favoriteToggles[0].isOn = dataGame.isFavorite;
+            favoriteToggles[0].onValueChanged.AddListener(delegate (bool state)
             {
-                // Only one favourite request may be in flight. isFavorited is cleared when the
-                // server answers.
-                if(!isFavorited) {
-                    isFavorited = true;
+                // Only one favourite request may be in flight. isSendingFavorite is cleared when
+                // the server answers.
+                if(!isSendingFavorite) {
+                    isSendingFavorite = true;
 
-                    Favorite(favoriteEvent[0], dataGame._id);
+                    Favorite(favoriteToggles[0], dataGame._id);
                 }
 
             });
@@ -1534,7 +1533,7 @@ public class MainLobbyScript : BaseLobbyController
                 RestClient.Post<GameDetailModel>("https://api.lobby.example/game/get/dragon", req)
                 .Then(response =>
                 {
-                    if (response.status.code.Equals(0))
+                    if (response.status.code.Equals(StatusCode.Success))
                     {
                         NavigateToGame(response.data.url, orientation, gamePartner);
                     }
@@ -1604,9 +1603,9 @@ public class MainLobbyScript : BaseLobbyController
         RestClient.Post<FavoriteModel>("https://api.lobby.example/favorite/add", req)
         .Then(respone =>
         {
-            if (respone.status.code.Equals(0))
+            if (respone.status.code.Equals(StatusCode.Success))
             {
-                isFavorited = false;
+                isSendingFavorite = false;
                 AddFavorite(respone);
 
                 // These refresh flags are set for every tab after any favourite change.
@@ -1618,7 +1617,7 @@ public class MainLobbyScript : BaseLobbyController
             }
             else
             {
-                isFavorited = false;
+                isSendingFavorite = false;
                 Debug.Log("ERROR");
             }
         });
