@@ -119,16 +119,16 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
         AssetBundleManager.ProgressUpdated -= AssetBundleManager_ProgressUpdated;
     }
 
-    void AssetBundleManager_ProgressUpdated(string bundleName, UnityWebRequest progress)
+    void AssetBundleManager_ProgressUpdated(string bundleName, UnityWebRequest request)
     {
-        if (pendingBundles!=null && progress!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
+        if (pendingBundles!=null && request!=null && pendingBundles.TryGetValue(bundleName, out var loadOp))
         {
             var totalSize = 0.00001f;
-            if (progress.GetResponseHeaders()!=null && progress.GetResponseHeaders().Count > 0 && progress.GetResponseHeader("Content-Length")!=null)
+            if (request.GetResponseHeaders()!=null && request.GetResponseHeaders().Count > 0 && request.GetResponseHeader("Content-Length")!=null)
             {
-                totalSize = float.Parse(progress.GetResponseHeader("Content-Length")) / 1048576f;
+                totalSize = float.Parse(request.GetResponseHeader("Content-Length")) / 1048576f;
             }
-            float dwSize = (totalSize * progress.downloadProgress);
+            float dwSize = (totalSize * request.downloadProgress);
             if (totalSize > 1)
             {
                 fastProgress.SetLabelLocked(true);
@@ -138,7 +138,7 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
             {
                 fastProgress.SetLabelLocked(false);
             }
-            loadOp.SetProgress(progress.downloadProgress);
+            loadOp.SetProgress(request.downloadProgress);
         }
     }
     void Init()
@@ -305,23 +305,23 @@ public class RemoteAssetBundleLoader : AssetBundleLoader, ILoadingOperation
 
         foreach (var bundleName in allBundles)
         {
-            var isSceneExc = GameDataManager.Instance.SavedVersion(id);
+            var savedVersion = GameDataManager.Instance.SavedVersion(id);
 
-            if (version > isSceneExc && isSceneExc>0)
+            if (version > savedVersion && savedVersion>0)
             {
-                var url1 = AssetBundleManager.BaseDownloadingURL + bundleName;
+                var bundleUrl = AssetBundleManager.BaseDownloadingURL + bundleName;
                 
-                if (Caching.IsVersionCached(url1, manifest.GetAssetBundleHash(bundleName)))
+                if (Caching.IsVersionCached(bundleUrl, manifest.GetAssetBundleHash(bundleName)))
                 {
-                    var cleared = Caching.ClearCachedVersion(url1, manifest.GetAssetBundleHash(bundleName));
+                    var cleared = Caching.ClearCachedVersion(bundleUrl, manifest.GetAssetBundleHash(bundleName));
                     if (cleared)
                     {
-                        Debug.Log("<color=blue>Cache cleaned : " + url1+"</color>");
+                        Debug.Log("<color=blue>Cache cleaned : " + bundleUrl+"</color>");
                     }
                 }
                 else
                 {
-                    Debug.Log("<color=red>No cache for "+url1+"</color>");
+                    Debug.Log("<color=red>No cache for "+bundleUrl+"</color>");
                 }
             }
 
