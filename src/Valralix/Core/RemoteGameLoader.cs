@@ -38,9 +38,9 @@ namespace Valralix.Core
         private bool done;
 
         private Coroutine downloadingRoutine;
-        internal void SetBundleToLoad(string v)
+        internal void SetBundleToLoad(string bundleName)
         {
-            this.bundleToLoad = v;
+            this.bundleToLoad = bundleName;
         }
 
         public float TotalBundle { get; private set; }
@@ -124,10 +124,10 @@ namespace Valralix.Core
         /// <summary>
         /// Only bundles queued by this loader are updated. Progress for other names is ignored.
         /// </summary>
-        void AssetBundleManager_ProgressUpdated(string bundleName, UnityWebRequest progress)
+        void AssetBundleManager_ProgressUpdated(string bundleName, UnityWebRequest request)
         {
             if (pendingBundles != null && pendingBundles.TryGetValue(bundleName, out var loadOp))
-                loadOp.SetProgress(progress.downloadProgress);
+                loadOp.SetProgress(request.downloadProgress);
         }
 
         internal void CancelDownload()
@@ -240,8 +240,7 @@ namespace Valralix.Core
             if (pendingCount == 0)
                 return -1;
 
-            var progress = bundleProgresses / TotalBundle;
-            return progress;
+            return bundleProgresses / TotalBundle;
         }
 
         
@@ -296,12 +295,12 @@ namespace Valralix.Core
             string error = message;
             // The base URL is swapped out first, so its scheme colon does not split the message.
             error = error.Replace(AssetBundleManager.BaseDownloadingURL, "server/");
-            string[] chars = error.Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = error.Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
             // Keeps only the text between the first and second colon. "Failed: 404 Not Found"
             // becomes " 404 Not Found", and text with no colon is kept whole.
-            if (chars.Length > 1)
+            if (parts.Length > 1)
             {
-                error = chars[1];
+                error = parts[1];
             }
 
             return error;
