@@ -194,8 +194,7 @@ public class GameDataManager : Singleton<GameDataManager>
         {
             testJson = json;
         }
-        var data = JsonUtility.FromJson<GameConfigResponse>(testJson).data.games;
-        return data;
+        return JsonUtility.FromJson<GameConfigResponse>(testJson).data.games;
     }
 
 }

@@ -112,8 +112,7 @@ public class UpdateDownloader
 
     public void InstallApk()
     {
-        string pathToApk	= fullpathOfUpdate;
-        ourTargetPluginJavaObject.CallStatic ("InstallApk", pathToApk);
+        ourTargetPluginJavaObject.CallStatic ("InstallApk", fullpathOfUpdate);
     }
 
     public void OpenUrl()

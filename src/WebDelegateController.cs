@@ -45,8 +45,7 @@ public class WebDelegateController : MonoBehaviour
 
 	private WebGlGameData CreateGameData(string gameId)
 	{
-		WebGlGameData gameIdData = null;
 		Debug.LogError(string.Format("Game id {0} not found. ({1})", gameId, GetType()));
-		return gameIdData;
+		return null;
 	}
 }

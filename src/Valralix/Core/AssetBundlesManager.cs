@@ -142,10 +142,9 @@ namespace Valralix.Core
             string key = url + version;
             if (cachedDownloadedAssetBundlesInfo.TryGetValue(key, out var value))
             {
-                var v = value; 
                 // With unloadAll true, objects already loaded from the bundle are unloaded too.
-                v.assetBundle.Unload(unloadAll); 
-                v.assetBundle = null;
+                value.assetBundle.Unload(unloadAll); 
+                value.assetBundle = null;
                 cachedDownloadedAssetBundlesInfo.Remove(key);
             }
 
