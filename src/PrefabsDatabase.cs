@@ -18,12 +18,12 @@ internal class PrefabsDatabase
     /// <summary>
     /// Returns null both before LoadDatabase has run and when the name is not in the cache.
     /// </summary>
-    internal static GameObject GetPrefab(string v)
+    internal static GameObject GetPrefab(string prefabName)
     {
         if (prefabsDict != null)
         {
             GameObject _value;
-            if (prefabsDict.TryGetValue(v, out _value))
+            if (prefabsDict.TryGetValue(prefabName, out _value))
                 return _value;
             else
                 return null;

@@ -23,8 +23,8 @@ internal class ScenesDatabase
             {
                 var op = AssetBundleManager.LoadSceneFromBundle(bundleName, "null", manager);
                 yield return op;
-                string _bundleName = "";
-                LoadedAssetBundle bundle = AssetBundleManager.GetLoadedAssetBundle(bundleName, out _bundleName);
+                string error = "";
+                LoadedAssetBundle bundle = AssetBundleManager.GetLoadedAssetBundle(bundleName, out error);
                 if (bundle != null)
                 {
                     string[] scenePaths = bundle.m_AssetBundle.GetAllScenePaths();

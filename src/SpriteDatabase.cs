@@ -11,12 +11,12 @@ public class SpriteDatabase
 
     private static bool loaded = false;
 
-    internal static Sprite GetAsset(string v)
+    internal static Sprite GetAsset(string spriteName)
     {
         if (spritesDict != null)
         {
             Sprite _value;
-            if (spritesDict.TryGetValue(v, out _value))
+            if (spritesDict.TryGetValue(spriteName, out _value))
                 return _value;
             else
                 return null;
