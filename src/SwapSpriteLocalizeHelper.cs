@@ -41,11 +41,11 @@ public class SwapSpriteLocalizeHelper : MonoBehaviour
             button.transition = Selectable.Transition.SpriteSwap;
             // spriteState is a struct: the copy is edited and then assigned back, or the edits
             // would be lost.
-            var sspriteSwapper = button.spriteState;
-            sspriteSwapper.highlightedSprite = localized.HighlightedSprite;
-            sspriteSwapper.pressedSprite = localized.PressedSprite;
+            var spriteState = button.spriteState;
+            spriteState.highlightedSprite = localized.HighlightedSprite;
+            spriteState.pressedSprite = localized.PressedSprite;
            button.image.sprite = localized.NormalSprite;
-            button.spriteState = sspriteSwapper;
+            button.spriteState = spriteState;
         }
     }
 
