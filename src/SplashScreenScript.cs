@@ -10,6 +10,7 @@ using Proyecto26;
 using Helpers;
 using Utilities;
 using AssetBundles;
+using Constants;
 
 /// <summary>
 /// Plays the intro video, checks the server for a forced update, then opens the login web view.
@@ -155,7 +156,7 @@ public class SplashScreenScript : MonoBehaviour
         RestClient.Get<FetchUrlModel>("https://backend.lobby.example/auth/fetchUrlVersion?device=loginmobile")
             .Then(response =>
             {
-                if (response.status.code.Equals(0))
+                if (response.status.code.Equals(StatusCode.Success))
                 {
                     // The URL is handed to the next scene through a static field before loading
                     // it; on a non-zero code the scene never loads.
